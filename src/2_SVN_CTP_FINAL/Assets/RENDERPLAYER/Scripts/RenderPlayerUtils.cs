@@ -1,0 +1,16 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+[Serializable]
+public class RenderPlayerUtils : MonoBehaviour
+{
+	public static bool IsRunningInMozabook()
+	{
+		return RenderPlayer.renderPlayer.GetMozabookMode();
+	}
+
+	public virtual void Main()
+	{}
+}

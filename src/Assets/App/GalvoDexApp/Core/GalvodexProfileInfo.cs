@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class GalvodexProfileInfo {
+    public string username;
+    public string fullname;
+    public string email;
+    public string country;
+    public Texture2D avatar;
+    public bool isStayLoggedIn;
+    public bool isLoggedIn;
+    public bool isTheOneLeft;
+
+    public bool isLicenseAccepted;
+
+    public int limitRemaining;
+    public string limitResetDate;
+    public GalvodexProfileInfo(string u, string f, string e, string c) {
+        isStayLoggedIn = true;
+        limitResetDate = string.Empty;
+        username = u;
+        fullname = f;
+        email = e;
+        country = c;
+        isStayLoggedIn = true;
+        isLoggedIn = true;
+    }
+
+    public virtual void Clear() {
+        username = string.Empty;
+        fullname = string.Empty;
+        email = string.Empty;
+        country = string.Empty;
+        isStayLoggedIn = false;
+        isLoggedIn = false;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GalvoDexAppContainerActions : MonoBehaviour {
+	public virtual void Start () {
+	
+	}
+
+	public virtual void Update () {
+	
+	}
+
+	public virtual void Main() {
+
+	}
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class GalvoDexUISceneThumbnail : MonoBehaviour
+{
+	
+	void Update () {
+	
+	}
+}

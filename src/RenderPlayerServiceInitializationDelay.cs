@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RenderPlayerServiceInitializationDelay : kAsset
+{
+
+	public override void EndInitialization()
+	{
+		base.EndInitialization();
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+[System.Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/System/Scenes")]
+public class kScenes : kAsset
+{
+	public override void ResetScene ()
+	{
+		Application.LoadLevel (Application.loadedLevel);
+	}
+	
+	public override void LoadScene (int index)
+	{
+		try {
+			Application.LoadLevel (index);
+		} catch (System.Exception) {
+			Debug.Log (kLogMessages.ERR_SCENE_CANNOT_LOAD, this);
+		}
+	}
+	
+	public override void LoadScene (string name)
+	{
+		try {
+			Application.LoadLevel (name);
+		} catch (System.Exception) {
+			Debug.Log (kLogMessages.ERR_SCENE_CANNOT_LOAD, this);
+		}
+	}
+	
+	public override int GetCurrentSceneIndex ()
+	{
+		return Application.loadedLevel;
+	}
+	
+	public override string GetCurrentSceneName ()
+	{
+		return Application.loadedLevelName;
+	}
+
+	public override void Main(){}
+}
