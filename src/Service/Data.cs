@@ -39,7 +39,7 @@ public class ServiceData : kAsset
 
 
     // LoadService
-    public override IEnumerator LoadService()
+    public virtual IEnumerator LoadService()
     {
         k.dataSource.SetLoadingState(DataLoadingState.Service);
 
@@ -102,7 +102,7 @@ public class ServiceData : kAsset
 
 
     // EndInitialization
-    protected override void EndInitialization()
+    public override void EndInitialization()
     {
         kService.data.SetupSupportedLanguages();
 

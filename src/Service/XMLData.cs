@@ -35,7 +35,7 @@ public class XMLData : kAsset
 
 
     // LoadDataXML
-    public override IEnumerator LoadDataXML()
+    public virtual IEnumerator LoadDataXML()
     {
 	    k.dataSource.SetLoadingState(DataLoadingState.DataXML);
         

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using RTLTMPro;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
 

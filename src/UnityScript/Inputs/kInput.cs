@@ -123,29 +123,29 @@ public class kInput : kAsset {
 	// A kompatibilitás miatt túlterhelt függvények
 
 	// A függvény megnézi, hogy az egérmutató tényleg szabad-e
-	public override bool IsMouseFree(FreeExclude[] exclude) {
+	public virtual bool IsMouseFree(FreeExclude[] exclude) {
 		return (((exclude == null || !exclude.Contains(FreeExclude.Screen)) && !IsMouseOnScreen()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.GUI)) && IsMouseOverGUI()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.Text2D)) && IsMouseOverText2D()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.Text3D)) && IsMouseOverText3D()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.Joystick)) && kService.virtualJoystick.IsMouseOverJoystick()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.GUIElement)) && IsMouseOverGUIElement()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.ContrastBar)) && kService.contrast.IsMouseOverBar()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.ZoomBar)) && kService.zoom.IsMouseOverBar()) ? false : ((exclude == null || !exclude.Contains(FreeExclude.MenuButton)) && kService.menuButton.IsMouseOverButton()) ? false : kGlobals.sceneStarted);
 	}
-	public override bool IsMouseFree() {
+	public virtual bool IsMouseFree() {
 		return IsMouseFree((FreeExclude[])null);
 	}
 
 	// A függvény megnézi, hogy az érintés tényleg szabad-e
-	public override bool IsTouchFree(FreeExclude[] exclude) {
+	public virtual bool IsTouchFree(params FreeExclude[] exclude) {
 		return ((!exclude.Contains(FreeExclude.GUI) && IsTouchOverGUI()) ? false : (!exclude.Contains(FreeExclude.Text2D) && IsTouchOverText2D()) ? false : (!exclude.Contains(FreeExclude.Text3D) && IsTouchOverText3D()) ? false : (!exclude.Contains(FreeExclude.Joystick) && kService.virtualJoystick.IsTouchOverJoystick()) ? false : (!exclude.Contains(FreeExclude.GUIElement) && IsTouchOverGUIElement()) ? false : (!exclude.Contains(FreeExclude.ContrastBar) && kService.contrast.IsTouchOverBar()) ? false : (!exclude.Contains(FreeExclude.ZoomBar) && kService.zoom.IsTouchOverBar()) ? false : (!exclude.Contains(FreeExclude.MenuButton) && kService.menuButton.IsTouchOverButton()) ? false : kGlobals.sceneStarted);
 	}
-	public override bool IsTouchFree() {
+	public virtual bool IsTouchFree() {
 		return IsTouchFree(new FreeExclude[0]);
 	}
 
 	// A függvény vizsgálja, hogy az egérmutató benne van-e a kijelzőben
-	public override bool IsMouseOnScreen() {
+	public virtual bool IsMouseOnScreen() {
 		bool value = true;
 		return value;
 	}
 
 	// A funkció eldönti, hogy a mutatónk épp felette állnak-e az UI elemek
-	public override bool IsMouseOverGUIElement() {
+	public virtual bool IsMouseOverGUIElement() {
 		bool value = false;
 		kCameraControl currentCamera = kService.cameraManager.GetCurrentCamera();
 
@@ -159,7 +159,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a leütésünk épp felette áll-e az UI elemeknek
-	public override bool IsTouchOverGUIElement() {
+	public virtual bool IsTouchOverGUIElement() {
 		bool value = false;
 
 		if (Input.touchCount > 0) {
@@ -176,7 +176,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a mutatónk épp felette áll-e a 2D szövegek
-	public override bool IsMouseOverText2D() {
+	public virtual bool IsMouseOverText2D() {
 		bool value = false;
 		kCameraControl currentCamera = kService.cameraManager.GetCurrentCamera();
 
@@ -194,7 +194,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a leütésünk épp felette áll-e a 2D szövegeknek
-	public override bool IsTouchOverText2D() {
+	public virtual bool IsTouchOverText2D() {
 		bool value = false;
 
 		if (Input.touchCount > 0) {
@@ -215,7 +215,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció lekérdezi az egérmutató által mutatott 2D szöveget
-	public override kText2D GetText2DUnderMouse() {
+	public virtual kText2D GetText2DUnderMouse() {
 		kText2D text2D = null;
 		kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
 
@@ -231,7 +231,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció lekérdezi az érintésünk által mutatott 2D szöveget
-	public override kText2D GetText2DUnderTouch() {
+	public virtual kText2D GetText2DUnderTouch() {
 		kText2D text2D = null;
 
 		if (Input.touchCount > 0) {
@@ -249,7 +249,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a mutatónk épp felette áll-e a 3D szövegek
-	public override bool IsMouseOverText3D() {
+	public virtual bool IsMouseOverText3D() {
 		bool value = false;
 		kCameraControl currentCamera = kService.cameraManager.GetCurrentCamera();
 
@@ -267,7 +267,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a leütésünk épp felette áll-e a 3D szövegeknek
-	public override bool IsTouchOverText3D() {
+	public virtual bool IsTouchOverText3D() {
 		bool value = false;
 
 		if (Input.touchCount > 0) {
@@ -287,7 +287,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a mutatónk épp felette áll-e az UI elemek és ablakok, illetve az UI elemek, ablakok valamelyikét éppen húzzuk-e
-	public override bool IsMouseOverGUI() {
+	public virtual bool IsMouseOverGUI() {
 		bool value = k.guiManager.IsMouseOverAnyGUI();
 		if (value == false) value = k.windowManager.IsMouseOverAnyWindow();
 		if (value == false) value = k.pageManager.IsMouseOverAnyPage();
@@ -296,7 +296,7 @@ public class kInput : kAsset {
 	}
 
 	// A funkció eldönti, hogy a leütésünk épp felette áll-e az UI elemek és ablakok, illetve az UI elemek, ablakok valamelyikét éppen húzzuk-e
-	public override bool IsTouchOverGUI() {
+	public virtual bool IsTouchOverGUI() {
 		bool value = k.guiManager.IsTouchOverAnyGUI();
 		if (value == false) value = k.windowManager.IsTouchOverAnyWindow();
 		if (value == false) value = k.pageManager.IsTouchOverAnyPage();
@@ -304,7 +304,7 @@ public class kInput : kAsset {
 		return value;
 	}
 
-	public override void SetGUIDragging(bool dragging) {
+	public virtual void SetGUIDragging(bool dragging) {
 		isGUIDragging = dragging;
 	}
 

@@ -23,26 +23,26 @@ public class kDownloadManager : kAsset {
 		downloadDirectory = UnityEngine.Application.persistentDataPath + "/TempDownloadFiles/";
 	} // Start
 
-	public override String GetDownloadDirectory () {
+	public virtual String GetDownloadDirectory () {
 		return downloadDirectory;
 	} // GetDownloadDirectory
 
-	public override bool UseProxy () {
+	public virtual bool UseProxy () {
 		return useProxy;
 	} // UseProxy
 
-	public override bool UseProxy (String _url) {
+	public virtual bool UseProxy (String _url) {
 		return 
 			useProxy 
 			&& (_url == null 
 			|| _url.IndexOf("localhost:") < 0);
 	} // UseProxy
 
-	public override WebProxy GetProxy () {
+	public virtual WebProxy GetProxy () {
 		return proxy;
 	} // GetProxy
 
-	public override void SetProxySettings (String _server, String _username, String _password) {
+	public virtual void SetProxySettings (String _server, String _username, String _password) {
 		
 		if (kUtils.StringEmpty(_username) && kUtils.StringEmpty(_password)) proxy = new WebProxy(_server, true);
 		else {
@@ -55,19 +55,19 @@ public class kDownloadManager : kAsset {
 
 	} // SetProxySettings
 
-	public override DownloadStruct CreateDownload (String _url) {
+	public virtual DownloadStruct CreateDownload (String _url) {
 		return CreateDownload(_url, true);
 	} // CreateDownload
 
-	public override DownloadStruct CreateDownload (String _url, string[] _downloadsToWait) {
+	public virtual DownloadStruct CreateDownload (String _url, string[] _downloadsToWait) {
 		return CreateDownload(_url, true, _downloadsToWait);
 	} // CreateDownload
 
-	public override DownloadStruct CreateDownload (String _url, bool _useExisting) {
+	public virtual DownloadStruct CreateDownload (String _url, bool _useExisting) {
 		return CreateDownload(_url, _useExisting, new String[] {});
 	} // CreateDownload
 	
-	public override DownloadStruct CreateDownload (String _url, bool _useExisting, string[] _downloadsToWait) {
+	public virtual DownloadStruct CreateDownload (String _url, bool _useExisting, string[] _downloadsToWait) {
 
 		_url = kUtils.AddHttpProtocol(_url);
 
@@ -87,11 +87,11 @@ public class kDownloadManager : kAsset {
 
 	} // CreateDownload
 	
-	public override DownloadStruct CreateDownload (String _url, int _version, int _crc) {
+	public virtual DownloadStruct CreateDownload (String _url, int _version, int _crc) {
 		return CreateDownload(_url, _version, _crc, new String[] {});
 	} // CreateDownload
 
-	public override DownloadStruct CreateDownload (String _url, int _version, int _crc, string[] _downloadsToWait) {
+	public virtual DownloadStruct CreateDownload (String _url, int _version, int _crc, string[] _downloadsToWait) {
 		
 		_url = kUtils.AddHttpProtocol(_url);
 
@@ -109,7 +109,7 @@ public class kDownloadManager : kAsset {
 
 	} // CreateDownload
 	
-	public override void AddDownload (DownloadStruct _download) {
+	public virtual void AddDownload (DownloadStruct _download) {
 
 		var exists = false;
 		foreach (DownloadStruct download in downloads) if (download == _download) exists = true;
@@ -117,7 +117,7 @@ public class kDownloadManager : kAsset {
 
 	} // AddDownload
 
-	public override void RemoveDownload (DownloadStruct _download) {
+	public virtual void RemoveDownload (DownloadStruct _download) {
 
 		var list = new DownloadStruct[] {};
 		foreach (DownloadStruct download in downloads) if (download != _download) list = (DownloadStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(DownloadStruct), list, new DownloadStruct[] {download});
@@ -125,7 +125,7 @@ public class kDownloadManager : kAsset {
 
 	} // RemoveDownload
 
-	public override void ClearDownloads () {
+	public virtual void ClearDownloads () {
 
 		var list = new DownloadStruct[] {};
 		for (var i = 0; i < downloads.Length; i++) if (downloads[i].IsReadOnly()) list = (DownloadStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(DownloadStruct), list, new DownloadStruct[] {downloads[i]});
@@ -133,7 +133,7 @@ public class kDownloadManager : kAsset {
 
 	} // ClearDownloads
 
-	public override void DeleteDownloadedFiles () {
+	public virtual void DeleteDownloadedFiles () {
 
 		if (Directory.Exists(downloadDirectory)) {
 			String[] files = Directory.GetFiles(downloadDirectory);
@@ -148,7 +148,7 @@ public class kDownloadManager : kAsset {
 		}
 	} // Update
 
-	public override void SetSecureProtocolForcing (bool _state) {
+	public virtual void SetSecureProtocolForcing (bool _state) {
 		forceSecureProtocol = _state;
 	} // SetSecureProtocolForcing
 

@@ -71,12 +71,12 @@ public class kPerformance : kAsset
 			SetLevel (level);
 	}
 	
-	public override PerformanceLevel GetLevel ()
+	public virtual PerformanceLevel GetLevel ()
 	{
 		return level;
 	}
 	
-	public override void SetLevel (PerformanceLevel _level)
+	public virtual void SetLevel (PerformanceLevel _level)
 	{
 		var self_ = this;
 		if (_level != lastLevel || forceSetLevel) {
@@ -101,7 +101,7 @@ public class kPerformance : kAsset
 		}
 	}
 	
-	public override IEnumerator FPSPerformance ()
+	public virtual IEnumerator FPSPerformance ()
 	{
 		var maxFPS = kGlobals.frameRate;
 		if (!fpsPerformanceDone) {
@@ -525,7 +525,7 @@ public class kPerformance : kAsset
 		
 	}
 	
-	public override IEnumerator OnReady (object[] @params)
+	public virtual IEnumerator OnReady (object[] @params)
 	{
 		CheckHardwareLimitations ();
 		yield return new WaitForSeconds (waitBeforeFPSCheck);

@@ -76,13 +76,13 @@ public class kPlatform : kAsset
 		return b;				
 	}
 	
-	public override void PreSetupPlatforms ()
+	public virtual void PreSetupPlatforms ()
 	{
 		Screen.sleepTimeout = -1;
 		k.performance.lowFPS = kConstants.FPS_LOW_MOBILE;
 	}
 	
-	public override void PostSetupPlatforms ()
+	public virtual void PostSetupPlatforms ()
 	{
 		k.textManager.clickDistance = android.textClickDistance;
 	}

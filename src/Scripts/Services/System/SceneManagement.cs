@@ -4,12 +4,12 @@ using UnityEngine;
 [AddComponentMenu("Teltatix Assets NG/Service/System/Scenes")]
 public class kScenes : kAsset
 {
-	public override void ResetScene ()
+	public virtual void ResetScene ()
 	{
 		Application.LoadLevel (Application.loadedLevel);
 	}
 	
-	public override void LoadScene (int index)
+	public virtual void LoadScene (int index)
 	{
 		try {
 			Application.LoadLevel (index);
@@ -18,7 +18,7 @@ public class kScenes : kAsset
 		}
 	}
 	
-	public override void LoadScene (string name)
+	public virtual void LoadScene (string name)
 	{
 		try {
 			Application.LoadLevel (name);
@@ -27,12 +27,12 @@ public class kScenes : kAsset
 		}
 	}
 	
-	public override int GetCurrentSceneIndex ()
+	public virtual int GetCurrentSceneIndex ()
 	{
 		return Application.loadedLevel;
 	}
 	
-	public override string GetCurrentSceneName ()
+	public virtual string GetCurrentSceneName ()
 	{
 		return Application.loadedLevelName;
 	}

@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using Boo.Lang;
 using UnityEngine;
-using UnityEngine.Serialization;
 using System.Collections.Generic;
 using System.Diagnostics;
 using LitJson;

@@ -457,7 +457,7 @@ public class GalvoDexAppLogin : MonoBehaviour {
             
             Debug.Log(logoutData.text);
             
-            if(kJson.JsonContainsKey(logoutJSON, "success") && kJson.JsonToBool(logoutJSON["success"])){
+            if(kJson.JsonContainsKey(logoutJSON, "success") && kJson.JsonToBoolean(logoutJSON["success"])){
                 
 	        		GameObject.Find("HSearchImage").GetComponent<Image>().color = new Color(1,1,1,1);
 	        		GetComponent<GalvoDexAppSearch>().ResetSearch();

@@ -7,8 +7,6 @@ using UnityEngine.EventSystems;
 using LitJson;
 
 
-using MultiKeyDictionary;
-using RTLTMPro;
 
 [Serializable]
 public class GalvoDexAndroidLoadingScreen : MonoBehaviour {

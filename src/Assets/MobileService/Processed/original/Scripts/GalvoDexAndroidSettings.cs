@@ -5,8 +5,6 @@ using UnityEngine.EventSystems;
 using LitJson;
 
 
-using MultiKeyDictionary;
-using RTLTMPro;
 
 [Serializable]
 public class Panel {

@@ -111,7 +111,7 @@ public class kDataSource : kAsset  {
         }
     }
 
-    public override object DefaultLanguageDataLoaded()
+    public virtual object DefaultLanguageDataLoaded()
     {
     	LanguageData data = this.languageData;
         return !data ? (object) data : this.languageData.IsInitialized();
@@ -176,7 +176,7 @@ public class kDataSource : kAsset  {
         }
     }
     
-    public override bool AllDataLoaded()
+    public virtual bool AllDataLoaded()
     {
         bool testDone = this.serviceData.IsInitialized();
         if (testDone)
@@ -202,27 +202,27 @@ public class kDataSource : kAsset  {
         return testDone;
     }
     
-    public override DataLoadingState GetLoadingState()
+    public virtual DataLoadingState GetLoadingState()
     {
         return this.loadingState;
     }
     
-    public override void SetLoadingState(DataLoadingState _loadingState)
+    public virtual void SetLoadingState(DataLoadingState _loadingState)
     {
         this.loadingState = _loadingState;
     }
     
-    public override bool HasInternetConnection()
+    public virtual bool HasInternetConnection()
     {
         return TestInternetConnection();
     }
 
-    public override bool HasGalvodexConnection()
+    public virtual bool HasGalvodexConnection()
     {
         return hasGalvodexConnection;
     }
 
-    public override IEnumerator TestGalvodexConnection()
+    public virtual IEnumerator TestGalvodexConnection()
     {
         DownloadStruct test = k.downloadManager.CreateDownload(GetBaseUrl() + kConstants.INTERNET_CHECK_URL);
         yield return StartCoroutine(test.WaitForDownload());
@@ -232,7 +232,7 @@ public class kDataSource : kAsset  {
         }
     }
 
-    public override TextAsset GetInternalConfigFile(string filename)
+    public virtual TextAsset GetInternalConfigFile(string filename)
     {
         TextAsset result = new TextAsset();
         foreach (TextAsset configFile in internalFiles.config)
@@ -246,7 +246,7 @@ public class kDataSource : kAsset  {
         return result;
     }
     
-    public override InternalFileLanguageStruct GetInternalLanguageFiles(string langId)
+    public virtual InternalFileLanguageStruct GetInternalLanguageFiles(string langId)
     {
         InternalFileLanguageStruct result = null;
         for (int i = 0; i < internalFiles.languages.Length; i++)
@@ -260,7 +260,7 @@ public class kDataSource : kAsset  {
         return result;
     }
     
-    public override InternalFileSkinStruct GetInternalSkin(string skinId)
+    public virtual InternalFileSkinStruct GetInternalSkin(string skinId)
     {
         InternalFileSkinStruct result = null;
         for (int i = 0; i < internalFiles.skins.Length; i++)
@@ -274,7 +274,7 @@ public class kDataSource : kAsset  {
         return result;
     }
 
-    public override void AddInternalData(InternalData internalData)
+    public virtual void AddInternalData(InternalData internalData)
     {
         internalDataHolders = (InternalDataHolderStruct[]) RuntimeServices.AddArrays(typeof(InternalDataHolderStruct), internalDataHolders, new InternalDataHolderStruct[] { new InternalDataHolderStruct(internalData) });
     }
@@ -429,7 +429,7 @@ public class kDataSource : kAsset  {
         }
     }
 
-    public override bool IsInArray(UnityEngine.Texture2D[] array, UnityEngine.Texture2D item)
+    public virtual bool IsInArray(UnityEngine.Texture2D[] array, UnityEngine.Texture2D item)
     {
         if (array != null)
         {
@@ -448,7 +448,7 @@ public class kDataSource : kAsset  {
         return false;
     }
 
-    public override bool IsInArray(TextAsset[] array, TextAsset item)
+    public virtual bool IsInArray(TextAsset[] array, TextAsset item)
     {
         if (array != null)
         {
@@ -467,7 +467,7 @@ public class kDataSource : kAsset  {
         return false;
     }
 
-    public override bool IsInArray(AudioClip[] array, AudioClip item)
+    public virtual bool IsInArray(AudioClip[] array, AudioClip item)
     {
         if (array != null)
         {
@@ -486,7 +486,7 @@ public class kDataSource : kAsset  {
         return false;
     }
 
-    public override bool IsInArray(InternalFileSkinStruct[] array, InternalFileSkinStruct item)
+    public virtual bool IsInArray(InternalFileSkinStruct[] array, InternalFileSkinStruct item)
     {
         if (array != null)
         {
@@ -505,14 +505,14 @@ public class kDataSource : kAsset  {
         return false;
     }
 
-    public override string GetBundleExternalDataUrl(string relativePath)
+    public virtual string GetBundleExternalDataUrl(string relativePath)
     {
         string url = string.Empty;
         url = PrepareFileUrl((bundleUrl.TrimEnd(new char[] { "/"[0] })) + "/" + relativePath);
         return url;
     }
     
-    public override string GetFileUrl(string relativePath, string langId)
+    public virtual string GetFileUrl(string relativePath, string langId)
     {
         string url = string.Empty;
         langId = langId.Trim().ToLower();
@@ -527,7 +527,7 @@ public class kDataSource : kAsset  {
         return url;
     }
     
-    public override string GetFileUrl(string relativePath)
+    public virtual string GetFileUrl(string relativePath)
     {
         string url = string.Empty;
         string dbinitId = string.Empty;
@@ -631,7 +631,7 @@ public class kDataSource : kAsset  {
         return kConverter.ApplyParentsInUrl(kConverter.RemoveDoubleSlashes(kConverter.SpecialCharactersToASCII(url)));
     }
 
-    public override string GetProjectRelativeFileUrl(string relativePath, string langId)
+    public virtual string GetProjectRelativeFileUrl(string relativePath, string langId)
     {
         string url = string.Empty;
         langId = langId.Trim().ToLower();
@@ -646,12 +646,12 @@ public class kDataSource : kAsset  {
         return url;
     }
         
-    public override string GetProjectRelativeFileUrl(string relativePath)
+    public virtual string GetProjectRelativeFileUrl(string relativePath)
     {
         return GetProjectRelativeFileUrl(relativePath, string.Empty);
     }
     
-    public override string GetProjectRelativePath(string relativePath)
+    public virtual string GetProjectRelativePath(string relativePath)
     {
         if (Application.platform == RuntimePlatform.WindowsEditor ||
             Application.platform == RuntimePlatform.OSXEditor)
@@ -664,7 +664,7 @@ public class kDataSource : kAsset  {
         return relativePath;
     }
     
-    public override string GetProjectWebUrl()
+    public virtual string GetProjectWebUrl()
     {
         string projectWebUrl = baseUrl;
         if (projectWebUrl.LastIndexOf("/") != projectWebUrl.Length - 1)
@@ -675,7 +675,7 @@ public class kDataSource : kAsset  {
         return PrepareWebUrl(projectWebUrl);
     }
 
-    public override void SetPassedDbinitString(string jsonString)
+    public virtual void SetPassedDbinitString(string jsonString)
     {
         if (dbinitData)
         {
@@ -683,7 +683,7 @@ public class kDataSource : kAsset  {
         }
     }
 
-    public override string PrepareWebUrl(string url)
+    public virtual string PrepareWebUrl(string url)
     {
         if (url.Length > 0 && url.IndexOf(kConstants.PROTOCOL_FILE) == -1 && url.IndexOf(kConstants.PROTOCOL_HTTP) == -1 && url.IndexOf(kConstants.PROTOCOL_HTTPS) == -1)
         {
@@ -692,7 +692,7 @@ public class kDataSource : kAsset  {
         return url;
     }
 
-    public override string PrepareFileUrl(string url)
+    public virtual string PrepareFileUrl(string url)
     {
         if (url.Length > 0 && url.IndexOf(kConstants.PROTOCOL_FILE) == -1 && url.IndexOf(kConstants.PROTOCOL_HTTP) == -1 && url.IndexOf(kConstants.PROTOCOL_HTTPS) == -1)
         {
@@ -701,32 +701,32 @@ public class kDataSource : kAsset  {
         return url;
     }
 
-    public override string GetCurrentProjectId()
+    public virtual string GetCurrentProjectId()
     {
         return this.projectId;
     }
 
-    public override string GetBundlePath()
+    public virtual string GetBundlePath()
     {
         return bundleUrl;
     }
     
-    public override void SetBundlePath(string _bundleUrl)
+    public virtual void SetBundlePath(string _bundleUrl)
     {
         bundleUrl = _bundleUrl;
     }
     
-    public override string GetBundleUrlPostFix()
+    public virtual string GetBundleUrlPostFix()
     {
         return bundleUrlPostFix;
     }
     
-    public override void SetBundleUrlPostFix(string postFix)
+    public virtual void SetBundleUrlPostFix(string postFix)
     {
         this.bundleUrlPostFix = postFix;
     }
     
-    public override bool IsBundleScene()
+    public virtual bool IsBundleScene()
     {
         return (!kUtils.StringEmpty(bundleUrl));
     }
@@ -776,7 +776,7 @@ public class kDataSource : kAsset  {
         return testDone;
     }
     
-    public override bool AllDataXMLLoaded()
+    public virtual bool AllDataXMLLoaded()
     {
         bool dataTableDone = true;
         if (RuntimeServices.EqualityOperator(kData.dbinit, null) ||
@@ -801,7 +801,7 @@ public class kDataSource : kAsset  {
         return dataTableDone;
     }
 
-    public override bool AllFlagsLoaded()
+    public virtual bool AllFlagsLoaded()
     {
         bool testDone = true;
         for (int i = 0; i < kData.languages.Length; i++)
@@ -844,7 +844,7 @@ public class kDataSource : kAsset  {
         return result;
     }
     
-    public override string AddUpperDirToPath(string relativePath, int count)
+    public virtual string AddUpperDirToPath(string relativePath, int count)
     {
         for (int i = 0; i < count; i++)
         {
@@ -865,7 +865,7 @@ public class kDataSource : kAsset  {
         return (!(Application.internetReachability == NetworkReachability.NotReachable));
     }
     
-    public override void GetLightMaps()
+    public virtual void GetLightMaps()
     {
         bundleLightMaps = new UnityEngine.Texture2D[LightmapSettings.lightmaps.Length];
         

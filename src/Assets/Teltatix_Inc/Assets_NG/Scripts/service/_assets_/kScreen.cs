@@ -65,13 +65,13 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override Vector2 GetOriginalWindowSize()
+	public virtual Vector2 GetOriginalWindowSize()
 	{
 		return new Vector2((float)this.originalWindowWidth, (float)this.originalWindowHeight);
 	}
 	
 	
-	public override System.Collections.IEnumerator WaitForScreenResolutionChange()
+	public virtual System.Collections.IEnumerator WaitForScreenResolutionChange()
 	{
 		int origWidth = Screen.width;
 		int origHeight = Screen.height;
@@ -85,19 +85,19 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override bool IsResolutionDivisorChanged()
+	public virtual bool IsResolutionDivisorChanged()
 	{
 		return this.resolutionDivisor > 1;
 	}
 	
 	
-	public override void SetResolution()
+	public virtual void SetResolution()
 	{
 		this.StartCoroutine_Auto(this.SetResolution(false));
 	}
 
 
-	public override System.Collections.IEnumerator ResetResolution()
+	public virtual System.Collections.IEnumerator ResetResolution()
 	{
 		int resMin = Mathf.Min(this.originalWindowWidth, this.originalWindowHeight);
 		int resMax = Mathf.Max(this.originalWindowWidth, this.originalWindowHeight);
@@ -115,7 +115,7 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override System.Collections.IEnumerator SetResolution(bool _reset)
+	public virtual System.Collections.IEnumerator SetResolution(bool _reset)
 	{
 		var lastWidth = Screen.width;
 		var lastHeight = Screen.height;
@@ -198,7 +198,7 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override void UpdateVirtualScreenRect()
+	public virtual void UpdateVirtualScreenRect()
 	{
 		this.isRTL = k.data.IsRightToLeft();
 		this.currentPage = k.pageManager.GetCurrentPage();
@@ -241,7 +241,7 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override void TakeScreenshot(int width, int height)
+	public virtual void TakeScreenshot(int width, int height)
 	{
 		this.ClearScreenshotTexture();
 		this.StartCoroutine_Auto(this.CreateScreenshotTexture(width, height));
@@ -249,13 +249,13 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override void TakeScreenshot()
+	public virtual void TakeScreenshot()
 	{
 		this.TakeScreenshot(0, 0);
 	}
 	
 	
-	public override System.Collections.IEnumerator CreateScreenshotTexture(int width, int height)
+	public virtual System.Collections.IEnumerator CreateScreenshotTexture(int width, int height)
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -281,19 +281,19 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override Texture2D GetScreenshotTexture()
+	public virtual Texture2D GetScreenshotTexture()
 	{
 		return this.screenshotTexture;
 	}
 	
 	
-	public override void ClearScreenshotTexture()
+	public virtual void ClearScreenshotTexture()
 	{
 		this.screenshotTexture = null;
 	}
 	
 	
-	public override System.Collections.IEnumerator LockScreenOrientation()
+	public virtual System.Collections.IEnumerator LockScreenOrientation()
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -311,7 +311,7 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override System.Collections.IEnumerator UnlockScreenOrientation()
+	public virtual System.Collections.IEnumerator UnlockScreenOrientation()
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -325,13 +325,13 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override bool IsDeviceTablet()
+	public virtual bool IsDeviceTablet()
 	{
 		return this.GetScreenPhysicalSize() >= kConstants.TABLET_MINIMUM_PHYSICAL_SCREEN_SIZE;
 	}
 	
 	
-	public override float GetScreenPhysicalSize()
+	public virtual float GetScreenPhysicalSize()
 	{
 		return this.physicalSize;
 	}
@@ -339,7 +339,7 @@ public class kScreen : kAsset
 
 	// Taken from http://answers.unity3d.com/questions/501184/how-can-i-get-the-screen-physical-size.html
 	// Updated code for display the physical size on Android.
-	public override void CheckScreenPhysicalSize()
+	public virtual void CheckScreenPhysicalSize()
 	{
 		float physicalDiagonalPixels = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
 		
@@ -362,7 +362,7 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override void SwitchToFullScreen(bool _state)
+	public virtual void SwitchToFullScreen(bool _state)
 	{
 	}
 
@@ -373,24 +373,24 @@ public class kScreen : kAsset
 	/// <returns>Resized image.</returns>
 	/// <param name="targetWidth">Target width.</param>
 	/// <param name="targetHeight">Target height.</param>
-	public override Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)
+	public virtual Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)
 	{
 		return this.ScaleTexture(source, targetWidth, targetHeight, true);
 	}
 	
 	
-	public override void UpdateAsyncThumbnailScale()
+	public virtual void UpdateAsyncThumbnailScale()
 	{
 	}
 
 
-	public override void AsyncScaleThumbnail(ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight)
+	public virtual void AsyncScaleThumbnail(ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight)
 	{
 		this.asyncThumbnailScaleData = (AsyncThumbnailScaleData[])(RuntimeServices.AddArrays(typeof(AsyncThumbnailScaleData), (Array)(this.asyncThumbnailScaleData), (Array)(new AsyncThumbnailScaleData[]{ new AsyncThumbnailScaleData(controlButtonStruct, targetWidth, targetHeight) })));
 	}
 	
 
-	public override Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight, bool isScreenshot)
+	public virtual Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight, bool isScreenshot)
 	{
 		// Fix for scale down by 1.0 so source is returned instead of a copy.
 		if(source && targetWidth > 0 && targetHeight > 0 && source.width == targetWidth && source.height == targetHeight)
@@ -505,13 +505,13 @@ public class kScreen : kAsset
 	}
 	
 	
-	public override void OnExecuteRelated()
+	public virtual void OnExecuteRelated()
 	{
 		this.SwitchToFullScreen(false);
 	}
 	
 	
-	public override void OnExecuteMenu3D()
+	public virtual void OnExecuteMenu3D()
 	{
 		this.SwitchToFullScreen(false);
 	}

@@ -10,7 +10,7 @@ public class kExternal : kAsset
 	[System.NonSerialized]
 	public static System.Collections.Generic.Dictionary<string, ExternalFileStruct> files = new System.Collections.Generic.Dictionary<string, ExternalFileStruct>();
 
-	public override IEnumerator LoadRaw(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadRaw(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		if (files.ContainsKey(id))
 		{
@@ -70,22 +70,22 @@ public class kExternal : kAsset
 		}
 	}
 
-	public override void LoadRaw(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadRaw(string id, string relativePath, bool errorIfExists)
 	{
 		StartCoroutine(LoadRaw(id, relativePath, string.Empty, errorIfExists));
 	}
 
-	public override void LoadRaw(string id, string relativePath, string langId)
+	public virtual void LoadRaw(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadRaw(id, relativePath, langId, false));
 	}
 
-	public override void LoadRaw(string id, string relativePath)
+	public virtual void LoadRaw(string id, string relativePath)
 	{
 		StartCoroutine(LoadRaw(id, relativePath, string.Empty, false));
 	}
 
-	public override IEnumerator LoadText(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadText(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		if (files.ContainsKey(id))
 		{
@@ -145,23 +145,23 @@ public class kExternal : kAsset
 		}
 	}
 
-	public override void LoadText(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadText(string id, string relativePath, bool errorIfExists)
 	{
 		StartCoroutine(LoadText(id, relativePath, string.Empty, errorIfExists));
 	}
 
-	public override void LoadText(string id, string relativePath, string langId)
+	public virtual void LoadText(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadText(id, relativePath, langId, false));
 	}
 
-	public override void LoadText(string id, string relativePath)
+	public virtual void LoadText(string id, string relativePath)
 	{
 		StartCoroutine(LoadText(id, relativePath, string.Empty, false));
 	}
 
 
-	public override IEnumerator LoadTexture(string id, string relativePath, string langId, bool errorIfExists)
+	public virtual IEnumerator LoadTexture(string id, string relativePath, string langId, bool errorIfExists)
 	{
 		if (files.ContainsKey(id))
 		{
@@ -222,27 +222,27 @@ public class kExternal : kAsset
 		}
 	}
 
-	public override void LoadTexture(string id, string relativePath, bool errorIfExists)
+	public virtual void LoadTexture(string id, string relativePath, bool errorIfExists)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, string.Empty, errorIfExists));
 	}
 
-	public override void LoadTexture(string id, string relativePath, string langId)
+	public virtual void LoadTexture(string id, string relativePath, string langId)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, langId, false));
 	}
 
-	public override void LoadTexture(string id, string relativePath)
+	public virtual void LoadTexture(string id, string relativePath)
 	{
 		StartCoroutine(LoadTexture(id, relativePath, string.Empty, false));
 	}
 
-	public override void LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, ExternalAudioType audioType)
+	public virtual void LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, ExternalAudioType audioType)
 	{
 		StartCoroutine(LoadAudio(id, relativePath, langId, errorIfExists, threeD, true, audioType));
 	}
 
-	public override IEnumerator LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, bool getAudioClipImmediately, ExternalAudioType audioType)
+	public virtual IEnumerator LoadAudio(string id, string relativePath, string langId, bool errorIfExists, bool threeD, bool getAudioClipImmediately, ExternalAudioType audioType)
 	{
 		langId = LanguageData.GetAlternateLanguageId(langId);
 		if (files.ContainsKey(id))
@@ -339,22 +339,22 @@ public class kExternal : kAsset
 		}
 	}
 
-	public override void LoadAudio(string id, string relativePath, bool errorIfExists, bool threeD, ExternalAudioType audioType)
+	public virtual void LoadAudio(string id, string relativePath, bool errorIfExists, bool threeD, ExternalAudioType audioType)
 	{
 		LoadAudio(id, relativePath, string.Empty, errorIfExists, threeD, audioType);
 	}
 
-	public override void LoadAudio(string id, string relativePath, string langId, bool threeD, ExternalAudioType audioType)
+	public virtual void LoadAudio(string id, string relativePath, string langId, bool threeD, ExternalAudioType audioType)
 	{
 		LoadAudio(id, relativePath, langId, false, threeD, audioType);
 	}
 
-	public override void LoadAudio(string id, string relativePath, bool threeD, ExternalAudioType audioType)
+	public virtual void LoadAudio(string id, string relativePath, bool threeD, ExternalAudioType audioType)
 	{
 		LoadAudio(id, relativePath, string.Empty, false, threeD, audioType);
 	}
 
-	public override void Unload(string id)
+	public virtual void Unload(string id)
 	{
 		if (files.ContainsKey(id))
 		{
@@ -363,12 +363,12 @@ public class kExternal : kAsset
 		}
 	}
 
-	public override bool IsLoaded(string id)
+	public virtual bool IsLoaded(string id)
 	{
 		return files.ContainsKey(id);
 	}
 
-	public override ExternalFileStruct GetLoadById(string id)
+	public virtual ExternalFileStruct GetLoadById(string id)
 	{
 		ExternalFileStruct file = null;
 		if (files.ContainsKey(id))
@@ -376,7 +376,7 @@ public class kExternal : kAsset
 		return file;
 	}
 
-	public override void CancelAllLoads()
+	public virtual void CancelAllLoads()
 	{
 		StopAllCoroutines();
 	}

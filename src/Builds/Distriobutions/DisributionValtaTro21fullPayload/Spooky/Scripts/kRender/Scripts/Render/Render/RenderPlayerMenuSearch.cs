@@ -1,11 +1,7 @@
 using System;
-using RTLTMPro;
-using SimpleJSON;
 using System.Collections;
-using Michsky.UI.Dark;
 using System.Diagnostics;
 using UnityEngine.UI;
-using I2.Loc;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;

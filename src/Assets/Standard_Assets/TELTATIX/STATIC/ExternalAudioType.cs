@@ -1,0 +1,4 @@
+/**
+* The kinds of external audio.
+*/
+public enum ExternalAudioType { Audio }

@@ -1,0 +1,4 @@
+/**
+* The format of a text's data source.
+*/
+public enum DataType { Json, XML }

@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+
+/**
+* kControl: the control service behind k.control. Each setting is kept (in kGlobals where it has a global) and
+* the event that the setting implies is sent to the receivers.
+*/
+[Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/Control")]
+public class kControl : kAsset
+{
+	public bool rotating = false;
+	public bool panning = false;
+	public bool anaglyph = false;
+	public bool exerciseVisible = false;
+	public TextMode textMode = TextMode.Common;
+	public PerformanceLevel performanceLevel = PerformanceLevel.High;
+
+
+	// SetLanguage: the primary language (the secondary one follows it until it is set)
+	public virtual void SetLanguage(string _languageId)
+	{
+		string previousLanguageId = kGlobals.languageId;
+
+		kGlobals.languageId = _languageId;
+		kService.data.languageId = _languageId;
+		if (kService.data.GetLanguage(_languageId) != null)
+			kData.language = kService.data.GetLanguage(_languageId);
+
+		if (kUtils.StringEmpty(kGlobals.secondaryLanguageId))
+		{
+			kGlobals.secondaryLanguageId = _languageId;
+			kService.data.secondaryLanguageId = _languageId;
+			kData.secondaryLanguage = kData.language;
+		}
+
+		if (previousLanguageId != _languageId)
+			kService.events.DoLanguageChanged(previousLanguageId, _languageId);
+	}
+
+
+	public virtual void SetFullScreen(bool _state)
+	{
+		kGlobals.fullScreen = _state;
+		kService.events.DoFullScreen(_state);
+	}
+
+
+	public virtual void SetTexts(bool _state)
+	{
+		kGlobals.texts = _state;
+	}
+
+
+	public virtual void SetScreenshot(bool _state)
+	{
+		kGlobals.screenshot = _state;
+	}
+
+
+	public virtual void SetVR(bool _state)
+	{
+		kGlobals.vr = _state;
+	}
+
+
+	public virtual void SetContrast(float _value, float _minimum, float _maximum, SenderType _sender)
+	{
+		kGlobals.contrast = _value;
+	}
+
+
+	public virtual void SetFontSize(float _size, SenderType _sender)
+	{
+		kGlobals.fontSize = _size;
+	}
+
+
+	public virtual void SetRotating(bool _state)
+	{
+		SetRotating(_state, SenderType.Setting);
+	}
+
+	public virtual void SetRotating(bool _state, SenderType _sender)
+	{
+		rotating = _state;
+	}
+
+
+	public virtual void SetPanning(bool _state, SenderType _sender)
+	{
+		panning = _state;
+	}
+
+
+	// SetAnaglyph: a settings control asks the cameras to switch anaglyph
+	public virtual void SetAnaglyph(bool _state, SenderType _sender)
+	{
+		anaglyph = _state;
+		if (_sender == SenderType.Setting)
+			kService.events.DoSetAnaglyph(_state);
+	}
+
+
+	public virtual void SetTextMode(TextMode _textMode, SenderType _sender)
+	{
+		textMode = _textMode;
+	}
+
+
+	public virtual void SetExerciseVisible(bool _state, ExerciseLockType _lockType)
+	{
+		exerciseVisible = _state;
+	}
+
+
+	// SetPerformanceLevel: a settings control asks the performance service for the level
+	public virtual void SetPerformanceLevel(PerformanceLevel _level, SenderType _sender)
+	{
+		performanceLevel = _level;
+		if (_sender == SenderType.Setting)
+			k.performance.SetLevel(_level);
+	}
+}

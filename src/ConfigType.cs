@@ -1,0 +1,4 @@
+/**
+* The kinds of project config files.
+*/
+public enum ConfigType { NarrationPhaseManager }

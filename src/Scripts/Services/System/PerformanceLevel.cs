@@ -1,0 +1,4 @@
+/**
+* The performance levels, from the lowest.
+*/
+public enum PerformanceLevel { Low, Medium, High }

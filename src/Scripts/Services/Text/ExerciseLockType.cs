@@ -1,0 +1,4 @@
+/**
+* What locks the exercise control.
+*/
+public enum ExerciseLockType { Text }

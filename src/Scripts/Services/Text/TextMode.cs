@@ -1,0 +1,4 @@
+/**
+* The text modes of the text manager.
+*/
+public enum TextMode { Common, ExtraVisible, ExtraHidden, Game }

@@ -1,0 +1,4 @@
+/**
+* What made a click.
+*/
+public enum ClickedButton { Touch }
