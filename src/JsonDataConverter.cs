@@ -158,7 +158,7 @@ public class JsonDataConverter : MonoBehaviour
 			else RemoveJsonDictionaryKey(jsonReturnSettings,"skin");
 			//skinSize
 			if (globalsSettingsDict != null && globalsSettingsDict.Contains("guiscale"))
-				jsonReturnSettings["skinSize"] = (JsonData) globalsSettingsDict["guiscale"];
+				jsonReturnSettings["skinSize"] = kJson.JsonToFloat((JsonData) globalsSettingsDict["guiscale"]) / 100.0f;
 			else RemoveJsonDictionaryKey(jsonReturnSettings,"skinSize");
 			//music
 			if (globalsSettingsDict != null && globalsSettingsDict.Contains("music"))

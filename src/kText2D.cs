@@ -39,7 +39,7 @@ public class kScreenshotTool : kAsset
         k.control.SetScreenshot(!kGlobals.screenshot);
     }
 
-    public override void DoScreenShot()
+    public virtual void DoScreenShot()
     {
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, true);
 
@@ -64,7 +64,7 @@ public class kScreenshotTool : kAsset
         SendPNG(tex);
     }
 
-    public override void DisableFullscreenMode()
+    public virtual void DisableFullscreenMode()
     {
         if ( switchToFullScreen )
         {
@@ -76,7 +76,7 @@ public class kScreenshotTool : kAsset
         k.events.DoScreenshotTaken();
     }
 
-    public override void SendPNG(Texture2D sshot)
+    public virtual void SendPNG(Texture2D sshot)
     {
         byte[] bytes = sshot.EncodeToPNG();
 
@@ -85,12 +85,12 @@ public class kScreenshotTool : kAsset
         k.service.SendMsgToValdatroBook();
     }
 
-    public override bool IsTakingScreenshot()
+    public virtual bool IsTakingScreenshot()
     {
         return switchToFullScreen;
     }
 
-    public override void SetScreenshotMode(bool _enabled)
+    public virtual void SetScreenshotMode(bool _enabled)
     {
         if (screenshotObject != null)
         {
@@ -105,7 +105,7 @@ public class kScreenshotTool : kAsset
         Time.timeScale = _enabled ? 0 : 1;
     }
 
-    public override void OnScreenshotModeEnabled(object[] @params)
+    public virtual void OnScreenshotModeEnabled(object[] @params)
     {
         mechanism = (ImageDropType)@params[0];
 
@@ -118,13 +118,13 @@ public class kScreenshotTool : kAsset
         }
     }
 
-    public override void OnScreenshotModeDisabled()
+    public virtual void OnScreenshotModeDisabled()
     {
         if ( k.virtualJoystick.IsAttached() )
             k.virtualJoystick.SetActive(true);
     }
 
-    public override void OnBeforeCameraChange()
+    public virtual void OnBeforeCameraChange()
     {
         if ( kGlobals.screenshot )
             k.control.SetScreenshot(false);

@@ -73,7 +73,7 @@ public class kTextGame : kAsset
 
     private GameObject playNextHandler = null;
 
-    public override void Play()
+    public virtual void Play()
     {
         k.control.SetTexts(true);
 
@@ -105,22 +105,22 @@ public class kTextGame : kAsset
         }
     }
 
-    public override bool CanPlay()
+    public virtual bool CanPlay()
     {
         return CollectAvailableItems().Length > 0;
     }
 
-    public override void PlayNext()
+    public virtual void PlayNext()
     {
         PlayNext(false);
     }
 
-    public override void SetPlayNextHandler( GameObject _playNextHandler )
+    public virtual void SetPlayNextHandler( GameObject _playNextHandler )
     {
         playNextHandler = _playNextHandler;
     }
 
-    public override void PlayNext( bool ignoreHandler )
+    public virtual void PlayNext( bool ignoreHandler )
     {
         if ( playNextHandler != null && ! ignoreHandler )
         {
@@ -152,7 +152,7 @@ public class kTextGame : kAsset
     }
 
 
-    public override void Stop( bool hideImmediate )
+    public virtual void Stop( bool hideImmediate )
     {
         SetSelectedItem(null);
         kService.textManager.ClearSelected();
@@ -167,12 +167,12 @@ public class kTextGame : kAsset
         isPlaying = false;
     }
 
-    public override void Stop()
+    public virtual void Stop()
     {
         Stop(false);
     }
 
-    public override void SetNongameItemsVisible(bool _state)
+    public virtual void SetNongameItemsVisible(bool _state)
     {
         if (isPlaying)
         {
@@ -183,22 +183,22 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void SetSelectedItem(TextGameItem item)
+    public virtual void SetSelectedItem(TextGameItem item)
     {
         selectedItem = item;
     }
 
-    public override TextGameItem GetSelectedItem()
+    public virtual TextGameItem GetSelectedItem()
     {
         return selectedItem;
     }
 
-    public override bool HasSelectedItem()
+    public virtual bool HasSelectedItem()
     {
         return selectedItem != null;
     }
 
-    public override void DoCorrect()
+    public virtual void DoCorrect()
     {
         kTextGameWindow textGameWindow = kService.textGameWindow;
 
@@ -222,7 +222,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void DoWrong()
+    public virtual void DoWrong()
     {
         scoreWrong++;
 
@@ -314,7 +314,7 @@ public class kTextGame : kAsset
         return items;
     }
 
-    public override TextGameItem[] GetAvailableItems()
+    public virtual TextGameItem[] GetAvailableItems()
     {
         return availableItems;
     }
@@ -574,7 +574,7 @@ public class kTextGame : kAsset
         return result;
     }
 
-    public override bool DoCheckButtonWithItem()
+    public virtual bool DoCheckButtonWithItem()
     {
         bool correct = false;
 
@@ -645,7 +645,7 @@ public class kTextGame : kAsset
         return correct;
     }
 
-    public override bool DoCheckItemWithButton()
+    public virtual bool DoCheckItemWithButton()
     {
         bool correct = false;
 
@@ -713,7 +713,7 @@ public class kTextGame : kAsset
         return correct;
     }
 
-    public override void OnText2DClick( object[] @params )
+    public virtual void OnText2DClick( object[] @params )
     {
         if (isPlaying)
         {
@@ -741,7 +741,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void OnText3DClick( object[] @params )
+    public virtual void OnText3DClick( object[] @params )
     {
         if (isPlaying)
         {

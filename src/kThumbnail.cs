@@ -93,7 +93,7 @@ public class kThumbnail : kGUIBase
 		}
 	}
 
-	public override void Show(ThumbnailStruct _thumbnail)
+	public virtual void Show(ThumbnailStruct _thumbnail)
 	{
 		if (!enabled)
 		{
@@ -134,7 +134,7 @@ public class kThumbnail : kGUIBase
 		thumbnail = null;
 	}
 
-	public override ThumbnailStruct GetThumbnail()
+	public virtual ThumbnailStruct GetThumbnail()
 	{
 		return thumbnail;
 	}

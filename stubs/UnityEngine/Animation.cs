@@ -1,5 +1,5 @@
 // Stand-in for the legacy UnityEngine.Animation, AnimationClip, AnimationState and WrapMode (Unity engine, not available here):
-// clips by name; a playing state's time advances each frame by Time.deltaTime * speed and it stops at its length unless it loops. Nothing is animated.
+// clips by name; a playing state's time advances each frame by Time.deltaTime * speed and it stops at its length unless it loops. A clip keeps the curves set on it; nothing is animated.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -15,6 +15,23 @@ namespace UnityEngine
 		public float length { get; set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
+
+		// The curves set on the clip, by object path, component type and property; the clip lasts until its last key, as in Unity.
+		readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			curves[relativePath + "/" + type + "/" + propertyName] = curve;
+			Keyframe[] keys = curve.keys;
+			if (keys.Length > 0) length = Mathf.Max(length, keys[keys.Length - 1].time);
+		}
+
+		// Stand-in only: the curve that was set, or null.
+		public AnimationCurve GetCurve(string relativePath, System.Type type, string propertyName)
+		{
+			AnimationCurve curve;
+			return curves.TryGetValue(relativePath + "/" + type + "/" + propertyName, out curve) ? curve : null;
+		}
 	}
 
 	public sealed class AnimationState

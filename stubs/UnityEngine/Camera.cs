@@ -17,6 +17,7 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
 		// The player settings' path is Forward here.
 		public RenderingPath actualRenderingPath { get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; } }

@@ -11,6 +11,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
 
 		// The world-space box around the collider.
 		public Bounds bounds { get { return WorldBounds(); } }

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.GUISkin (Unity engine, not available here): a set of named styles that the host fills; GetStyle finds a built-in or custom style by name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -34,6 +36,43 @@ namespace UnityEngine
 				foreach (GUIStyle s in customStyles)
 					if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			return null;
+		}
+
+		// Stand-in only: a skin asset as Resources reads it (a .guiskin file in JSON): "name", the built-in styles by their
+		// property name ("window", "button", …) and "customStyles", each style with GUIStyle's property names
+		// (numbers, strings, booleans; a RectOffset as [left, right, top, bottom]).
+		internal static GUISkin FromJson(string text)
+		{
+			var skin = new GUISkin();
+			using (JsonDocument document = JsonDocument.Parse(text))
+				foreach (JsonProperty p in document.RootElement.EnumerateObject())
+				{
+					if (p.Name == "name") skin.name = p.Value.GetString();
+					else if (p.Name == "customStyles") skin.customStyles = p.Value.EnumerateArray().Select(e => StyleFromJson(e, new GUIStyle())).ToArray();
+					else
+					{
+						var property = typeof(GUISkin).GetProperty(p.Name);
+						property.SetValue(skin, StyleFromJson(p.Value, new GUIStyle { name = ((GUIStyle)property.GetValue(skin)).name }));
+					}
+				}
+			return skin;
+		}
+
+		static GUIStyle StyleFromJson(JsonElement element, GUIStyle style)
+		{
+			foreach (JsonProperty p in element.EnumerateObject())
+			{
+				var property = typeof(GUIStyle).GetProperty(p.Name);
+				if (property.PropertyType == typeof(RectOffset))
+				{
+					int[] v = p.Value.EnumerateArray().Select(x => x.GetInt32()).ToArray();
+					property.SetValue(style, new RectOffset(v[0], v[1], v[2], v[3]));
+				}
+				else if (property.PropertyType == typeof(string)) property.SetValue(style, p.Value.GetString());
+				else if (property.PropertyType == typeof(bool)) property.SetValue(style, p.Value.GetBoolean());
+				else property.SetValue(style, Convert.ChangeType(p.Value.GetDouble(), property.PropertyType));
+			}
+			return style;
 		}
 
 		// As FindStyle; a missing name gives Unity's shared error style and a warning (once per name and skin).

@@ -18,6 +18,13 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
+	// The device's gyroscope: the host or a test sets its attitude.
+	public class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Quaternion attitude { get; set; } = Quaternion.identity;
+	}
+
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
@@ -30,6 +37,7 @@ namespace UnityEngine
 		static Touch[] touchList = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
+		public static Gyroscope gyro { get; private set; } = new Gyroscope();
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
@@ -75,6 +83,7 @@ namespace UnityEngine
 			ResetInputAxes();
 			touchList = new Touch[0];
 			mousePosition = Vector3.zero;
+			gyro = new Gyroscope();
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { Set(propertyName, color); }
 		public Color GetColor(string propertyName) { return Get<Color>(propertyName); }
 		public void SetTexture(string propertyName, Texture texture) { Set(propertyName, texture); }
+		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName); }
 		public void SetFloat(string propertyName, float value) { Set(propertyName, value); }
 		public float GetFloat(string propertyName) { return Get<float>(propertyName); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { Set(propertyName + " offset", offset); }

@@ -18,6 +18,8 @@ namespace UnityEngine
 			get { Vector3 p = localPosition; return new Vector2(p.x, p.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
+		// The lower left corner's offset from the anchors (at the parent's pivot, as above).
+		public Vector2 offsetMin { get { return anchoredPosition - new Vector2(pivotField.x * sizeDeltaField.x, pivotField.y * sizeDeltaField.y); } }
 		public Rect rect { get { return new Rect(0f - pivotField.x * sizeDeltaField.x, 0f - pivotField.y * sizeDeltaField.y, sizeDeltaField.x, sizeDeltaField.y); } }
 
 		// Bottom left, top left, top right, bottom right, in world space.

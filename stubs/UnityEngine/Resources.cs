@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources and TextAsset (Unity engine, not available here): reads src/Resources/ and the prefabs that the host registered.
+// Stand-in for UnityEngine.Resources and TextAsset (Unity engine, not available here): reads src/Resources/ (a .guiskin file as a GUISkin) and the prefabs that the host registered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +65,7 @@ namespace UnityEngine
 				tex.LoadImage(bytes);
 				return tex;
 			}
+			if (ext == ".guiskin") return GUISkin.FromJson(Encoding.UTF8.GetString(bytes));
 			return new TextAsset(bytes);
 		}
 

@@ -59,6 +59,31 @@ namespace UnityEngine
 			return list;
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+		// Mip level n: the base pixels averaged over 2^n x 2^n blocks (mips are computed from the base, so only level 0 can be set).
+		public Color32[] GetPixels32(int miplevel)
+		{
+			if (miplevel <= 0) return GetPixels32();
+			int n = 1 << miplevel, w = Math.Max(1, width >> miplevel), h = Math.Max(1, height >> miplevel);
+			var mip = new Color32[w * h];
+			for (int y = 0; y < h; y++)
+				for (int x = 0; x < w; x++)
+				{
+					float r = 0, g = 0, b = 0, a = 0; int count = 0;
+					for (int j = y * n; j < Math.Min(height, (y + 1) * n); j++)
+						for (int i = x * n; i < Math.Min(width, (x + 1) * n); i++) { Color c = pixels[j * width + i]; r += c.r; g += c.g; b += c.b; a += c.a; count++; }
+					mip[y * w + x] = count > 0 ? new Color(r / count, g / count, b / count, a / count) : new Color(0f, 0f, 0f, 0f);
+				}
+			return mip;
+		}
+		public Color[] GetPixels(int miplevel)
+		{
+			Color32[] mip = GetPixels32(miplevel);
+			var list = new Color[mip.Length];
+			for (int i = 0; i < list.Length; i++) list[i] = mip[i];
+			return list;
+		}
+		public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) SetPixels(colors); }
+		public void SetPixels32(Color32[] colors, int miplevel) { if (miplevel == 0) SetPixels32(colors); }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }

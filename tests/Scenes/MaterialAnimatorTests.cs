@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes.md job 25: the material animator writes its animated curve values into the renderer's materials each frame.
+// scenes.md jobs 23-25: the material animators write their animated values into the renderer's materials each frame.
 public class MaterialAnimatorTests : SceneTest
 {
 	[Theory]
@@ -41,5 +41,48 @@ public class MaterialAnimatorTests : SceneTest
 		Assert.Equal(new Vector2(0.25f, 0.5f), material.GetTextureOffset("_MainTex"));
 		Assert.Equal(0.7f, material.GetFloat("_Blend"));
 		Assert.False(material.HasProperty("_Off"));
+	}
+	// Job 25: the blend phase picks the two neighbouring maps of the sequence and the blend between them.
+	[Fact]
+	public void MegaLerpBlendsNeighbouringMaps()
+	{
+		GameObject quad = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		quad.SetActive(false);
+		MegaLerp lerp = quad.AddComponent<MegaLerp>();
+		Texture2D[] maps = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		Texture2D[] normals = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		lerp.diffuseMaps = maps;
+		lerp.normalMaps = normals;
+		lerp.useNormalMaps = true;
+		lerp.lerpPhase = 2.25f;
+		quad.SetActive(true);
+		Frames(1);
+
+		Material material = quad.GetComponent<Renderer>().sharedMaterial;
+		Assert.Same(maps[1], material.GetTexture("_Texture1"));
+		Assert.Same(maps[2], material.GetTexture("_Texture2"));
+		Assert.Equal(0.25f, material.GetFloat("_Blend"));
+		Assert.Same(normals[2], material.GetTexture("_BumpMap2"));
+	}
+
+	// Job 24: every material of the object and its children takes the colour lerped by the distance between two objects.
+	[Fact]
+	public void ColourFollowsTheDistanceOfTwoObjects()
+	{
+		GameObject parent = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		GameObject child = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		child.transform.parent = parent.transform;
+		Transform b = Make("b").transform;
+		b.position = new Vector3(0f, 30f, 0f);
+		LerpColorByObjectsDistance lerp = parent.AddComponent<LerpColorByObjectsDistance>();
+		lerp.transformA = Make("a").transform;
+		lerp.transformB = b;
+		lerp.minDistance = 10f;
+		lerp.maxDistance = 50f;
+		lerp.includeChildren = true;
+		Frames(1);
+
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), parent.GetComponent<Renderer>().material.color);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), child.GetComponent<Renderer>().material.color);
 	}
 }

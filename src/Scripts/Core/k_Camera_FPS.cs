@@ -107,7 +107,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override void SetVRWalkIconLayer() {
+	public virtual void SetVRWalkIconLayer() {
 		if(autoWalkIconObject!=null) {
 			int layer = GetFirstCullingLayer();
 			autoWalkIconObject.layer = layer<=-1? gameObject.layer : layer;
@@ -512,7 +512,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override Vector2 GetTouchRotation(Touch touch, bool weightPosition) {
+	public virtual Vector2 GetTouchRotation(Touch touch, bool weightPosition) {
 		
 		float factor = 1f;
 		
@@ -563,7 +563,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override void SetVirtualJoystickEnabled(bool _enabled) {
+	public virtual void SetVirtualJoystickEnabled(bool _enabled) {
 		
 		if(_enabled && !kService.virtualJoystick.IsAttached() && !kGlobals.split)
 			kService.virtualJoystick.AttachToCamera(this);
@@ -572,7 +572,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override void SetFpsClickArrowEnabled(bool _enabled) {
+	public virtual void SetFpsClickArrowEnabled(bool _enabled) {
 		
 		if(_enabled && !kService.fpsClickArrow.IsAttached())
 			kService.fpsClickArrow.AttachToCamera(this);
@@ -581,20 +581,20 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override Vector2 GetDesiredRotation() {
+	public virtual Vector2 GetDesiredRotation() {
 		return new Vector2(desiredRotationX, desiredRotationY);
 	}
 	
-	public override void SetDesiredRotation(Vector2 _desiredRotation) {
+	public virtual void SetDesiredRotation(Vector2 _desiredRotation) {
 		desiredRotationX = _desiredRotation.x;
 		desiredRotationY = _desiredRotation.y;
 	}
 	
-	public override void SetIgnoreLayer(LayerMask _ignoreLayer) {
+	public virtual void SetIgnoreLayer(LayerMask _ignoreLayer) {
 		ignoreLayer = _ignoreLayer;
 	}
 	
-	public override void WalkTo(Vector3 position) {
+	public virtual void WalkTo(Vector3 position) {
 		if(!isFlying && !isFading && !freezed && controller && controller.gameObject.activeInHierarchy) {
 			walkingStruct.Reset();
 			walkingStruct.fromPosition = controller.transform.position;
@@ -606,7 +606,7 @@ public class kCameraFirstPerson : kCameraControl {
 		}
 	}
 	
-	public override void StopWalking(bool hideArrowWithFading) {
+	public virtual void StopWalking(bool hideArrowWithFading) {
 		if(isWalking) {
 			isWalking = false;
 			walkingStruct.Reset();
@@ -617,15 +617,15 @@ public class kCameraFirstPerson : kCameraControl {
 		}
 	}
 	
-	public override void StopWalking() {
+	public virtual void StopWalking() {
 		StopWalking(false);
 	}
 	
-	public override bool IsWalking() {
+	public virtual bool IsWalking() {
 		return isWalking;
 	}
 	
-	public override void UpdateLocalEulerAngles() {
+	public virtual void UpdateLocalEulerAngles() {
 		
 		currentRotationX = (transform.localEulerAngles.y - permanentOriginals.cameraTransform.localEulerAngles.y) % 360;
 		
@@ -666,7 +666,7 @@ public class kCameraFirstPerson : kCameraControl {
 		base.UpdateCameraOriginals();
 	}
 	
-	public override void SetCharacterControllerEnabled(bool _enabled) {
+	public virtual void SetCharacterControllerEnabled(bool _enabled) {
 		if(controller != null) controller.enabled = _enabled;
 	}
 	
@@ -688,7 +688,7 @@ public class kCameraFirstPerson : kCameraControl {
 		return (offset != 0 ? v1 + (v2 - v1).normalized * -offset : v1);
 	}
 	
-	public override void OnJoystickMoveTurn(params object[] par) {
+	public virtual void OnJoystickMoveTurn(params object[] par) {
 		
 		externalMove.y = (float)par[0];
 		externalTurn.x = (float)par[1];
@@ -697,7 +697,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override void OnJoystickMoveTurn(Vector2 _move, Vector2 _turn) {
+	public virtual void OnJoystickMoveTurn(Vector2 _move, Vector2 _turn) {
 		
 		externalMove = _move;
 		externalTurn = _turn;
@@ -706,7 +706,7 @@ public class kCameraFirstPerson : kCameraControl {
 		
 	}
 	
-	public override void OnCameraChanged(params object[] par) {
+	public virtual void OnCameraChanged(params object[] par) {
 		
 		kCameraControl oldCamera = par[0] as kCameraControl;
 		kCameraControl newCamera = par[1] as kCameraControl;

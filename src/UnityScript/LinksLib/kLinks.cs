@@ -88,7 +88,7 @@ public class kLinks : kAsset {
 	}
 
 	// A linkek betöltése
-	public override void LoadLinks() {
+	public virtual void LoadLinks() {
 		if (kJson.JsonContainsKey(kData.dbinit, "links")) {
 			foreach (KeyValuePair<string, JsonData> value in (IEnumerable)kData.dbinit["links"]) {
 
@@ -112,7 +112,7 @@ public class kLinks : kAsset {
 	}
 
 	// Visszadja, hogy egy szöveghez tartozik-e link
-	public override bool HasLink(string _translationId) {
+	public virtual bool HasLink(string _translationId) {
 		bool value = false;
 
 		for (int i = 0; i < linkTexts.Length; i++) {
@@ -126,7 +126,7 @@ public class kLinks : kAsset {
 	}
 
 	// Megnyitja a szöveghez tartozó linket
-	public override void OpenLink(string _translationId) {
+	public virtual void OpenLink(string _translationId) {
 		for (int i = 0; i < linkTexts.Length; i++) {
 			if (kUtils.StringsEqual(_translationId, linkTexts[i].translationId)) {
 				DoOpenLink(linkTexts[i].links[0]);
@@ -135,14 +135,14 @@ public class kLinks : kAsset {
 	}
 
 	// Megnyitja a gombhoz tartozó linket
-	public override void OpenLink(ControlButtonStruct _button) {
+	public virtual void OpenLink(ControlButtonStruct _button) {
 		for (int i = 0; i < linkTexts.Length; i++) {
 			if (kUtils.StringsEqual(_button.id, linkTexts[i].translationId)) {
 				DoOpenLink(linkTexts[i].links[0]);
 			}
 		}
 	}
-	public override void OpenLink(object[] _params) {
+	public virtual void OpenLink(object[] _params) {
 		string _translationId = (string)_params[0];
 		for (int i = 0; i < linkTexts.Length; i++) {
 			if (kUtils.StringsEqual(_translationId, linkTexts[i].translationId)) {
@@ -152,7 +152,7 @@ public class kLinks : kAsset {
 	}
 
 	// Elvégzi a link nyitását
-	public override void DoOpenLink(LinkStruct _link) {
+	public virtual void DoOpenLink(LinkStruct _link) {
 		switch (_link.type) {
 			case LinkType.Scene3D:
 				RelatedStruct related = new RelatedStruct();
@@ -169,7 +169,7 @@ public class kLinks : kAsset {
 	}
 
 	// Visszaadja, hogy egy jelenethez melyik szöveg tartozik
-	public override string GetLinkIdBySceneId(string _sceneId) {
+	public virtual string GetLinkIdBySceneId(string _sceneId) {
 		string value = String.Empty;
 
 		for (int i = 0; i < linkTexts.Length; i++) {
@@ -186,7 +186,7 @@ public class kLinks : kAsset {
 	}
 
 	// A link ablak láthatóságának visszadása
-	public override bool GetVisible() {
+	public virtual bool GetVisible() {
 		return kGlobals.linksVisible;
 	}
 

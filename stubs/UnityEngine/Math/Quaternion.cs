@@ -146,6 +146,12 @@ namespace UnityEngine
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
 
+		// Unity's tolerance: equal when the two turn (almost) the same way.
+		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1e-06f;
+		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+		public override bool Equals(object other) => other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
+		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0}, {3:0.0})", x, y, z, w);
 	}
 }

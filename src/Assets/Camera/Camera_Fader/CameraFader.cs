@@ -281,6 +281,7 @@ public class CameraFader : MonoBehaviour{
 	}
 	
 	public IEnumerator DestroyTemporaryCamera(){
+		kCameraControl temporaryCamera = this.temporaryCamera;
 		if( temporaryCamera ) {
 			yield return new WaitForEndOfFrame();
 			temporaryCamera.GetComponent<Camera>().enabled = false;

@@ -56,7 +56,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override kWindowDialog GetWindowDialog(string _windowId)
+	public virtual kWindowDialog GetWindowDialog(string _windowId)
 	{
 		for (int num = 0; num < windowDialogs.Length; num++)
 		{
@@ -68,7 +68,7 @@ public class kWindowDialogManager : kAsset
 		return null;
 	}
 
-	public override void ShowGalvodexFreeLimitReachedDialog(string _limitResetDate, string _premiumUrl)
+	public virtual void ShowGalvodexFreeLimitReachedDialog(string _limitResetDate, string _premiumUrl)
 	{
 		if (!galvodexFreeLimitReachedDialog)
 		{
@@ -94,7 +94,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowGalvodexOpenPremiumContentDialog(object[] _params, int _remaining, string _premiumUrl, SceneOpenMode _openMode)
+	public virtual void ShowGalvodexOpenPremiumContentDialog(object[] _params, int _remaining, string _premiumUrl, SceneOpenMode _openMode)
 	{
 		if (!galvodexOpenPremiumContentDialog)
 		{
@@ -133,7 +133,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowGalvodexRegisterNewAccountDialog(object[] _params, SceneOpenMode _openMode)
+	public virtual void ShowGalvodexRegisterNewAccountDialog(object[] _params, SceneOpenMode _openMode)
 	{
 		if (!galvodexRegisterNewAccountDialog)
 		{
@@ -154,7 +154,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowNarrationLoadingDialog(kAnimationPlayer _narrAnimPlayer)
+	public virtual void ShowNarrationLoadingDialog(kAnimationPlayer _narrAnimPlayer)
 	{
 		narrAnimPlayer = _narrAnimPlayer;
 		if (!narrationLoadingDialog)
@@ -172,7 +172,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowQuitWindowDialog()
+	public virtual void ShowQuitWindowDialog()
 	{
 		if (!quitDialog)
 		{
@@ -188,7 +188,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowBackToMenu3DWindowDialog()
+	public virtual void ShowBackToMenu3DWindowDialog()
 	{
 		if (!backToMenu3DDialog)
 		{
@@ -204,7 +204,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowNavigateToMenu3DDialog()
+	public virtual void ShowNavigateToMenu3DDialog()
 	{
 		if (!navigateToMenu3DDialog)
 		{
@@ -220,12 +220,12 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowOpenRelatedDialog(RelatedStruct _related)
+	public virtual void ShowOpenRelatedDialog(RelatedStruct _related)
 	{
 		ShowOpenRelatedDialog(_related, string.Empty);
 	}
 
-	public override void ShowOpenRelatedDialog(RelatedStruct _related, string _startButton)
+	public virtual void ShowOpenRelatedDialog(RelatedStruct _related, string _startButton)
 	{
 		related = _related;
 		relatedStartButton = _startButton;
@@ -243,7 +243,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void HideOpenRelatedDialog()
+	public virtual void HideOpenRelatedDialog()
 	{
 		if ((UnityEngine.Object)openRelatedDialog != (UnityEngine.Object)null)
 		{
@@ -251,7 +251,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowLoadFailedDialog()
+	public virtual void ShowLoadFailedDialog()
 	{
 		if ((UnityEngine.Object)loadFailedDialog == (UnityEngine.Object)null)
 		{
@@ -272,7 +272,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowAccessForbiddenDialog()
+	public virtual void ShowAccessForbiddenDialog()
 	{
 		if (!accessForbiddenDialog)
 		{
@@ -288,7 +288,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowUnknownErrorContactDialog()
+	public virtual void ShowUnknownErrorContactDialog()
 	{
 		if (!unknownErrorContactDialog)
 		{
@@ -304,7 +304,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowBigScreenDialog()
+	public virtual void ShowBigScreenDialog()
 	{
 		if (!bigScreenDialog)
 		{
@@ -321,7 +321,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowBigScreenBookLicenceDialog()
+	public virtual void ShowBigScreenBookLicenceDialog()
 	{
 		if (!bigScreenBookLicenceDialog)
 		{
@@ -338,7 +338,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowBigScreenStudentDialog()
+	public virtual void ShowBigScreenStudentDialog()
 	{
 		if (!bigScreenStudentDialog)
 		{
@@ -355,7 +355,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ShowBigScreenFreeUserDialog()
+	public virtual void ShowBigScreenFreeUserDialog()
 	{
 		if (!bigScreenFreeUserDialog)
 		{
@@ -372,7 +372,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ProcessButtonPress(kWindowDialog dialog, string button)
+	public virtual void ProcessButtonPress(kWindowDialog dialog, string button)
 	{
 		if ((UnityEngine.Object)dialog == (UnityEngine.Object)quitDialog)
 		{
@@ -550,7 +550,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void OnControlButtonClick(object[] _params)
+	public virtual void OnControlButtonClick(object[] _params)
 	{
 		if (initialized && (UnityEngine.Object)narrationLoadingDialog != (UnityEngine.Object)null)
 		{
@@ -558,7 +558,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void OnLanguageChanged(object[] _params)
+	public virtual void OnLanguageChanged(object[] _params)
 	{
 		if (initialized)
 		{
@@ -689,7 +689,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void ExecuteQueuedSceneStartRequest()
+	public virtual void ExecuteQueuedSceneStartRequest()
 	{
 		switch (premiumOpenMode)
 		{
@@ -708,7 +708,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void OnApplicationFocus(bool hasFocus)
+	public virtual void OnApplicationFocus(bool hasFocus)
 	{
 		if (hasFocus && waitForFocusRegisterDialog)
 		{
@@ -716,7 +716,7 @@ public class kWindowDialogManager : kAsset
 		}
 	}
 
-	public override void OnWindowDialogClosed(object[] _params)
+	public virtual void OnWindowDialogClosed(object[] _params)
 	{
 		string text = (string)RuntimeServices.Coerce(_params[0], typeof(string));
 		if (kUtils.StringsEqual(text, kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT))

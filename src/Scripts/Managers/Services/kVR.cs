@@ -87,7 +87,7 @@ public class kVR : kAsset
 		vrWarningCanvasGroup.blocksRaycasts = (vrWarningCanvasGroup.alpha > 0);
 	}
 
-	public override void ActivateVRMode()
+	public virtual void ActivateVRMode()
 	{
 		int i = default(int);
 
@@ -119,7 +119,7 @@ public class kVR : kAsset
 
 	}
 
-	public override void DeactivateVRMode()
+	public virtual void DeactivateVRMode()
 	{
 		//enable virtual joystick if first person
 		if (k.cameraManager.GetCurrentCamera() as kCameraFirstPerson != null)
@@ -132,41 +132,41 @@ public class kVR : kAsset
 		HideHelp();
 	}
 
-	public override void ShowHelp()
+	public virtual void ShowHelp()
 	{
 		vrHelpFadingState = OnScreenHelpFadingState.FadingIn;
 		kGlobals.vr = true;
 	}
 
-	public override void HideHelp()
+	public virtual void HideHelp()
 	{
 		vrHelpFadingState = OnScreenHelpFadingState.FadingOut;
 	}
 
-	public override void ShowWarning()
+	public virtual void ShowWarning()
 	{
 		PlayerPrefs.SetInt(kConstants.VR_WARNING_ACCEPTED, 0);
 		vrWarningFadingState = OnScreenHelpFadingState.FadingIn;
 	}
 
-	public override void HideWarning()
+	public virtual void HideWarning()
 	{
 		HideWarning(true);
 	}
 
-	public override void HideWarning(bool _showHelp)
+	public virtual void HideWarning(bool _showHelp)
 	{
 		vrWarningFadingState = OnScreenHelpFadingState.FadingOut;
 		if (_showHelp) ShowHelp();
 	}
 
-	public override void AcceptWarning()
+	public virtual void AcceptWarning()
 	{
 		PlayerPrefs.SetInt(kConstants.VR_WARNING_ACCEPTED, 1);
 		HideWarning();
 	}
 
-	public override void OnVRHelpHidden()
+	public virtual void OnVRHelpHidden()
 	{
 		if (kGlobals.fullScreen)
 		{
@@ -175,7 +175,7 @@ public class kVR : kAsset
 		}
 	}
 
-	public override void OnFullScreen(object[] @params)
+	public virtual void OnFullScreen(object[] @params)
 	{
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(@params[0]))
 			k.control.SetVR(false);

@@ -216,7 +216,7 @@ public class SlideshowManager : MonoBehaviour
 		{
 			if(transitionData.active)
 			{
-				if(i != imageQueue[transitionData.indexFrom] && i != imageQueue[transitionData.indexTo])
+				if(i != transitionData.indexFrom && i != transitionData.indexTo)
 				{
 					float inactiveAlpha = 0;
 					

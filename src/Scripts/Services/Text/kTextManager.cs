@@ -1941,13 +1941,13 @@ public class kTextManager : kAsset
 
     public void OnCameraChanged(params object[] @params)
     {
-        object firstParam = @params[0];
+        object firstParam = @params[1];
         if (!(firstParam is kCameraControl))
         {
             firstParam = RuntimeServices.Coerce(firstParam, typeof(kCameraControl));
         }
         kCameraControl cam = (kCameraControl)firstParam;
-        object secondParam = @params[1];
+        object secondParam = @params[0];
         if (!(secondParam is kCameraControl))
         {
             secondParam = RuntimeServices.Coerce(secondParam, typeof(kCameraControl));

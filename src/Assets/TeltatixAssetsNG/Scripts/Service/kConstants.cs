@@ -98,6 +98,10 @@ public static class kConstants
 	public const string SKIN_TEXTURES_TEXT2D = "Skins/Text2D";
 	public const string SKIN_TEXTURES_TEXT3D = "Skins/Text3D";
 	public const string SKIN_GUI_SUBMENU_ICONS = "Skins/Submenu Icons";
+	public const string SKIN_GUI = "Skins/GUI";
+	public const string SKIN_GUI_LANGUAGE_ICONS = "Skins/Language Icons";
+	public const string SKIN_GUI_SKIN = " GUISkin";
+	public const string SKIN_LANGUAGE_ICON = " Language Icon";
 	public const string TEXT2D_BG_COLORED = " Text2D Background Colored";
 	public const string TEXT2D_BG_GREY = " Text2D Background Grey";
 	public const string TEXT2D_BG_SELECTED_NORMAL = " Text2D Background Selected Normal";

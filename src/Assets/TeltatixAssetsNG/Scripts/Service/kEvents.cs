@@ -89,6 +89,17 @@ public class kEvents : kAsset
 	public virtual void DoReady() { Send("OnReady"); }
 	public virtual void DoExternalApplicationQuit(ApplicationQuitEvent _event) { Send("OnExternalApplicationQuit", _event); }
 	public virtual void DoCustomEvent(string _event, object[] _params) { Send(_event, _params); }
+	public virtual void DoSkinChanged() { Send("OnSkinChanged"); }
+	public virtual void DoWindowDialogClosed(string _windowId) { Send("OnWindowDialogClosed", _windowId); }
+	public virtual void DoControlButtonClick(ControlButtonStruct _button) { Send("OnControlButtonClick", _button); }
+	public virtual void DoContrastChanged(float _contrast) { Send("OnContrastChanged", _contrast); }
+	public virtual void DoThumbnailShow(ThumbnailStruct _thumbnail) { Send("OnThumbnailShow", _thumbnail); }
+	public virtual void DoThumbnailHide(ThumbnailStruct _thumbnail) { Send("OnThumbnailHide", _thumbnail); }
+	public virtual void DoExecuteMenu3D() { Send("OnExecuteMenu3D"); }
+	public virtual void DoExecuteRelated(RelatedStruct _related) { Send("OnExecuteRelated", _related, string.Empty); }
+	public virtual void DoExecuteRelated(RelatedStruct _related, string _startButton) { Send("OnExecuteRelated", _related, _startButton); }
+	public virtual void DoOpenRelatedDialogClosed(string _relatedId) { Send("OnOpenRelatedDialogClosed", _relatedId); }
+	public virtual void DoScreenshotTaken() { Send("OnScreenshotTaken"); }
 
 	// Data
 	public virtual void DoDataLoaded() { Send("OnDataLoaded"); }
@@ -103,6 +114,11 @@ public class kEvents : kAsset
 	public virtual void DoSetAnaglyph(bool _state) { Send("OnSetAnaglyph", _state); }
 	public virtual void DoPerformanceLevelChanged(PerformanceLevel _level) { Send("OnPerformanceLevelChanged", _level); }
 
+	// Cameras
+	public virtual void DoBeforeCameraChange(kCameraControl _fromCamera, kCameraControl _toCamera, CameraChangeMethod _method, FlyingStruct _flyingStruct, FadingStruct _fadingStruct) { Send("OnBeforeCameraChange", _fromCamera, _toCamera, _method, _flyingStruct, _fadingStruct); }
+	public virtual void DoCameraChanged(kCameraControl _fromCamera, kCameraControl _toCamera, CameraChangeMethod _method, FlyingStruct _flyingStruct, FadingStruct _fadingStruct) { Send("OnCameraChanged", _fromCamera, _toCamera, _method, _flyingStruct, _fadingStruct); }
+	public virtual void DoCameraZoom(float _value, float _normalizedValue) { Send("OnCameraZoom", _value, _normalizedValue); }
+
 	// Screen
 	public virtual void DoScreenResize(VirtualScreenRect _rect, int _width, int _height, bool _physical) { Send("OnScreenResize", _rect, _width, _height, _physical); }
 	public virtual void DoScreenOrientationChanged(ScreenOrientation _previous, ScreenOrientation _orientation) { Send("OnScreenOrientationChanged", _previous, _orientation); }
@@ -113,4 +129,12 @@ public class kEvents : kAsset
 	public virtual void DoPointerMoved() { Send("OnPointerMoved"); }
 	public virtual void DoLongClicked(ClickPosition _position) { Send("OnLongClicked", _position); }
 	public virtual void DoDoubleClicked(ClickPosition _position) { Send("OnDoubleClicked", _position); }
+
+	// Texts
+	public virtual void DoText2DClick(kText2D _text, TextRegion _region) { Send("OnText2DClick", _text, _region); }
+	public virtual void DoText3DClick(kText3D _text, TextRegion _region) { Send("OnText3DClick", _text, _region); }
+	public virtual void DoText2DDoubleClick(kText2D _text, TextRegion _region) { Send("OnText2DDoubleClick", _text, _region); }
+	public virtual void DoText3DDoubleClick(kText3D _text, TextRegion _region) { Send("OnText3DDoubleClick", _text, _region); }
+	public virtual void DoTextModeChanged(TextMode _textMode) { Send("OnTextModeChanged", _textMode); }
+	public virtual void DoRelativeFontSizeChanged(float _relativeFontSize) { Send("OnRelativeFontSizeChanged", _relativeFontSize); }
 }

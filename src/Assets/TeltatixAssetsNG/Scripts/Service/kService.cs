@@ -46,6 +46,42 @@ public class kService : kAsset
 	public static kTemporary temporary;
 	public static kGlobals globals;
 	public static kUtils utils;
+	public static kData data;
+	public static kControl control;
+	public static kScreen screen;
+	public static kPerformance performance;
+	public static kFPS fps;
+	public static kSkinManager skinManager;
+	public static kPageManager pageManager;
+	public static kToolBar toolBar;
+	public static kControlBar controlBar;
+	public static kControlButtons controlButtons;
+	public static kMenuButtonBar menuButtonBar;
+	public static kPopupMenu popupMenu;
+	public static kContrastBar contrastBar;
+	public static kZoomBar zoomBar;
+	public static kSubmenu submenu;
+	public static kGUIManager guiManager;
+	public static kWindowManager windowManager;
+	public static kWindowDialogManager windowDialogManager;
+	public static kInfoPage infoPage;
+	public static kExportPage exportPage;
+	public static kContrast contrast;
+	public static kZoom zoom;
+	public static kMenuButton menuButton;
+	public static kScreenshotTool screenshotTool;
+	public static kDrawTool drawTool;
+	public static JsonDataConverter jsonDataConverter;
+	public static kCameraManager cameraManager;
+	public static kVirtualJoystick virtualJoystick;
+	public static kFpsClickArrow fpsClickArrow;
+	public static kAnaglyph anaglyph;
+	public static kTextManager textManager;
+	public static kTextGame textGame;
+	public static kTextGameWindow textGameWindow;
+	public static kTextHint textHint;
+	public static kLinks links;
+	public static kInput input;
 
 	public ServiceStartAction startAction = ServiceStartAction.Start;
 	public ServiceQuitAction quitAction = ServiceQuitAction.QuitImmediatelly;
@@ -110,6 +146,13 @@ public class kService : kAsset
 				return false;
 
 		return true;
+	}
+
+
+	// GetOriginalCamera: the camera that the scene started with
+	public virtual kCameraControl GetOriginalCamera()
+	{
+		return cameraManager ? cameraManager.GetOriginalCamera() : null;
 	}
 
 

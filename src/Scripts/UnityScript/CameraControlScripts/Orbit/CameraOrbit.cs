@@ -305,7 +305,7 @@ public class kCameraOrbit : kCameraControl
 		vrFieldOfView = kConstants.CAMERA_VR_FOV_ORBIT;
 		if (zoomTarget != null) lastZoomTargetPosition = zoomTarget.position;
 	}
-	public override void CreateRotationTargetAxis()
+	public virtual void CreateRotationTargetAxis()
 	{
 		if (rotationTarget != null)
 		{
@@ -356,11 +356,11 @@ public class kCameraOrbit : kCameraControl
 	{
 		base.Start();
 	}
-	public override void UseCameraOrbitControlStateData(CameraOrbitControlStateData _cameraOrbitControlStateData)
+	public virtual void UseCameraOrbitControlStateData(CameraOrbitControlStateData _cameraOrbitControlStateData)
 	{
 		UseCameraOrbitControlStateData(_cameraOrbitControlStateData, true, true);
 	}
-	public override void UseCameraOrbitControlStateData(CameraOrbitControlStateData _cameraOrbitControlStateData, bool useRotation, bool useZoom)
+	public virtual void UseCameraOrbitControlStateData(CameraOrbitControlStateData _cameraOrbitControlStateData, bool useRotation, bool useZoom)
 	{
 		if (useRotation)
 		{
@@ -374,11 +374,11 @@ public class kCameraOrbit : kCameraControl
 			desiredOrthographicSize = _cameraOrbitControlStateData.desiredOrthographicSize;
 		}
 	}
-	public override bool CameraOrbitControlStateIsSet(CameraOrbitControlStateData _cameraOrbitControlStateData)
+	public virtual bool CameraOrbitControlStateIsSet(CameraOrbitControlStateData _cameraOrbitControlStateData)
 	{
 		return (!(desiredX == _cameraOrbitControlStateData.desiredX && desiredY == _cameraOrbitControlStateData.desiredY && desiredDistance == _cameraOrbitControlStateData.desiredDistance && desiredFieldOfView == _cameraOrbitControlStateData.desiredFieldOfView && desiredOrthographicSize == _cameraOrbitControlStateData.desiredOrthographicSize)? 0 : 1) != 0;
 	}
-	public override void SetSoftZoomPositionMinimum(float _softZoomPositionMinimum)
+	public virtual void SetSoftZoomPositionMinimum(float _softZoomPositionMinimum)
 	{
 		softZoomPositionMinimum = _softZoomPositionMinimum;
 		if (softZoomPositionMinimum != 0)
@@ -388,7 +388,7 @@ public class kCameraOrbit : kCameraControl
 		}
 		softZoomOriginalsSet = false;
 	}
-	public override void SetSoftZoomPositionMaximum(float _softZoomPositionMaximum)
+	public virtual void SetSoftZoomPositionMaximum(float _softZoomPositionMaximum)
 	{
 		softZoomPositionMaximum = _softZoomPositionMaximum;
 		if (softZoomPositionMaximum != 0)
@@ -398,35 +398,35 @@ public class kCameraOrbit : kCameraControl
 		}
 		softZoomOriginalsSet = false;
 	}
-	public override void SetNormalizedZoomSpeed(float _normalizedZoomSpeed)
+	public virtual void SetNormalizedZoomSpeed(float _normalizedZoomSpeed)
 	{
 		normalizedZoomSpeed = _normalizedZoomSpeed;
 		softZoomOriginalsSet = false;
 	}
-	public override void SetSoftZoomDamping(float _softZoomDamping)
+	public virtual void SetSoftZoomDamping(float _softZoomDamping)
 	{
 		softZoomDamping = _softZoomDamping;
 		softZoomOriginalsSet = false;
 	}
-	public override void SetSoftZoomFOVMinimum(float _softZoomFOVMinimum)
+	public virtual void SetSoftZoomFOVMinimum(float _softZoomFOVMinimum)
 	{
 		softZoomFOVMinimum = _softZoomFOVMinimum;
 		softZoomOriginalsSet = false;
 	}
-	public override void SetSoftZoomFOVMaximum(float _softZoomFOVMaximum)
+	public virtual void SetSoftZoomFOVMaximum(float _softZoomFOVMaximum)
 	{
 		softZoomFOVMaximum = _softZoomFOVMaximum;
 		softZoomOriginalsSet = false;
 	}
-	public override float GetSoftZoomFOVMinimum()
+	public virtual float GetSoftZoomFOVMinimum()
 	{
 		return softZoomFOVMinimum;
 	}
-	public override float GetSoftZoomFOVMaximum()
+	public virtual float GetSoftZoomFOVMaximum()
 	{
 		return softZoomFOVMaximum;
 	}
-	public override void UpdateSoftZoomLimits()
+	public virtual void UpdateSoftZoomLimits()
 	{
 		if (zoomMethod == ZoomMethod.Position && !isFlying && !freezed && !(softZoomFOVMinimum <= 0) && !(softZoomFOVMaximum <= 0))
 		{
@@ -467,7 +467,7 @@ public class kCameraOrbit : kCameraControl
 			}
 		}
 	}
-	public override void SetLinearTangents(Keyframe[] keys)
+	public virtual void SetLinearTangents(Keyframe[] keys)
 	{
 		var index = default(int);
 		var previousPoint = default(Vector2);
@@ -980,7 +980,7 @@ public class kCameraOrbit : kCameraControl
 			ApplyCameraAngleOffset();
 		}
 	}
-	public override void SetRotationY(float _speed, float _yMinNorm, float _yMaxNorm)
+	public virtual void SetRotationY(float _speed, float _yMinNorm, float _yMaxNorm)
 	{
 		if (rotationDirectionVertical == RotationDirectionVertical.None)
 		{
@@ -990,7 +990,7 @@ public class kCameraOrbit : kCameraControl
 		rotationYMinNorm = _yMinNorm;
 		rotationYMaxNorm = _yMaxNorm;
 	}
-	public override float GetZoom()
+	public virtual float GetZoom()
 	{
 		var zoomValue = 0f;
 		ZoomMethod method = zoomMethod;
@@ -1008,7 +1008,7 @@ public class kCameraOrbit : kCameraControl
 		}
 		return zoomValue;
 	}
-	public override void SetZoom(float _zoom)
+	public virtual void SetZoom(float _zoom)
 	{
 		ZoomMethod method = zoomMethod;
 		if (method == ZoomMethod.Position)
@@ -1037,7 +1037,7 @@ public class kCameraOrbit : kCameraControl
 		}
 		return touch.deltaPosition*weight;
 	}
-	public override void SwitchRotationDirection()
+	public virtual void SwitchRotationDirection()
 	{
 		if (rotationDirection == RotationDirection.Clockwise)
 		{
@@ -1057,7 +1057,7 @@ public class kCameraOrbit : kCameraControl
 		desiredFieldOfViewOverflow = desiredFieldOfView;
 		desiredOrthographicSizeOverflow = desiredOrthographicSize;
 	}
-	public override void UpdateZoomOverflow()
+	public virtual void UpdateZoomOverflow()
 	{
 		ZoomMethod method = zoomMethod;
 		if (method == ZoomMethod.Position)
@@ -1073,7 +1073,7 @@ public class kCameraOrbit : kCameraControl
 			desiredOrthographicSizeOverflow = UpdateZoomOverflow(desiredOrthographicSizeOverflow, desiredOrthographicSize, zoomOrthographicMaximum, zoomOrthographicMinimum, zoomOrthographicMaximum, zoomOrthographicMinimum);
 		}
 	}
-	public override void GetCurrentZoomValues()
+	public virtual void GetCurrentZoomValues()
 	{
 		ZoomMethod method = zoomMethod;
 		if (method == ZoomMethod.Position)
@@ -1188,93 +1188,93 @@ public class kCameraOrbit : kCameraControl
 		}
 		ResetZoomOverflow();
 	}
-	public override Vector2 GetPosition(bool desired)
+	public virtual Vector2 GetPosition(bool desired)
 	{
 		return (((!desired)? new Vector2(currentX, currentY) : new Vector2(desiredX, desiredY)));
 	}
-	public override float GetTargetDistance(bool desired)
+	public virtual float GetTargetDistance(bool desired)
 	{
 		return ((!desired)? currentDistance : desiredDistance);
 	}
-	public override void SetTargetDistanceNormalized(float _zoom)
+	public virtual void SetTargetDistanceNormalized(float _zoom)
 	{
 		desiredDistance = zoomPositionMinimum + (zoomPositionMaximum - zoomPositionMinimum)*_zoom;
 		desiredDistanceOverflow = desiredDistance;
 		UpdateDesiredDistancePercentage();
 	}
-	public override float GetTargetDistanceNormalized(bool desired)
+	public virtual float GetTargetDistanceNormalized(bool desired)
 	{
 		return (((kUtils.NormalizeMinMax(((!desired)? currentDistance : desiredDistance), zoomPositionMinimum, zoomPositionMaximum))));
 	}
-	public override float GetFieldOfView(bool desired)
+	public virtual float GetFieldOfView(bool desired)
 	{
 		return ((!desired)? currentFieldOfView : desiredFieldOfView);
 	}
-	public override float GetYProgress()
+	public virtual float GetYProgress()
 	{
 		return (((desiredY - absOrbitMinimumY)/(absOrbitMaximumY - absOrbitMinimumY)));
 	}
-	public override float GetAbsOrbitMinimumY()
+	public virtual float GetAbsOrbitMinimumY()
 	{
 		return absOrbitMinimumY;
 	}
-	public override float GetAbsOrbitMinimumX()
+	public virtual float GetAbsOrbitMinimumX()
 	{
 		return absOrbitMinimumX;
 	}
-	public override float GetAbsOrbitMaximumY()
+	public virtual float GetAbsOrbitMaximumY()
 	{
 		return absOrbitMaximumY;
 	}
-	public override float GetAbsOrbitMaximumX()
+	public virtual float GetAbsOrbitMaximumX()
 	{
 		return absOrbitMaximumX;
 	}
-	public override void SetFieldOfViewNormalized(float _zoom)
+	public virtual void SetFieldOfViewNormalized(float _zoom)
 	{
 		desiredFieldOfView = zoomFieldOfViewMinimum + (zoomFieldOfViewMaximum - zoomFieldOfViewMinimum)*_zoom;
 	}
-	public override float GetFieldOfViewNormalized(bool desired)
+	public virtual float GetFieldOfViewNormalized(bool desired)
 	{
 		return (((kUtils.NormalizeMinMax(((!desired)? currentFieldOfView : desiredFieldOfView), zoomFieldOfViewMinimum, zoomFieldOfViewMaximum))));
 	}
-	public override float GetOrthographicSize(bool desired)
+	public virtual float GetOrthographicSize(bool desired)
 	{
 		return ((!desired)? currentOrthographicSize : desiredOrthographicSize);
 	}
-	public override void SetOrthographicSizeNormalized(float _zoom)
+	public virtual void SetOrthographicSizeNormalized(float _zoom)
 	{
 		desiredOrthographicSize = zoomOrthographicMinimum + (zoomOrthographicMaximum - zoomOrthographicMinimum)*_zoom;
 	}
-	public override float GetOrthographicSizeNormalized(bool desired)
+	public virtual float GetOrthographicSizeNormalized(bool desired)
 	{
 		return (((kUtils.NormalizeMinMax(((!desired)? currentOrthographicSize : desiredOrthographicSize), zoomOrthographicMinimum, zoomOrthographicMaximum))));
 	}
-	public override Vector3 GetDesiredPosition()
+	public virtual Vector3 GetDesiredPosition()
 	{
 		return ((target.position))-(((GetDesiredRotation())*(Vector3.forward)))*(desiredDistance);
 	}
-	public override float GetDesiredX()
+	public virtual float GetDesiredX()
 	{
 		return desiredX;
 	}
-	public override float GetDesiredy()
+	public virtual float GetDesiredy()
 	{
 		return desiredY;
 	}
-	public override float GetDesiredDistance()
+	public virtual float GetDesiredDistance()
 	{
 		return desiredDistance;
 	}
-	public override float GetDesiredFieldOfView()
+	public virtual float GetDesiredFieldOfView()
 	{
 		return desiredFieldOfView;
 	}
-	public override float GetDesiredOrthographicSize()
+	public virtual float GetDesiredOrthographicSize()
 	{
 		return desiredOrthographicSize;
 	}
-	public override Quaternion GetDesiredRotation()
+	public virtual Quaternion GetDesiredRotation()
 	{
 		var rotation = Quaternion.Euler(desiredY, desiredX, 0);
 		if (animatedTarget)
@@ -1301,7 +1301,7 @@ public class kCameraOrbit : kCameraControl
 		}
 		return rotation;
 	}
-	public override Vector3 GetUpdatedPosition()
+	public virtual Vector3 GetUpdatedPosition()
 	{
 		return ((target.position))-(((GetUpdatedRotation())*(Vector3.forward)))*(currentDistance);
 	}
@@ -1341,7 +1341,7 @@ public class kCameraOrbit : kCameraControl
 		}
 		return result;
 	}
-	public override Vector3 GetUpdatedOriginalPosition()
+	public virtual Vector3 GetUpdatedOriginalPosition()
 	{
 		Vector3 position;
 		if (kGlobals.vr)
@@ -1355,11 +1355,11 @@ public class kCameraOrbit : kCameraControl
 		}
 		return position;
 	}
-	public override Quaternion GetUpdatedOriginalRotation()
+	public virtual Quaternion GetUpdatedOriginalRotation()
 	{
 		return (((((!kGlobals.vr)? (target.rotation)*(originals.cameraTransform.rotation) : GetOriginalRotation()))));
 	}
-	public override void SetRotating(bool _rotating, bool notifyControl)
+	public virtual void SetRotating(bool _rotating, bool notifyControl)
 	{
 		if (notifyControl)
 		{
@@ -1370,11 +1370,11 @@ public class kCameraOrbit : kCameraControl
 		appliedRotationSpeed = 0;
 		appliedRotationYSpeed = 0;
 	}
-	public override void SetRotating(bool _rotating)
+	public virtual void SetRotating(bool _rotating)
 	{
 		SetRotating(_rotating, true);
 	}
-	public override void SetPanning(bool _panning, bool notifyControl)
+	public virtual void SetPanning(bool _panning, bool notifyControl)
 	{
 		if (notifyControl)
 		{
@@ -1383,7 +1383,7 @@ public class kCameraOrbit : kCameraControl
 		panning = _panning;
 		lastPanning = _panning;
 	}
-	public override void SetPanning(bool _panning)
+	public virtual void SetPanning(bool _panning)
 	{
 		SetPanning(_panning, true);
 	}
@@ -1405,39 +1405,39 @@ public class kCameraOrbit : kCameraControl
 		desiredOrthographicSize = GetComponent<Camera>().orthographicSize;
 		base.UpdateDesiredVariables();
 	}
-	public override void AddDesiredDeltaX(float deltaX)
+	public virtual void AddDesiredDeltaX(float deltaX)
 	{
 		desiredX += deltaX;
 		unconstrainedDesiredX += deltaX;
 	}
-	public override void SetDesiredX(float x)
+	public virtual void SetDesiredX(float x)
 	{
 		desiredX = x;
 		unconstrainedDesiredX = x;
 	}
-	public override void UpdateDesiredDistancePercentage()
+	public virtual void UpdateDesiredDistancePercentage()
 	{
 		desiredDistancePercentage = (desiredDistance - zoomPositionMinimum)/(zoomPositionMaximum - zoomPositionMinimum);
 	}
-	public override void MaintainDesiredDistancePercentage()
+	public virtual void MaintainDesiredDistancePercentage()
 	{
 		desiredDistance = Mathf.Lerp(desiredDistance, zoomPositionMinimum + (zoomPositionMaximum - zoomPositionMinimum)*desiredDistancePercentage, Time.deltaTime);
 	}
-	public override void UpdateDesiredYPercentage()
+	public virtual void UpdateDesiredYPercentage()
 	{
 		if (!(absOrbitMinimumY >= absOrbitMaximumY))
 		{
 			desiredYPercentage = (desiredY - absOrbitMinimumY)/(absOrbitMaximumY - absOrbitMinimumY);
 		}
 	}
-	public override void MaintainDesiredYPercentage()
+	public virtual void MaintainDesiredYPercentage()
 	{
 		if (!(absOrbitMinimumY >= absOrbitMaximumY))
 		{
 			desiredY = Mathf.Lerp(desiredY, desiredYPercentage*(absOrbitMaximumY - absOrbitMinimumY) + absOrbitMinimumY, Time.deltaTime);
 		}
 	}
-	public override void AddDesiredDeltaDistance(float deltaDistance)
+	public virtual void AddDesiredDeltaDistance(float deltaDistance)
 	{
 		desiredDistance += deltaDistance;
 		desiredDistanceOverflow += deltaDistance;
@@ -1447,7 +1447,7 @@ public class kCameraOrbit : kCameraControl
 			desiredDistancePercentage = (desiredDistance - zoomPositionMinimum)/(zoomPositionMaximum - zoomPositionMinimum);
 		}
 	}
-	public override void AddDesiredDeltaY(float deltaY)
+	public virtual void AddDesiredDeltaY(float deltaY)
 	{
 		desiredY += deltaY;
 		if (deltaY != 0)
@@ -1471,7 +1471,7 @@ public class kCameraOrbit : kCameraControl
 			rotationDirectionVertical = RotationDirectionVertical.Up;
 		}
 	}
-	public override void SetDesiredY(float y)
+	public virtual void SetDesiredY(float y)
 	{
 		if (!(y <= 180))
 		{
@@ -1481,7 +1481,7 @@ public class kCameraOrbit : kCameraControl
 		unconstrainedDesiredY = y;
 		UpdateDesiredYPercentage();
 	}
-	protected override void DoOrbit(float xAxis, float yAxis, float multiplier)
+	protected virtual void DoOrbit(float xAxis, float yAxis, float multiplier)
 	{
 		if (oldOrbitMethod)
 		{
@@ -1528,7 +1528,7 @@ public class kCameraOrbit : kCameraControl
 			AddDesiredDeltaY(fullSwipeRotation*(yAxis/Screen.height)*multiplierY*-1);
 		}
 	}
-	public override void DoZoom(float yAxis, float multiplier)
+	public virtual void DoZoom(float yAxis, float multiplier)
 	{
 		float range = default(float);
 		ZoomMethod method = zoomMethod;
@@ -1550,7 +1550,7 @@ public class kCameraOrbit : kCameraControl
 			desiredOrthographicSizeOverflow -= (yAxis + 0)/zoomBarTrackSize*range*normalizedZoomSpeed;
 		}
 	}
-	public override void DoPan(float xAxis, float yAxis, float multiplier)
+	public virtual void DoPan(float xAxis, float yAxis, float multiplier)
 	{
 		var previousPosition = temporaryTarget.transform.position;
 		temporaryTarget.transform.rotation = transform.rotation;
@@ -1593,7 +1593,7 @@ public class kCameraOrbit : kCameraControl
 			currentZoomRate = zoomRate;
 		}
 	}
-	protected override Vector3 ClampPanningField(Vector3 vector)
+	protected virtual Vector3 ClampPanningField(Vector3 vector)
 	{
 		Vector3 minimum = default(Vector3);
 		Vector3 maximum = default(Vector3);
@@ -1601,7 +1601,7 @@ public class kCameraOrbit : kCameraControl
 		maximum = permanentOriginals.targetTransform.position + Vector3.one*panRadius;
 		return ClampVector3(vector, minimum, maximum);
 	}
-	protected override Vector3 ClampVector3(Vector3 vector, Vector3 minimum, Vector3 maximum)
+	protected virtual Vector3 ClampVector3(Vector3 vector, Vector3 minimum, Vector3 maximum)
 	{
 		var clamped = vector;
 		clamped.x = Mathf.Clamp(vector.x, minimum.x, maximum.x);
@@ -1609,7 +1609,7 @@ public class kCameraOrbit : kCameraControl
 		clamped.z = Mathf.Clamp(vector.z, minimum.z, maximum.z);
 		return clamped;
 	}
-	protected override void DoRotationGesture()
+	protected virtual void DoRotationGesture()
 	{
 		if (rotationGesture && rotationGestureStarted)
 		{
@@ -1641,7 +1641,7 @@ public class kCameraOrbit : kCameraControl
 			}
 		}
 	}
-	protected override void CreateTemporaryTarget()
+	protected virtual void CreateTemporaryTarget()
 	{
 		if ((bool)target)
 		{
@@ -1651,18 +1651,18 @@ public class kCameraOrbit : kCameraControl
 			kService.temporary.Attach(temporaryTarget, gameObject.name);
 		}
 	}
-	protected override void LookAtTarget()
+	protected virtual void LookAtTarget()
 	{
 		if ((bool)target)
 		{
 			transform.LookAt(target);
 		}
 	}
-	public override Vector3 GetOriginalPosition()
+	public virtual Vector3 GetOriginalPosition()
 	{
 		return (((!kGlobals.vr)? originals.cameraTransform.position : GetOriginalTargetPosition() + GetOriginalRotation()*Vector3.forward*Vector3.Distance(transform.position, target.position)*-1f));
 	}
-	public override Quaternion GetOriginalRotation()
+	public virtual Quaternion GetOriginalRotation()
 	{
 		Quaternion rotation = default(Quaternion);
 		if (kGlobals.vr && cameraInputTransform != null)
@@ -1693,15 +1693,15 @@ public class kCameraOrbit : kCameraControl
 		}
 		return (rotation);
 	}
-	public override Vector3 GetOriginalTargetPosition()
+	public virtual Vector3 GetOriginalTargetPosition()
 	{
 		return (((!kGlobals.vr)? originals.targetTransform.position : originals.targetTransform.position));
 	}
-	protected override void SetupOrbitMinMaxVariables()
+	protected virtual void SetupOrbitMinMaxVariables()
 	{
 		SetupOrbitMinMaxVariables(false);
 	}
-	protected override void SetupOrbitMinMaxVariables(bool clampVariables)
+	protected virtual void SetupOrbitMinMaxVariables(bool clampVariables)
 	{
 		if (clampVariables)
 		{
@@ -1734,30 +1734,30 @@ public class kCameraOrbit : kCameraControl
 			UpdateDesiredYPercentage();
 		}
 	}
-	public override void SetRotationTarget(Transform _rotationTarget)
+	public virtual void SetRotationTarget(Transform _rotationTarget)
 	{
 		rotationTarget = _rotationTarget;
 	}
-	public override void SetRotationTargetAxisReference(Transform _rotationTargetAxisReference)
+	public virtual void SetRotationTargetAxisReference(Transform _rotationTargetAxisReference)
 	{
 		rotationTargetAxisReference = _rotationTargetAxisReference;
 	}
-	public override void SetUseCameraRotaionX(bool _useCameraRotaionX)
+	public virtual void SetUseCameraRotaionX(bool _useCameraRotaionX)
 	{
 		useCameraRotaionX = _useCameraRotaionX;
 	}
-	public override void SetUseCameraRotaionY(bool _useCameraRotaionY)
+	public virtual void SetUseCameraRotaionY(bool _useCameraRotaionY)
 	{
 		useCameraRotaionY = _useCameraRotaionY;
 	}
-	public override void OnHintShow(object[] @params)
+	public virtual void OnHintShow(object[] @params)
 	{
 		if (enabled && rotating)
 		{
 			SetRotating(false, true);
 		}
 	}
-	public override void OnSetCameraZoomByAxes(object[] @params)
+	public virtual void OnSetCameraZoomByAxes(object[] @params)
 	{
 		if (zoom)
 		{

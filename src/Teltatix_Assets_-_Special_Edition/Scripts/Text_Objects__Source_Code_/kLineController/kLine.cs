@@ -74,11 +74,11 @@ public class kLine : kAsset {
         }
     }
 	
-	public override void SetAlpha(float alpha) {
+	public virtual void SetAlpha(float alpha) {
 		this.tintColor.a = alpha;
 	}
 	
-	public override void SetLineAlpha(float alpha) {
+	public virtual void SetLineAlpha(float alpha) {
 		if (this.GetComponent<Renderer>()) {
 			alpha = alpha * this.tintColor.a;
 			Color color = this.GetComponent<Renderer>().material.color;
@@ -87,7 +87,7 @@ public class kLine : kAsset {
 		}
 	}
 	
-	public override void SetSymbolsAlpha(float alpha) {
+	public virtual void SetSymbolsAlpha(float alpha) {
 		if (this.peakSymbolObject) {
 			float peakAlpha = alpha * this.peak.color.a * this.tintColor.a;
 			Color color = this.peakSymbolObject.GetComponent<Renderer>().material.color;
@@ -102,7 +102,7 @@ public class kLine : kAsset {
 		}
 	}
 	
-	public override void SetSymbolsColor(Color _peakColor, Color _baseColor) {
+	public virtual void SetSymbolsColor(Color _peakColor, Color _baseColor) {
 		if (this.peakSymbolObject)
 			this.peakSymbolObject.GetComponent<Renderer>().material.color = _peakColor * this.tintColor;
 		if (this.baseSymbolObject && this.@base.@object)
@@ -138,7 +138,7 @@ public class kLine : kAsset {
 		this.originalVisible = this.visible;
 	}
 	
-	public override float GetStuckOverRunAlpha() {
+	public virtual float GetStuckOverRunAlpha() {
 		return this.stuckOverRunAlpha;
 	}
 	

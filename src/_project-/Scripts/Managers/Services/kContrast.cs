@@ -96,7 +96,7 @@ public class kContrast : kModifiedInput
 		StoreNewAxes();
 	}
 
-	public override void SetContrast(float value, bool showContrastBar)
+	public virtual void SetContrast(float value, bool showContrastBar)
 	{
 		if (contrastMaterial)
 		{
@@ -111,7 +111,7 @@ public class kContrast : kModifiedInput
 		}
 	}
 
-	public override void SetContrast(float value)
+	public virtual void SetContrast(float value)
 	{
 		SetContrast(value, true);
 	}
@@ -123,11 +123,11 @@ public class kContrast : kModifiedInput
 
 	public override bool IsTouchOverBar()
 	{
-		bool isOverRect = Input.touchCount > 1 && (rectLeft.Contains(Input.GetTouch(0).position) || rectRight.Contains(Input.GetTouch(0).position));
+		bool isOverRect = Input.touchCount > 0 && (rectLeft.Contains(Input.GetTouch(0).position) || rectRight.Contains(Input.GetTouch(0).position));
 		return enabled && kGlobals.contrastVisible && isTouched && isOverRect;
 	}
 
-	public override Material GetMaterial()
+	public virtual Material GetMaterial()
 	{
 		return contrastMaterial;
 	}

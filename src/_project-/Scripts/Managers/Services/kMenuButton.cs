@@ -50,14 +50,14 @@ public class kMenuButton : kModifiedInput
 		}
 	}
 
-	public override bool IsMouseOverButton()
+	public virtual bool IsMouseOverButton()
 	{
 		return enabled && kGlobals.menuButtonVisible && k.popupMenu.popupMenuEnabled && (rectLeft.Contains(Input.mousePosition) || rectRight.Contains(Input.mousePosition));
 	}
 
-	public override bool IsTouchOverButton()
+	public virtual bool IsTouchOverButton()
 	{
-		bool isOverRect = Input.touchCount > 1 && (rectLeft.Contains(Input.GetTouch(Input.touchCount - 1).position) || rectRight.Contains(Input.GetTouch(Input.touchCount - 1).position));
+		bool isOverRect = Input.touchCount > 0 && (rectLeft.Contains(Input.GetTouch(Input.touchCount - 1).position) || rectRight.Contains(Input.GetTouch(Input.touchCount - 1).position));
 		return enabled && kGlobals.menuButtonVisible && k.popupMenu.popupMenuEnabled && Input.touchCount > 0 && isOverRect;
 	}
 

@@ -81,12 +81,12 @@ public class kZoom : kModifiedInput
 		StoreNewAxes();
 	}
 
-	public override void SetLeftBarActive(bool _leftBarActive)
+	public virtual void SetLeftBarActive(bool _leftBarActive)
 	{
 		leftBarActive = _leftBarActive;
 	}
 
-	public override void SetRightBarActive(bool _rightBarActive)
+	public virtual void SetRightBarActive(bool _rightBarActive)
 	{
 		rightBarActive = _rightBarActive;
 	}
@@ -111,7 +111,7 @@ public class kZoom : kModifiedInput
 
 	public override bool IsTouchOverBar()
 	{
-		bool isOverRect = Input.touchCount > 1 && (rectLeft.Contains(Input.GetTouch(0).position) || rectRight.Contains(Input.GetTouch(0).position));
+		bool isOverRect = Input.touchCount > 0 && (rectLeft.Contains(Input.GetTouch(0).position) || rectRight.Contains(Input.GetTouch(0).position));
 		return enabled && kGlobals.zoomVisible && isTouched && isOverRect;
 	}
 

@@ -147,7 +147,7 @@ public class EventPopupMenu : kGUIBase
 		this.KeepOnScreen();
 	}
 
-	public override void LoadDatas()
+	public virtual void LoadDatas()
 	{
 		ControlButtonStruct[] buttons = kControlButtons.buttons;
 		int i = 0;
@@ -184,7 +184,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	public override void UpdateIcons()
+	public virtual void UpdateIcons()
 	{
 		string text = string.Empty;
 		try
@@ -207,7 +207,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	public override string GetXMLText(XMLNode node, string attributeName)
+	public virtual string GetXMLText(XMLNode node, string attributeName)
 	{
 		string result;
 		if (!k.data.IsRightToLeft())
@@ -221,7 +221,7 @@ public class EventPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override string GetRawXMLText(XMLNode node, string attributeName)
+	public virtual string GetRawXMLText(XMLNode node, string attributeName)
 	{
 		return node.attributes[attributeName];
 	}
@@ -251,7 +251,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	public override void ToggleVisible()
+	public virtual void ToggleVisible()
 	{
 		if (this.visible)
 		{
@@ -263,7 +263,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	protected override void KeepOnScreen()
+	protected virtual void KeepOnScreen()
 	{
 		if (this.menuRect.x < (float)kScreen.rect.left)
 		{
@@ -283,7 +283,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	public override void StartOnEnableEvents(EventPopupMenuItemData _item)
+	public virtual void StartOnEnableEvents(EventPopupMenuItemData _item)
 	{
 		int i = 0;
 		while (i < this.menu[this.menuIndex].menuItems.Length)
@@ -301,7 +301,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	public override void StartOnDisableEvents(EventPopupMenuItemData _item)
+	public virtual void StartOnDisableEvents(EventPopupMenuItemData _item)
 	{
 		int i = 0;
 		while (i < this.menu[this.menuIndex].menuItems.Length)
@@ -369,7 +369,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	protected override void GUIDrawItems(bool isRTL, Event _event)
+	protected virtual void GUIDrawItems(bool isRTL, Event _event)
 	{
 		int j = 0;
 		GUIStyle separatorStyle = new GUIStyle(GUI.skin.GetStyle("Popup Menu Separator"));
@@ -415,7 +415,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 
-	protected override void GUIDrawItem(EventPopupMenuItemData item, bool isRTL, Event _event)
+	protected virtual void GUIDrawItem(EventPopupMenuItemData item, bool isRTL, Event _event)
 	{
 		GUIStyle menuItemStyle = GUI.skin.GetStyle("Popup Menu Item");
 		GUIStyle labelStyle = GUI.skin.GetStyle("Popup Menu Item Label");
@@ -452,17 +452,17 @@ public class EventPopupMenu : kGUIBase
 		labelStyle.normal.textColor = textColor;
 	}
 
-	public override void OnLanguageChanged(object[] _params)
+	public virtual void OnLanguageChanged(object[] _params)
 	{
 		this.LoadDatas();
 	}
 
-	public override void OnSkinChanged(object[] _params)
+	public virtual void OnSkinChanged(object[] _params)
 	{
 		this.UpdateIcons();
 	}
 
-	public override void OnClickedAnywhere(object[] _params)
+	public virtual void OnClickedAnywhere(object[] _params)
 	{
 		ClickPosition clickPosition = (ClickPosition)_params[0];
 		clickPosition.y = kUtils.ReverseY(clickPosition.y);

@@ -23,41 +23,41 @@ public class ExternalTextureManager : MonoBehaviour
 		this.ATTR_MULTILANG = "nolang_multilang";
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		this.imageLoader = (ImageLoader)base.GetComponent(typeof(ImageLoader));
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 	}
 
-	public override void OnReady()
+	public virtual void OnReady()
 	{
 		this.GetXMLData();
 		this.UpdateImages();
 		this.ApplyTexture();
 	}
 
-	public override void OnLanguageChanged(object[] _params)
+	public virtual void OnLanguageChanged(object[] _params)
 	{
 		this.GetXMLData();
 		this.ReloadImages();
 	}
 
-	public override void OnEnable()
+	public virtual void OnEnable()
 	{
 		this.UpdateImages();
 		this.ApplyTexture();
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		this.UpdateImages();
 		this.ApplyTexture();
 	}
 
-	public override void ApplyTexture()
+	public virtual void ApplyTexture()
 	{
 		int rendererIndex = 0;
 		while (rendererIndex < this.rendererData.Length)
@@ -99,7 +99,7 @@ public class ExternalTextureManager : MonoBehaviour
 		}
 	}
 
-	public override void UpdateImages()
+	public virtual void UpdateImages()
 	{
 		int groupIndex = 0;
 		while (groupIndex < this.imageGroupData.Length)
@@ -117,7 +117,7 @@ public class ExternalTextureManager : MonoBehaviour
 		}
 	}
 
-	public override void ReloadImages()
+	public virtual void ReloadImages()
 	{
 		int groupIndex = 0;
 		while (groupIndex < this.imageGroupData.Length)
@@ -135,7 +135,7 @@ public class ExternalTextureManager : MonoBehaviour
 		}
 	}
 
-	public override void GetXMLData()
+	public virtual void GetXMLData()
 	{
 		if (kData.language.dataXML.children.Length > this.xmlChildIndex)
 		{
@@ -166,7 +166,7 @@ public class ExternalTextureManager : MonoBehaviour
 		}
 	}
 
-	public override void AddImageGroupData(XMLNode node)
+	public virtual void AddImageGroupData(XMLNode node)
 	{
 		ExternalTextureGroupStruct externalTextureGroupStruct = new ExternalTextureGroupStruct();
 		int i = 0;
@@ -220,7 +220,7 @@ public class ExternalTextureManager : MonoBehaviour
 		}
 	}
 
-	public override Vector2 GetImageIndexByFilePath(string _filePath)
+	public virtual Vector2 GetImageIndexByFilePath(string _filePath)
 	{
 		Vector2 result = new Vector2(-1f, -1f);
 		int groupIndex = 0;
@@ -241,7 +241,7 @@ public class ExternalTextureManager : MonoBehaviour
 		return result;
 	}
 
-	public override string GetLanguagePath()
+	public virtual string GetLanguagePath()
 	{
 		return RuntimeServices.op_Addition(RuntimeServices.op_Addition("languages/", kGlobals.languageId), "/");
 	}

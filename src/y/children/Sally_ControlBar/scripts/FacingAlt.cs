@@ -20,12 +20,12 @@ public class FacingAlt : MonoBehaviour
 		this.axisModifier = new Vector3(0f, 0f, 0f);
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		this.renderers = base.GetComponentsInChildren(typeof(Renderer));
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (this.isFacing)
 		{
@@ -36,7 +36,7 @@ public class FacingAlt : MonoBehaviour
 		}
 	}
 
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		if (this.isFacing)
 		{
@@ -47,7 +47,7 @@ public class FacingAlt : MonoBehaviour
 		}
 	}
 
-	public override void DoFacing()
+	public virtual void DoFacing()
 	{
 		this.activeCamera = k.cameraManager.GetCurrentCamera().camera;
 		this.currentTransition = k.cameraManager.GetCurrentTransition();
@@ -106,7 +106,7 @@ public class FacingAlt : MonoBehaviour
 		}
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

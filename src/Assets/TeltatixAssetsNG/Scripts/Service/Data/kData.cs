@@ -37,9 +37,11 @@ public class kData : kAsset
 	public string secondaryLanguageId = string.Empty;
 
 
-	// ParseService: service.js text → kData.service
+	// ParseService: service.js text → kData.service (the first file of a data load; the last project's data.xml is dropped)
 	public virtual bool ParseService(string _text)
 	{
+		dataXML = null;
+
 		try
 		{
 			service = JsonMapper.ToObject(kJson.CleanJsonDataString(_text));

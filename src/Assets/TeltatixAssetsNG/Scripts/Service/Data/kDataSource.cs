@@ -675,6 +675,26 @@ public class kDataSource : kAsset  {
         return PrepareWebUrl(projectWebUrl);
     }
 
+    public virtual string GetBaseUrl()
+    {
+        string url = baseUrl;
+        if (kJson.JsonContainsKey(kData.dbinit, "settings/baseUrl"))
+        {
+            url = kJson.JsonToString(kData.dbinit["settings"]["baseUrl"]);
+        }
+        else if (kJson.JsonContainsKey(kData.service, "settings/baseUrl"))
+        {
+            url = kJson.JsonToString(kData.service["settings"]["baseUrl"]);
+        }
+
+        url = PrepareWebUrl(url);
+        if (url.Length > 0 && url.LastIndexOf("/") != url.Length - 1)
+        {
+            url += "/";
+        }
+        return url;
+    }
+
     public virtual void SetPassedDbinitString(string jsonString)
     {
         if (dbinitData)

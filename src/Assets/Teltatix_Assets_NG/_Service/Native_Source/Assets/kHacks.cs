@@ -89,11 +89,11 @@ public class kHacks : kAsset
         }
     }
 
-    public override void CheckStuck()
+    public virtual void CheckStuck()
     {
     }
 
-    public override void Initialize3DTexts()
+    public virtual void Initialize3DTexts()
     {
         foreach (kText3D uaa in k.textManager.text3Ds) {
             TextMesh tmesh = (TextMesh) uaa.GetComponent(typeof(TextMesh));
@@ -102,7 +102,7 @@ public class kHacks : kAsset
         }
     }    
 
-    public override void OnReady()
+    public virtual void OnReady()
     {
         if (fixDisappearingSpacesBug) FixDisappearingSpacesBug();
     }

@@ -245,7 +245,6 @@ public class kScreen : kAsset
 	{
 		this.ClearScreenshotTexture();
 		this.StartCoroutine_Auto(this.CreateScreenshotTexture(width, height));
-		k.events.DoScreenshot(this.screenshotTexture);
 	}
 	
 	
@@ -278,6 +277,7 @@ public class kScreen : kAsset
 		{
 			this.screenshotTexture = this.ScaleTexture(this.screenshotTexture, width, height);
 		}
+		k.events.DoScreenshot(this.screenshotTexture);
 	}
 	
 	

@@ -259,7 +259,7 @@ public class kText2D : kAsset {
 		UpdateFade();
 	}
 	
-	public override void AttachSelectionComponent (Texture2D texture) {
+	public virtual void AttachSelectionComponent (Texture2D texture) {
 		guiSelectionComponent = kService.textManager.GetGUISelectionComponent();
 		if (guiSelectionComponent) {
 			guiSelectionComponent.gameObject.layer = gameObject.layer;
@@ -276,7 +276,7 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override void DetachSelectionComponent () {
+	public virtual void DetachSelectionComponent () {
 		if (guiSelectionComponent) {
 			guiSelectionComponent.transform.position = new Vector3(-1, -1, 0);
 			guiSelectionComponent.color = guiSelectionComponent.color = new Color(guiSelectionComponent.color.r, guiSelectionComponent.color.g, guiSelectionComponent.color.b, 0);
@@ -287,7 +287,7 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override void SetText (string _text) {
+	public virtual void SetText (string _text) {
 		rawText = _text;
 		if (kUtils.StringEmpty(_text)) {
 			background = false;
@@ -303,11 +303,11 @@ public class kText2D : kAsset {
 		text = _text;
 	}
 	
-	public override string GetText () {
+	public virtual string GetText () {
 		return text;
 	}
 	
-	public override string GetRawText () {
+	public virtual string GetRawText () {
 		if (loadFromDataFile) {
 			return rawText;
 		} else {
@@ -315,23 +315,23 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override void SetHint (string _hint) {
+	public virtual void SetHint (string _hint) {
 		hint = _hint;
 	}
 	
-	public override string GetHint () {
+	public virtual string GetHint () {
 		return hint;
 	}
 	
-	public override bool HasText () {
+	public virtual bool HasText () {
 		return !kUtils.StringEmpty(text);
 	}
 	
-	public override bool HasHint () {
+	public virtual bool HasHint () {
 		return !kUtils.StringEmpty(hint);
 	}
 	
-	public override void SetMode (TextMode _mode) {
+	public virtual void SetMode (TextMode _mode) {
 		SetLanguageMode(TextLanguageMode.Primary);
 		SetSelectedState(TextSelectedState.None);
 		if ((_mode == TextMode.Common) || (_mode == TextMode.ExtraVisible)) {
@@ -342,11 +342,11 @@ public class kText2D : kAsset {
 		mode = _mode;
 	}
 	
-	public override TextMode GetMode () {
+	public virtual TextMode GetMode () {
 		return mode;
 	}
 	
-	public override void SetLanguageMode (TextLanguageMode _languageMode) {
+	public virtual void SetLanguageMode (TextLanguageMode _languageMode) {
 		switch (_languageMode) {
 		case TextLanguageMode.Primary:
 			SetFlagTexture(kData.language.flags.small);
@@ -358,11 +358,11 @@ public class kText2D : kAsset {
 		languageMode = _languageMode;
 	}
 	
-	public override TextLanguageMode GetLanguageMode () {
+	public virtual TextLanguageMode GetLanguageMode () {
 		return languageMode;
 	}
 	
-	public override void SetSelectedState (TextSelectedState state) {
+	public virtual void SetSelectedState (TextSelectedState state) {
 		switch (state) {
 		case TextSelectedState.None:
 			DetachSelectionComponent();
@@ -380,11 +380,11 @@ public class kText2D : kAsset {
 		selected = state;
 	}
 	
-	public override TextSelectedState GetSelectedState () {
+	public virtual TextSelectedState GetSelectedState () {
 		return selected;
 	}
 	
-	public override void SetHiddenState (TextHiddenState state) {
+	public virtual void SetHiddenState (TextHiddenState state) {
 		switch (state) {
 		case TextHiddenState.Visible:
 			if (guiTextComponent) {
@@ -401,7 +401,7 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override TextHiddenState GetHiddenState () {
+	public virtual TextHiddenState GetHiddenState () {
 		return hidden;
 	}
 	
@@ -409,7 +409,7 @@ public class kText2D : kAsset {
 		SetActive(_active, false);
 	}
 	
-	public override void SetActive (bool _active, bool setImmediately) {
+	public virtual void SetActive (bool _active, bool setImmediately) {
 		if (_active) {
 			LateUpdate();
 		}
@@ -434,7 +434,7 @@ public class kText2D : kAsset {
 		UpdateGUIEnabledState();
 	}
 	
-	public override void SetVisible (bool _visible, bool withLines) {
+	public virtual void SetVisible (bool _visible, bool withLines) {
 		visible = _visible;
 		lastVisible = _visible;
 		if (withLines) {
@@ -451,31 +451,31 @@ public class kText2D : kAsset {
 		SetVisible(_visible, false);
 	}
 	
-	public override GUIText GetGUITextComponent () {
+	public virtual GUIText GetGUITextComponent () {
 		return guiTextComponent;
 	}
 	
-	public override GUITexture GetGUIBackgroundComponent () {
+	public virtual GUITexture GetGUIBackgroundComponent () {
 		return guiBackgroundComponent;
 	}
 	
-	public override GUITexture GetGUISelectionComponent () {
+	public virtual GUITexture GetGUISelectionComponent () {
 		return guiSelectionComponent;
 	}
 	
-	public override GUITexture GetGUIFlagComponent () {
+	public virtual GUITexture GetGUIFlagComponent () {
 		return guiFlagComponent;
 	}
 	
-	public override GUITexture GetGUIHintComponent () {
+	public virtual GUITexture GetGUIHintComponent () {
 		return guiHintComponent;
 	}
 	
-	public override GUITexture GetGUILinkComponent () {
+	public virtual GUITexture GetGUILinkComponent () {
 		return guiLinkComponent;
 	}
 	
-	public override void SetFontSize (int _fontSize) {
+	public virtual void SetFontSize (int _fontSize) {
 		if (guiTextComponent) {
 			guiTextComponent.fontSize = _fontSize;
 		}
@@ -483,7 +483,7 @@ public class kText2D : kAsset {
 		lastFontSize = _fontSize;
 	}
 	
-	public override void SetFontStyle (FontStyle _fontStyle) {
+	public virtual void SetFontStyle (FontStyle _fontStyle) {
 		if (guiTextComponent) {
 			guiTextComponent.fontStyle = _fontStyle;
 		}
@@ -491,19 +491,19 @@ public class kText2D : kAsset {
 		lastFontStyle = _fontStyle;
 	}
 	
-	public override void SetRelativeFontSize (int relativeFontSize) {
+	public virtual void SetRelativeFontSize (int relativeFontSize) {
 		SetFontSize((int) Mathf.Round(originalFontSize * 0.01F * relativeFontSize * kGlobals.skinSize));
 	}
 	
-	public override int GetOriginalFontSize () {
+	public virtual int GetOriginalFontSize () {
 		return originalFontSize;
 	}
 	
-	public override Color GetOriginalBackgroundColor () {
+	public virtual Color GetOriginalBackgroundColor () {
 		return originalBackgroundColor;
 	}
 	
-	public override Color GetOriginalTextColor () {
+	public virtual Color GetOriginalTextColor () {
 		return originalTextColor;
 	}
 	
@@ -515,11 +515,11 @@ public class kText2D : kAsset {
 		originalVisible = visible;
 	}
 	
-	public override bool GetOriginalBackground () {
+	public virtual bool GetOriginalBackground () {
 		return originalBackground;
 	}
 	
-	public override Rect GetScreenRect () {
+	public virtual Rect GetScreenRect () {
 		if (IsBackgroundVisible() && guiBackgroundComponent) {
 			return guiBackgroundComponent.GetScreenRect();
 		} else if (guiTextComponent) {
@@ -528,7 +528,7 @@ public class kText2D : kAsset {
 		return new Rect(0, 0, 0, 0);
 	}
 	
-	public override void UpdateTextures () {
+	public virtual void UpdateTextures () {
 		if (!backgroundTexture) {
 			Texture2D newBgTexture = null;
 			if (k.textManager.IsBackgroundColored(backgroundColor)) {
@@ -553,11 +553,11 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override void UpdateFont () {
+	public virtual void UpdateFont () {
 		SetFont(kSkinManager.skin.fontRegular);
 	}
 	
-	public override bool IsBackgroundVisible () {
+	public virtual bool IsBackgroundVisible () {
 		bool returnValue = visible;
 		if (returnValue) {
 			returnValue = background;
@@ -571,7 +571,7 @@ public class kText2D : kAsset {
 		return returnValue;
 	}
 	
-	public override bool IsTranslatable () {
+	public virtual bool IsTranslatable () {
 		bool returnValue = translatable;
 		if (returnValue) {
 			returnValue = loadFromDataFile;
@@ -585,15 +585,15 @@ public class kText2D : kAsset {
 		return returnValue;
 	}
 	
-	public override bool IsStuck () {
+	public virtual bool IsStuck () {
 		return isStuck;
 	}
 	
-	public override Vector3 GetStuckPosition () {
+	public virtual Vector3 GetStuckPosition () {
 		return stuckPosition;
 	}
 	
-	public override void SkinSizeMultiply () {
+	public virtual void SkinSizeMultiply () {
 		SetFontSize((int) Mathf.Round(originalFontSize * 0.01F * kGlobals.fontSize * kGlobals.skinSize));
 		hintMaxWidth = originalHintMaxWidth * kGlobals.skinSize;
 		fixedOffset.x = originalOffsetX * kGlobals.skinSize;
@@ -607,19 +607,19 @@ public class kText2D : kAsset {
 		}
 	}
 	
-	public override string GetTranslationId () {
+	public virtual string GetTranslationId () {
 		return translationId;
 	}
 	
-	public override void SetTranslationId (string _text) {
+	public virtual void SetTranslationId (string _text) {
 		translationId = _text;
 	}
 	
-	public override void CheckLinks () {
+	public virtual void CheckLinks () {
 		hasLink = k.links.HasLink(translationId);
 	}
 	
-	public override void OverrideFixedPositioning (HorizontalAlign _fixedHorzAlign, VerticalAlign _fixedVertAlign) {
+	public virtual void OverrideFixedPositioning (HorizontalAlign _fixedHorzAlign, VerticalAlign _fixedVertAlign) {
 		overriddenFixedHorzAlign = _fixedHorzAlign;
 		overriddenFixedVertAlign = _fixedVertAlign;
 		overrideFixedPositioning = true;

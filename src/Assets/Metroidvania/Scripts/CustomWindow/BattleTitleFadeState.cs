@@ -1,0 +1,4 @@
+/**
+* The fading state of BattleTitle.
+*/
+public enum BattleTitleFadeState { None, FadingIn, FadingOut }

@@ -1,0 +1,4 @@
+/**
+* The fading state of AuschwitzIconHandler.
+*/
+public enum IconHandlerFadingState { None, FadingIn, FadingOut }

@@ -1,0 +1,4 @@
+/**
+* Vertical alignment of the FadeObjectsDebug buttons.
+*/
+public enum VertAlign { Top, Bottom }

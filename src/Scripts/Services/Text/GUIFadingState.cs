@@ -1,0 +1,4 @@
+/**
+* The fading of a GUI element when it is shown or hidden.
+*/
+public enum GUIFadingState { None, FadingIn, FadingOut }

@@ -1,0 +1,4 @@
+/**
+* Whether a text shows its words or only its placeholder (text modes, text game).
+*/
+public enum TextHiddenState { Visible, Hidden }

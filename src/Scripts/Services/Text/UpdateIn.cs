@@ -1,0 +1,4 @@
+/**
+* The frame message that does a per-frame job.
+*/
+public enum UpdateIn { Update, LateUpdate }

@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+/**
+* TemplateEvent: a scripted event of the scene template. Starting it starts its linked events too;
+* the parts of the event (camera, global state, logic control) are components beside it.
+*/
+[Serializable]
+public class TemplateEvent : MonoBehaviour
+{
+	public TemplateEvent[] linkedEvents = new TemplateEvent[0];
+
+
+	public virtual void StartEvent()
+	{
+		StartEvent(null);
+	}
+
+	public virtual void StartEvent(object[] _params)
+	{
+		foreach (TemplateEvent linkedEvent in linkedEvents)
+			linkedEvent.StartEvent(_params);
+	}
+}

@@ -1,0 +1,1 @@
+{ "id": "quiz1", "categoryId": "MOZ/tool", "settings": { "languages": ["hu", "en"] } }
