@@ -22,7 +22,8 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		// A component made with new (not added to an object) is null, as in Unity.
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed || o is Component c && c.gameObjectField == null; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public static bool operator ==(Object a, Object b)
 		{

@@ -176,7 +176,6 @@ public class kCameraControl : kModifiedInput
 		camera.orthographicSize = originals.orthographicSize;
 		currentPosition = transform.position;
 		currentRotation = transform.rotation;
-		ResetZoomOverflow();
 	}
 
 	public virtual void ResetZoomOverflow()

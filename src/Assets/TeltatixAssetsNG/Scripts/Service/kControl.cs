@@ -7,7 +7,7 @@ using UnityEngine;
 */
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control")]
-public class kControl : kAsset
+public partial class kControl : kAsset
 {
 	public bool rotating = false;
 	public bool panning = false;
@@ -52,10 +52,14 @@ public class kControl : kAsset
 	}
 
 
+	// SetScreenshot: the screenshot tool switches its mode (the tool's half of kControl is built with it)
 	public virtual void SetScreenshot(bool _state)
 	{
 		kGlobals.screenshot = _state;
+		SetScreenshotMode(_state);
 	}
+
+	partial void SetScreenshotMode(bool _state);
 
 
 	public virtual void SetVR(bool _state)

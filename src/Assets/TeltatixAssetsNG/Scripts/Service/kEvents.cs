@@ -10,7 +10,7 @@ public enum MessageSendingMethod { SendMessage, Broadcast }
 */
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Events")]
-public class kEvents : kAsset
+public partial class kEvents : kAsset
 {
 	[Serializable]
 	public class ReceiverStruct
@@ -89,12 +89,11 @@ public class kEvents : kAsset
 	public virtual void DoReady() { Send("OnReady"); }
 	public virtual void DoExternalApplicationQuit(ApplicationQuitEvent _event) { Send("OnExternalApplicationQuit", _event); }
 	public virtual void DoCustomEvent(string _event, object[] _params) { Send(_event, _params); }
+	public virtual void DoSendJsonMsgToValdatroBook(string _json) { Send("OnSendJsonMsgToValdatroBook", _json); }
 	public virtual void DoSkinChanged() { Send("OnSkinChanged"); }
 	public virtual void DoWindowDialogClosed(string _windowId) { Send("OnWindowDialogClosed", _windowId); }
 	public virtual void DoControlButtonClick(ControlButtonStruct _button) { Send("OnControlButtonClick", _button); }
 	public virtual void DoContrastChanged(float _contrast) { Send("OnContrastChanged", _contrast); }
-	public virtual void DoThumbnailShow(ThumbnailStruct _thumbnail) { Send("OnThumbnailShow", _thumbnail); }
-	public virtual void DoThumbnailHide(ThumbnailStruct _thumbnail) { Send("OnThumbnailHide", _thumbnail); }
 	public virtual void DoExecuteMenu3D() { Send("OnExecuteMenu3D"); }
 	public virtual void DoExecuteRelated(RelatedStruct _related) { Send("OnExecuteRelated", _related, string.Empty); }
 	public virtual void DoExecuteRelated(RelatedStruct _related, string _startButton) { Send("OnExecuteRelated", _related, _startButton); }
@@ -129,12 +128,4 @@ public class kEvents : kAsset
 	public virtual void DoPointerMoved() { Send("OnPointerMoved"); }
 	public virtual void DoLongClicked(ClickPosition _position) { Send("OnLongClicked", _position); }
 	public virtual void DoDoubleClicked(ClickPosition _position) { Send("OnDoubleClicked", _position); }
-
-	// Texts
-	public virtual void DoText2DClick(kText2D _text, TextRegion _region) { Send("OnText2DClick", _text, _region); }
-	public virtual void DoText3DClick(kText3D _text, TextRegion _region) { Send("OnText3DClick", _text, _region); }
-	public virtual void DoText2DDoubleClick(kText2D _text, TextRegion _region) { Send("OnText2DDoubleClick", _text, _region); }
-	public virtual void DoText3DDoubleClick(kText3D _text, TextRegion _region) { Send("OnText3DDoubleClick", _text, _region); }
-	public virtual void DoTextModeChanged(TextMode _textMode) { Send("OnTextModeChanged", _textMode); }
-	public virtual void DoRelativeFontSizeChanged(float _relativeFontSize) { Send("OnRelativeFontSizeChanged", _relativeFontSize); }
 }

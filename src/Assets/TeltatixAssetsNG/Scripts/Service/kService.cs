@@ -36,7 +36,7 @@ public enum ApplicationQuitEvent { EscapeKeyCode, QuitDialogWindowYes, ToolBarEx
 */
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Service")]
-public class kService : kAsset
+public partial class kService : kAsset
 {
 	public static string ASSETS_VERSION = "NG";
 	public static bool fromMenu3D = false;
@@ -56,32 +56,11 @@ public class kService : kAsset
 	public static kToolBar toolBar;
 	public static kControlBar controlBar;
 	public static kControlButtons controlButtons;
-	public static kMenuButtonBar menuButtonBar;
-	public static kPopupMenu popupMenu;
-	public static kContrastBar contrastBar;
-	public static kZoomBar zoomBar;
-	public static kSubmenu submenu;
-	public static kGUIManager guiManager;
-	public static kWindowManager windowManager;
-	public static kWindowDialogManager windowDialogManager;
-	public static kInfoPage infoPage;
-	public static kExportPage exportPage;
-	public static kContrast contrast;
-	public static kZoom zoom;
-	public static kMenuButton menuButton;
-	public static kScreenshotTool screenshotTool;
-	public static kDrawTool drawTool;
 	public static JsonDataConverter jsonDataConverter;
 	public static kCameraManager cameraManager;
 	public static kVirtualJoystick virtualJoystick;
 	public static kFpsClickArrow fpsClickArrow;
 	public static kAnaglyph anaglyph;
-	public static kTextManager textManager;
-	public static kTextGame textGame;
-	public static kTextGameWindow textGameWindow;
-	public static kTextHint textHint;
-	public static kLinks links;
-	public static kInput input;
 
 	public ServiceStartAction startAction = ServiceStartAction.Start;
 	public ServiceQuitAction quitAction = ServiceQuitAction.QuitImmediatelly;
@@ -98,6 +77,7 @@ public class kService : kAsset
 				field.SetValue(null, found ? found : UnityEngine.Object.FindObjectOfType(field.FieldType));
 			}
 		service = this;
+		kGlobals.sceneStarted = false;
 	}
 
 
@@ -135,6 +115,8 @@ public class kService : kAsset
 				yield return null;
 
 		EndInitialization();
+		kGlobals.sceneStarted = true;
+		kGlobals.projectStarted = true;
 		events.DoReady();
 	}
 

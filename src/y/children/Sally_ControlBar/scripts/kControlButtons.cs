@@ -7,7 +7,7 @@ using UnityEngine;
 */
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/ControlButtons")]
-public class kControlButtons : kAsset
+public partial class kControlButtons : kAsset
 {
 	[System.NonSerialized]
 	public static ControlButtonStruct[] buttons = new ControlButtonStruct[0];
@@ -66,15 +66,6 @@ public class kControlButtons : kAsset
 	public virtual JsonData GetButtonData(JsonData _dbinit, string _id)
 	{
 		return kJson.JsonContainsKey(_dbinit, "buttons/" + _id) ? _dbinit["buttons"][_id] : null;
-	}
-
-
-	// DeactivateRelatedButtons: the buttons that open a related scene are no longer pressed
-	public virtual void DeactivateRelatedButtons()
-	{
-		foreach (ControlButtonStruct button in buttons)
-			if (kService.links && kService.links.HasLink(button.id))
-				button.state = false;
 	}
 
 

@@ -19,11 +19,11 @@ public class InternalFileStruct
 	public InternalFileLanguageStruct[] languages = new InternalFileLanguageStruct[0];
 
 
-	// GetConfig: the packed config file of that name (null if there is none)
-	public virtual TextAsset GetConfig(string _name)
+	// GetConfig: the packed config file of that file name (a text asset is named without the extension; null if there is none)
+	public virtual TextAsset GetConfig(string _fileName)
 	{
 		foreach (TextAsset configFile in config)
-			if (configFile && kUtils.StringsEqual(_name, configFile.name, true))
+			if (configFile && kUtils.StringsEqual(kUtils.ExtractName(_fileName), configFile.name, true))
 				return configFile;
 
 		return null;

@@ -8,7 +8,7 @@ using UnityEngine;
 */
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Data/LanguageData")]
-public class LanguageData : kAsset
+public partial class LanguageData : kAsset
 {
 	// Initialize
 	public override void Initialize()
@@ -161,19 +161,5 @@ public class LanguageData : kAsset
 	{
 		k.dataSource.SetLoadingState(DataLoadingState.Error);
 		k.events.DoDataLoadError(_url, _error);
-	}
-
-
-	// GetUppercaseLanguageId: the upper-case form of a language id, as the hosts and the web services name it ("hu" → "HU")
-	public static string GetUppercaseLanguageId(string _languageId)
-	{
-		return kUtils.StringEmpty(_languageId) ? string.Empty : _languageId.Trim().ToUpper();
-	}
-
-
-	// GetAlternateLanguageId: the form in which the language's own folders are named ("HU" → "hu")
-	public static string GetAlternateLanguageId(string _languageId)
-	{
-		return kUtils.StringEmpty(_languageId) ? string.Empty : _languageId.Trim().ToLower();
 	}
 }

@@ -37,10 +37,11 @@ public class kData : kAsset
 	public string secondaryLanguageId = string.Empty;
 
 
-	// ParseService: service.js text → kData.service (the first file of a data load; the last project's data.xml is dropped)
+	// ParseService: service.js text → kData.service (the first file of a data load; the last project's data.xml and configs are dropped)
 	public virtual bool ParseService(string _text)
 	{
 		dataXML = null;
+		config = new ConfigStruct();
 
 		try
 		{

@@ -155,9 +155,6 @@ public class kText3D : kAsset {
 			CreateShadow();
 		}
 		UpdateTextures();
-		if (kData.language != null) {
-			SetLanguageMode(languageMode);
-		}
 		SetVisible(visible);
 		SetActive(false, true);
 	}

@@ -1,4 +1,0 @@
-/**
-* The frame message that does a per-frame job.
-*/
-public enum UpdateIn { Update, LateUpdate }
