@@ -37,12 +37,12 @@ public class LogicBetuKeresoAlphabet : Logic
 	###########################################################################################
 	*/
 	
-	public override void AwakeEditor(){
+	public virtual void AwakeEditor(){
 		if(editor.update)
 			SettingUp();
 	}
 	
-	public override void ActivateBetuKeresoCubes(){
+	public virtual void ActivateBetuKeresoCubes(){
 		for(int i = 0; i < cubeObjectsParent.Length; i++){
 			if(cubeObjectsParent[i] != null){
 				if(i != gameDataManager.gameDataIndex){
@@ -55,7 +55,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		}
 	}
 	
-	public override void SettingUp(){
+	public virtual void SettingUp(){
 		gameData = gameDataManager.GetCurrentGameData();
 		
 		
@@ -126,7 +126,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		}
 	}
 	
-	public override void BetuKeresoStartGame(int selectedIndex){
+	public virtual void BetuKeresoStartGame(int selectedIndex){
 		
 		questionIndex = 0;
 		
@@ -152,7 +152,7 @@ public class LogicBetuKeresoAlphabet : Logic
 	
 	
 	
-	public override IEnumerator BetuKeresoStartNextCharacterGame(){
+	public virtual IEnumerator BetuKeresoStartNextCharacterGame(){
 		
 		yield return new WaitForSeconds(0.5f);
 		
@@ -176,7 +176,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		}
 	}
 	
-	public override void ActivateAllCubes(){
+	public virtual void ActivateAllCubes(){
 		for(int i = 0; i < letterStruct.Length; i++){
 			letterStruct[i].cube.SetActive(true);
 			letterStruct[i].sound.SetActive(true);
@@ -186,7 +186,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		ResetCubeColor();
 	}
 	
-	public override void ResetCubeColor(){
+	public virtual void ResetCubeColor(){
 		for(int i = 0; i < letterStruct.Length; i++){
 			letterStruct[i].cube.renderer.material.color = originalColor;
 		}
@@ -245,7 +245,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		}
 	}
 	
-	public override IEnumerator UpdateClick(){
+	public virtual IEnumerator UpdateClick(){
 	
 		float minDistance = Mathf.Infinity;
 		
@@ -282,6 +282,7 @@ public class LogicBetuKeresoAlphabet : Logic
 							{
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								highlightedCube.material.color = Color.Lerp(highlightedCube.material.color, highlightColor, colorLerpProgress);
+								yield return null;
 							}
 							
 							yield return new WaitForSeconds(1f);
@@ -299,6 +300,7 @@ public class LogicBetuKeresoAlphabet : Logic
 							while(colorLerpProgress < 1f){
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								selectedCube.material.color = Color.Lerp(selectedCube.material.color, selectionColor, colorLerpProgress);
+								yield return null;
 							}
 							
 							yield return new WaitForSeconds(1f);
@@ -307,6 +309,7 @@ public class LogicBetuKeresoAlphabet : Logic
 							while(colorLerpProgress < 1f){
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								selectedCube.material.color = Color.Lerp(selectedCube.material.color, originalColor, colorLerpProgress);
+								yield return null;
 							}
 							
 							isClickable = true;
@@ -332,7 +335,7 @@ public class LogicBetuKeresoAlphabet : Logic
 		base.ResetWindows();
 	}
 	
-	public override void OnLanguageChanged(){
+	public virtual void OnLanguageChanged(){
 		originalColor = letterStruct[0].cube.renderer.material.color;
 		DoExitLogic(true);
 		SettingUp();

@@ -239,7 +239,7 @@ public class RenderPlayerLoadingProgress : MonoBehaviour
 
 	public virtual void CreateLoader(string skin, string mainCategory, string subCategory, string projectId)
 	{
-		CreateLoader(skin, mainCategory, subCategory, projectId);
+		CreateLoader(skin, mainCategory, subCategory, projectId, false);
 	}
 	
 	public virtual void CreateLoader(string skin, string mainCategory, string subCategory, string projectId, bool useLogo)

@@ -16,8 +16,17 @@ public class TemplateEvent : MonoBehaviour
 		StartEvent(null);
 	}
 
+	// StartEvent: the camera part switches the camera, the logic part starts its logic, then the linked events start
 	public virtual void StartEvent(object[] _params)
 	{
+		TemplateEventCamera cameraPart = (TemplateEventCamera)GetComponent(typeof(TemplateEventCamera));
+		if (cameraPart)
+			cameraPart.DoEvent();
+
+		TemplateEventLogicControl logicPart = (TemplateEventLogicControl)GetComponent(typeof(TemplateEventLogicControl));
+		if (logicPart)
+			logicPart.DoEvent();
+
 		foreach (TemplateEvent linkedEvent in linkedEvents)
 			linkedEvent.StartEvent(_params);
 	}

@@ -25,7 +25,7 @@ public class kSiteLock : kAsset
         hijackedMaterial = new Material(Shader.Find("Hidden/QUANOVEX/Hijacked"));
     }
 
-    public override void GenerateRandomFrameRate()
+    public virtual void GenerateRandomFrameRate()
     {
         float r = Random.Range(4f, 8f);
 
@@ -33,7 +33,7 @@ public class kSiteLock : kAsset
         Application.targetFrameRate = (int)r;
     }
 
-    public override void URLCheck(string _url)
+    public virtual void URLCheck(string _url)
     {
         int i;
         int j;
@@ -88,12 +88,12 @@ public class kSiteLock : kAsset
         }
     }
 
-    public override void ShowContactDialog()
+    public virtual void ShowContactDialog()
     {
         k.windowDialogManager.ShowUnknownErrorContactDialog();
     }
 
-    public override void SiteCheck()
+    public virtual void SiteCheck()
     {
         Application.ExternalEval(
             "if(!(new RegExp('" +
@@ -106,7 +106,7 @@ public class kSiteLock : kAsset
         );
     }
 
-    public override string Base64EncodeURL()
+    public virtual string Base64EncodeURL()
     {
         byte[] bytes = Encoding.UTF8.GetBytes( Application.absoluteURL );
 

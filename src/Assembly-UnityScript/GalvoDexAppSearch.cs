@@ -136,7 +136,7 @@ public class GalvoDexAppSearch : MonoBehaviour
     }
     public virtual void NoSearchResults()
     {
-        utilities.PopToast( "no_search_results" , 1 );
+        utilities.PopToast( "no_search_result" , 1 );
     }
 
     public virtual void Main() {}

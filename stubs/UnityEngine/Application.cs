@@ -36,6 +36,15 @@ namespace UnityEngine
 		// Stand-in only: the host loads a level by index or name (null: keep the scene).
 		public static System.Action<int, string> levelLoader;
 
+		static Application()
+		{
+			EngineLoop.onReset += () =>
+			{
+				isPlaying = true; platform = RuntimePlatform.Android; systemLanguage = SystemLanguage.English;
+				internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; targetFrameRate = -1; logCallback = null;
+			};
+		}
+
 		static string Dir(string name)
 		{
 			string path = Path.Combine(dataFolder, name);

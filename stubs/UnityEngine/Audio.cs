@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioClip, AudioSource, AudioSettings and AudioType (Unity engine, not available here): nothing is heard;
+// Stand-in for UnityEngine.AudioClip, AudioSource, AudioListener, AudioSettings and AudioType (Unity engine, not available here): nothing is heard;
 // a playing source's time advances with the frames and it stops at the end of its clip unless it loops.
 namespace UnityEngine
 {
@@ -7,6 +7,12 @@ namespace UnityEngine
 	public static class AudioSettings
 	{
 		public static int outputSampleRate { get; set; } = 44100;
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		// The master volume, kept as set.
+		public static float volume { get; set; } = 1f;
 	}
 
 	public sealed class AudioClip : Object

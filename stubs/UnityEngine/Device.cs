@@ -32,6 +32,8 @@ namespace UnityEngine
 	{
 		// Unity's default: 4 GB.
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
+		// Nothing is cached here, so there is nothing to clean.
+		public static bool CleanCache() { return true; }
 	}
 
 	// There is no Java VM here: every call and field reads as the type's default (null for an object).

@@ -48,6 +48,7 @@ namespace UnityEngine
 					mb.started = true;
 					Invoke(mb, "Start", null, false);
 				}
+			MouseMessages();
 			Message("FixedUpdate");
 			Message("Update");
 			foreach (MonoBehaviour mb in Behaviours(false)) RunInvokes(mb);
@@ -59,12 +60,59 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && mb.enabled && mb.started) Invoke(mb, "OnPreCull", null, false);
 			while (GUI.BeginPass())
 			{
-				Message("OnGUI");
+				foreach (MonoBehaviour mb in Behaviours())
+					if (mb.started && mb.gameObject.activeInHierarchy && mb.enabled)
+					{
+						GUILayout.ResetLayout(); // each script lays out its own controls
+						Invoke(mb, "OnGUI", null, false);
+					}
 				GUI.EndPass();
 			}
 			foreach (MonoBehaviour mb in Behaviours(false)) RunCoroutines(mb, true);
 			FlushDestroyQueue(false);
 			Input.EndFrame();
+		}
+
+		// Stand-in only: the host sends Unity's application messages (OnApplicationQuit, OnApplicationFocus(bool), OnApplicationPause(bool)) to every active behaviour.
+		public static void SendApplicationMessage(string name, object value = null)
+		{
+			foreach (MonoBehaviour mb in Behaviours())
+				Invoke(mb, name, value, false);
+		}
+
+		static GameObject mouseOver, mouseDownOn;
+
+		// OnMouseEnter/Exit/Down/Up/UpAsButton go to the GUI element or collider under the mouse, as the cameras see it.
+		static void MouseMessages()
+		{
+			GameObject hit = ObjectUnderMouse();
+			if (mouseOver && mouseOver != hit) mouseOver.Deliver("OnMouseExit", null);
+			if (hit && hit != mouseOver) hit.Deliver("OnMouseEnter", null);
+			mouseOver = hit;
+			if (Input.GetMouseButtonDown(0) && hit)
+			{
+				mouseDownOn = hit;
+				hit.Deliver("OnMouseDown", null);
+			}
+			if (Input.GetMouseButtonUp(0) && mouseDownOn)
+			{
+				GameObject down = mouseDownOn;
+				mouseDownOn = null;
+				down.Deliver("OnMouseUp", null);
+				if (down == hit) down.Deliver("OnMouseUpAsButton", null);
+			}
+		}
+
+		static GameObject ObjectUnderMouse()
+		{
+			foreach (Camera camera in Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth))
+			{
+				GUILayer layer = camera.GetComponent<GUILayer>();
+				GUIElement element = layer && layer.enabled ? layer.HitTest(Input.mousePosition) : null;
+				if (element) return element.gameObject;
+				if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, float.PositiveInfinity, camera.cullingMask)) return hit.collider.gameObject;
+			}
+			return null;
 		}
 
 		// Clears the scene and the stand-in's static state, for a fresh start.
@@ -74,6 +122,7 @@ namespace UnityEngine
 				if (go.transform.parent == null) Object.DestroyNow(go);
 			GameObject.sceneObjects.Clear();
 			destroyQueue.Clear();
+			mouseOver = mouseDownOn = null;
 			Time.ResetClock();
 			Input.ResetState();
 			Application.quitRequested = false;

@@ -25,6 +25,24 @@ namespace UnityEngine
 		public Quaternion attitude { get; set; } = Quaternion.identity;
 	}
 
+	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+
+	public struct LocationInfo
+	{
+		public float latitude { get; set; }
+		public float longitude { get; set; }
+	}
+
+	// The device's location service: off unless the host or a test enables it and sets the last location.
+	public class LocationService
+	{
+		public bool isEnabledByUser { get; set; }
+		public LocationServiceStatus status { get; private set; }
+		public LocationInfo lastData { get; set; }
+		public void Start() { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
+		public void Stop() { status = LocationServiceStatus.Stopped; }
+	}
+
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
@@ -38,6 +56,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static Gyroscope gyro { get; private set; } = new Gyroscope();
+		public static LocationService location { get; private set; } = new LocationService();
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }

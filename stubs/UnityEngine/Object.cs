@@ -173,9 +173,11 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(CopyValue(item, map));
 				return copy;
 			}
-			if (t.IsValueType || t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
+			if (t.IsValueType || t.IsSerializable)
 			{
-				object copy = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+				// Unity deserializes a [Serializable] class also when it has no parameterless constructor (InitializationProcess).
+				bool hasDefault = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+				object copy = t.IsValueType ? Activator.CreateInstance(t) : hasDefault ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				if (!t.IsValueType) map[value] = copy;
 				CopyFields(value, copy, map);
 				return copy;

@@ -20,6 +20,9 @@ namespace UnityEngine
 		}
 
 		public void ClearParticles() { particlesField = new Particle[0]; }
+
+		// Nothing is emitted here.
+		public void Emit() { }
 	}
 
 	public class MeshParticleEmitter : ParticleEmitter { }

@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 
+		static Screen() { EngineLoop.onReset += () => { width = 1280; height = 800; dpi = 160f; fullScreen = false; orientation = ScreenOrientation.LandscapeLeft; }; }
+
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}

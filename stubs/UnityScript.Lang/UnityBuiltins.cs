@@ -14,7 +14,8 @@ namespace UnityScript.Lang
 
 	public static class Extensions
 	{
-		// UnityScript's array.length.
-		public static int get_length(System.Array array) { return array.Length; }
+		// UnityScript's array.length and string.length (also called as extensions: url.get_length()).
+		public static int get_length(this System.Array array) { return array.Length; }
+		public static int get_length(this string value) { return value.Length; }
 	}
 }

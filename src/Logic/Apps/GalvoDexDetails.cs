@@ -122,7 +122,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			description.text = activeContainer.description;
 			title.text = activeContainer.title;
 		}
-		if (appController.autoLogin.played.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", activeContainer.sceneId), "#"), activeContainer.lexikonID)))
+		if (appController.autoLogin.played.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(activeContainer.sceneId, "#"), activeContainer.lexikonID)))
 		{
 			play.gameObject.SetActive(false);
 			played.gameObject.SetActive(true);
@@ -130,7 +130,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		else
 		{
 			play.gameObject.SetActive(true);
-			played.gameObject.SetActive(true);
+			played.gameObject.SetActive(false);
 		}
 		DownloadStruct html = RenderPlayer.downloadManager.CreateDownload(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("http://www.contentserver.example/", activeContainer.sceneFolder), "/960.jpg"), "?SID="), appController.manager.sessionId), "&PHPSESSID="), appController.manager.sessionId));
 		yield return StartCoroutine(html.WaitForDownload());

@@ -894,7 +894,7 @@ public partial class RenderPlayer : MonoBehaviour
 
         if (!hasSceneState)
             if (k.events)
-                k.events.DoSendJsonMsgToValdatroBook("{\"GetSavedState\":{}");
+                k.events.DoSendJsonMsgToValdatroBook("{\"GetSavedState\":{}}");
 
         AddServiceInitDelayDummy();
 
@@ -1643,7 +1643,7 @@ public partial class RenderPlayer : MonoBehaviour
             container.bundleId = container.id + AssetBundleTypeSubNames.GetFilePostFix(container.type);
 
             if (container.type == AssetBundleType.ProjectBundleNarr)
-                container.bundleUrl += currentLang;
+                container.bundleId += currentLang;
 
             container.bundleUrl = bundleUrl + kConstants.BUNDLE_SUB_DIR + platformDir + AssetBundleTypeSubNames.GetSubDir(container.type) + "/" + container.bundleId + platformSpecificBundleExtension;
         }

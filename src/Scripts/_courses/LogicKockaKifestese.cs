@@ -65,7 +65,7 @@ public class LogicKockaKifestese : LogicQuiz
 		}
 	}
 
-	public override void GetReferences()
+	public virtual void GetReferences()
 	{
 		var _obj = default(int);
 		this.windowKockaKifestese = (WindowKockaKifestese)this.windowQuiz.GetComponent(typeof(WindowKockaKifestese));
@@ -87,7 +87,7 @@ public class LogicKockaKifestese : LogicQuiz
 		base.Start();
 	}
 
-	public override void ShowSolution()
+	public virtual void ShowSolution()
 	{
 		if ( this.windowKockaKifestese )
 			this.windowKockaKifestese.SetQuestion(this.solution);
@@ -115,7 +115,7 @@ public class LogicKockaKifestese : LogicQuiz
 			this.commonClickHandler.Update();
 			if ( this.commonClickHandler.leftButton.click )
 			{
-				var _cam = this.k.cameraManager.GetCurrentCamera();
+				var _cam = k.cameraManager.GetCurrentCamera();
 				var _rays = new RaycastHit[]{};
 				_rays = Physics.RaycastAll(_cam.camera.ScreenPointToRay(Input.mousePosition), Mathf.Infinity, _cam.camera.cullingMask);
 				var _dist = float.PositiveInfinity;
@@ -152,7 +152,7 @@ public class LogicKockaKifestese : LogicQuiz
 		}
 	}
 
-	public override void SetColor( GameObject go, Color color )
+	public virtual void SetColor( GameObject go, Color color )
 	{
 		if ( go && go.renderer && go.renderer.material )
 		{
@@ -170,9 +170,9 @@ public class LogicKockaKifestese : LogicQuiz
 
 	public override void DoGetQuestions()
 	{
-		if ( this.kData.language.dataXML != null )
+		if ( kData.language.dataXML != null )
 		{
-			this.allNodes = this.kData.language.dataXML.children[this.xmlChildIndex];
+			this.allNodes = kData.language.dataXML.children[this.xmlChildIndex];
 			this.gotNodes = true;
 		}
 		else
@@ -231,7 +231,7 @@ public class LogicKockaKifestese : LogicQuiz
 						var text = this.currentNode.attributes[attributeName];
 						if ( !string.IsNullOrEmpty(text) && text.Trim() != string.Empty )
 						{
-							var right = this.IsIntInArray(i, (UnityScript.Lang.Array)rightAnswersInt);
+							var right = kUtils.IsIntInArray(i, (UnityScript.Lang.Array)rightAnswersInt);
 							this.windowQuiz.AddAnswer(text);
 							if ( right )
 								this.windowQuiz.SetCorrectAnswer(i - 1);

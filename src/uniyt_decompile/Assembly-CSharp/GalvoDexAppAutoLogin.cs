@@ -123,7 +123,7 @@ public class GalvoDexAppAutoLogin : MonoBehaviour
         freeViewManager = GetComponent<GalvoDexFreeViewManager>();
         GalvoDexAndroidUtilities utilities;
         utilities = GetComponent<GalvoDexAndroidUtilities>();
-        PlayerPrefs.SetInt("isStayLoggedIn", utilities.BoolConvert(isStayLoggedIn));
+        PlayerPrefs.SetString("isStayLoggedIn", isStayLoggedIn ? "true" : "false");
         PlayerPrefs.SetString("username", freeViewManager.galvodexLoginInfo.username);
         PlayerPrefs.SetString("password", freeViewManager.galvodexLoginInfo.password);
     }
@@ -136,13 +136,13 @@ public class GalvoDexAppAutoLogin : MonoBehaviour
         utilities = GetComponent<GalvoDexAndroidUtilities>();
         if (freeViewManager.galvodexProfileInfo != null && freeViewManager.galvodexProfileInfo.username != string.Empty)
         {
-            PlayerPrefs.SetInt("isStayLoggedIn", utilities.BoolConvert(freeViewManager.galvodexProfileInfo.isStayLoggedIn));
+            PlayerPrefs.SetString("isStayLoggedIn", freeViewManager.galvodexProfileInfo.isStayLoggedIn ? "true" : "false");
             PlayerPrefs.SetString("username", freeViewManager.galvodexLoginInfo.username);
             PlayerPrefs.SetString("password", freeViewManager.galvodexLoginInfo.password);
         }
         else if (((freeViewManager.galvodexProfileInfo == null || freeViewManager.galvodexProfileInfo.username == string.Empty) == true) && PlayerPrefs.HasKey("isStayLoggedIn") == false)
         {
-            PlayerPrefs.SetInt("isStayLoggedIn", 1);
+            PlayerPrefs.SetString("isStayLoggedIn", "true");
         }
         PlayerPrefs.Save();
     }

@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine, not available here): a list of listeners called in order.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -10,11 +13,46 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent
 	{
+		// A persistent listener as the inspector joins it: a method of a target object, with an optional argument.
+		[Serializable]
+		public class PersistentCall
+		{
+			public Object target;
+			public string methodName;
+			public object argument;
+		}
+
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+		// Instantiate points a target inside the copied hierarchy at its copy, as Unity does.
+		readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+
+		// Stand-in only (Unity's editor does this in the inspector): joins a method of the target, called with the argument if one is given.
+		public void AddPersistentListener(Object target, string methodName, object argument = null)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+		}
+
+		public int GetPersistentEventCount() { return persistentCalls.Count; }
+		public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
+		public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
+
+		public void Invoke()
+		{
+			foreach (PersistentCall call in persistentCalls.ToArray())
+			{
+				if (call.target == null) continue;
+				int count = call.argument == null ? 0 : 1;
+				MethodInfo method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+					.FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == count && (count == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(call.argument)));
+				if (method == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
+				try { method.Invoke(call.target, count == 0 ? null : new[] { call.argument }); }
+				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			}
+			foreach (UnityAction call in listeners.ToArray()) call();
+		}
 	}
 }

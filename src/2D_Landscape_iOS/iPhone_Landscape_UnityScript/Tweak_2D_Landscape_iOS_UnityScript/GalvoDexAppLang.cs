@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using RTLNS;
 using NativeEdit;
 
 [Serializable]

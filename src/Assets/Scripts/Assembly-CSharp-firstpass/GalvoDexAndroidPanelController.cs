@@ -517,7 +517,7 @@ public class GalvoDexAndroidPanelController : MonoBehaviour
         string _localStringProtechter = _inputString;
         if(_inputString == "Profile")
         {
-            if (appController.manager.galvodexLoginInfo.subscriptionType != SubscriptionType.freeUser || appController.manager.galvodexLoginInfo.subscriptionType != SubscriptionType.premiumUser)
+            if (appController.manager.galvodexLoginInfo.subscriptionType != SubscriptionType.freeUser && appController.manager.galvodexLoginInfo.subscriptionType != SubscriptionType.premiumUser)
             {
                 _localStringProtechter = "Login";
             }
@@ -538,7 +538,7 @@ public class GalvoDexAndroidPanelController : MonoBehaviour
         {
             for (int i = 0; i < panels.Length; i++)
             {
-                if (panels[i].panelObject.name == inputString)
+                if (panels[i].panelObject.name == localStingProtechter)
                 {
                     PanelTransition(panels[i].panelObject);
                     break;

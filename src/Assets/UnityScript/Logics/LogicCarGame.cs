@@ -139,7 +139,7 @@ public class LogicCarGame : Logic
 
     protected CommonClickHandler commonClickHandler;
 
-    public override void ClickHandler()
+    public virtual void ClickHandler()
     {
         this.commonClickHandler.Update();
         if (this.commonClickHandler.leftButton.click)
@@ -167,7 +167,7 @@ public class LogicCarGame : Logic
     }
 
 
-    public override void DoEndGame()
+    public virtual void DoEndGame()
     {
         this.gameRunning = false;
         this.isTimerCounting = false;
@@ -216,7 +216,7 @@ public class LogicCarGame : Logic
         }
     }
 
-    public override void ResetTimer()
+    public virtual void ResetTimer()
     {
         this.timeToMiddle = false;
         this.timeLeft = this.timeToPlay;
@@ -225,7 +225,7 @@ public class LogicCarGame : Logic
         this.startTime = Time.time;
     }
 
-    public override void SetTimerText(string text, bool visible)
+    public virtual void SetTimerText(string text, bool visible)
     {
         if (this.timerText != null)
         {
@@ -234,7 +234,7 @@ public class LogicCarGame : Logic
         }
     }
 
-    public override void SetTimerTextColor(Color color)
+    public virtual void SetTimerTextColor(Color color)
     {
         if (this.timerText != null)
         {
@@ -243,13 +243,13 @@ public class LogicCarGame : Logic
         }
     }
 
-    public override void DoTimeIsUp()
+    public virtual void DoTimeIsUp()
     {
         this.isTimerCounting = false;
         this.DoEndGame();
     }
 
-    public override string FormatTime(float time)
+    public virtual string FormatTime(float time)
     {
         float time100 = time * 100;
         int mins = (int)Mathf.Floor(time100 / 6000);
@@ -259,7 +259,7 @@ public class LogicCarGame : Logic
         return String.Format("{0:0}:{1:00}", mins, secs);
     }
 
-    public override void ResetGame()
+    public virtual void ResetGame()
     {
         this.ResetTimer();
 
@@ -313,13 +313,13 @@ public class LogicCarGame : Logic
         this.carAnimationFinished = true;
     }
 
-    public override void StopGame()
+    public virtual void StopGame()
     {
         this.gameRunning = false;
         this.ResetGame();
     }
 
-    public override void StartGame()
+    public virtual void StartGame()
     {
         this.ResetGame();
         this.gameRunning = true;
@@ -857,7 +857,7 @@ public class LogicCarGame : Logic
 
     }
 
-    public override void StopSound(string name)
+    public virtual void StopSound(string name)
     {
         foreach (AudioSource source in allSound)
         {
@@ -870,7 +870,7 @@ public class LogicCarGame : Logic
         }
     }
 
-    public override void OnTextClicked(params object[] @params)
+    public virtual void OnTextClicked(params object[] @params)
     {
         if (this.timerText.gameObject == (@params[0] as MonoBehaviour).gameObject && !isTimerCounting)
         {

@@ -203,7 +203,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 
 		if (!PlayerPrefs.HasKey("languageId"))
 		{
-			languageId = _languageId;
+			languageId = LanguageData.GetUppercaseLanguageId(_languageId);
 			PlayerPrefs.SetString("languageId", LanguageData.GetUppercaseLanguageId(languageId));
 		}
 		else

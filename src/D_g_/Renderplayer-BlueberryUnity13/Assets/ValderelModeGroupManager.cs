@@ -36,7 +36,8 @@ public class RenderPlayerModeGroup {
 		RenderPlayerMode.TelriLia_Windows,
 		RenderPlayerMode.GalvoDex_Windows,
 		RenderPlayerMode.Development_Windows }),
-										new RenderPlayerModeGroup(RenderPlayerModeGroups.Linux, new RenderPlayerMode[] {}),
+										new RenderPlayerModeGroup(RenderPlayerModeGroups.Linux, new RenderPlayerMode[] {
+		RenderPlayerMode.GalvoDex_Linux }),
 										new RenderPlayerModeGroup(RenderPlayerModeGroups.Mac, new RenderPlayerMode[] {
 		RenderPlayerMode.GalvoDex_Mac,
 		RenderPlayerMode.Development_Mac }),
@@ -54,7 +55,11 @@ public class RenderPlayerModeGroup {
 		RenderPlayerMode.GalvoDex_Android_Chinese,
 		RenderPlayerMode.GalvoDex_Ios,
 		RenderPlayerMode.GalvoDex_Windows,
-		RenderPlayerMode.GalvoDex_Mac })
+		RenderPlayerMode.GalvoDex_Mac,
+		RenderPlayerMode.GalvoDex_Linux }),
+										new RenderPlayerModeGroup(RenderPlayerModeGroups.ValdatroBook, new RenderPlayerMode[] {
+		RenderPlayerMode.ValdatroBook_Windows,
+		RenderPlayerMode.ValdatroBook_Android })
 	};
 
 	public static RenderPlayerMode[] GetModes(RenderPlayerModeGroups group) {

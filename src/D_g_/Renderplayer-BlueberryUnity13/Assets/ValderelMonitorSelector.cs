@@ -36,7 +36,7 @@ public class RenderPlayerMonitorSelector : MonoBehaviour {
 	}
 
 	public virtual bool HasBigScreen() {
-		return false;
+		return bigScreen;
 	}
 
 	public virtual void OnReady() {

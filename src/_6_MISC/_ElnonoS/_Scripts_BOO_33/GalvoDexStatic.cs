@@ -1,6 +1,6 @@
 using System;
 
-public static class m3DStatic {
+public static partial class m3DStatic {
 
 	public static UnityEngine.GameObject[] FindObject(UnityEngine.GameObject parent, string[] nameArray)
 	{
@@ -337,10 +337,10 @@ public static class m3DStatic {
 		{
 			if(fixedArray[i] == null)
 			{
-				if(i+1 < fixedArray.Length)
+				for(int j = i+1; j < fixedArray.Length && fixedArray[i] == null; j++)
 				{
-					fixedArray[i] = fixedArray[i+1];
-					fixedArray[i+1] = null;
+					fixedArray[i] = fixedArray[j];
+					fixedArray[j] = null;
 				}
 			}
 		}
@@ -365,10 +365,10 @@ public static class m3DStatic {
 		{
 			if( (fixedArray[i] == null) || (fixedArray[i] == string.Empty) || (fixedArray[i] == string.Empty) )
 			{
-				if(i+1 < fixedArray.Length)
+				for(int j = i+1; j < fixedArray.Length && string.IsNullOrEmpty(fixedArray[i]); j++)
 				{
-					fixedArray[i] = fixedArray[i+1];
-					fixedArray[i+1] = null;
+					fixedArray[i] = fixedArray[j];
+					fixedArray[j] = null;
 				}
 			}
 		}
@@ -393,10 +393,10 @@ public static class m3DStatic {
 		{
 			if((fixedArray[i])==null)
 			{
-				if(i+1 < fixedArray.Length)
+				for(int j = i+1; j < fixedArray.Length && fixedArray[i] == null; j++)
 				{
-					fixedArray[i] = fixedArray[i+1];
-					fixedArray[i+1] = null;
+					fixedArray[i] = fixedArray[j];
+					fixedArray[j] = null;
 				}
 			}
 		}

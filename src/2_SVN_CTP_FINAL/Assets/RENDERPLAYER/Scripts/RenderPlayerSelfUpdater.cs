@@ -32,6 +32,9 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 
 	public virtual void InitSelfUpdateWithBaseUrl( string recievedBaseUrl  )
 	{
+		baseURL = recievedBaseUrl.TrimEnd( '/' );
+		if( IsUpdateEnabled() && !updateChecked && !string.IsNullOrEmpty(baseURL) )
+			StartCoroutine( CheckForUpdates() );
 	}
 
 	public virtual bool IsUpdateEnabled()

@@ -19,7 +19,7 @@ public class GalvodexLoginInfo {
         subscriptionType = SubscriptionType.authenticating;
         subscriptionExpirationDateText = string.Empty;
         username = u;
-        password = WWW.EscapeURL(p);
+        password = p;
         subscriptionType = SubscriptionType.authenticating;
     }
 
@@ -29,7 +29,7 @@ public class GalvodexLoginInfo {
         subscriptionExpirationDateText = string.Empty;
         loginJSON = m.loginJSON;
         username = m.username;
-        password = WWW.EscapeURL(m.password);
+        password = m.password;
         subscriptionType = m.subscriptionType;
         loginToken = m.loginToken;
         isLicenseAccepted = m.isLicenseAccepted;

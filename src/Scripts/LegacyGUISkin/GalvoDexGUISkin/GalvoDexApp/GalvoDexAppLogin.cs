@@ -332,7 +332,7 @@ public class GalvoDexAppLogin : MonoBehaviour {
         m.subscriptionType = SubscriptionType.freeUser;
         
         string loginUrl = appController.manager.CreateUrl()+"Mobile/api/auth";
-        loginUrl += "?loginname="+m.username+"&password="+m.password;
+        loginUrl += "?loginname="+m.username+"&password="+WWW.EscapeURL(m.password);
         
         DownloadStruct loginData = RenderPlayer.downloadManager.CreateDownload(loginUrl, false);
         yield return StartCoroutine(loginData.WaitForDownload());
@@ -480,9 +480,9 @@ public class GalvoDexAppLogin : MonoBehaviour {
 	
 	GameObject dataHolder = m3DStatic.FindObject(gameObject,"DataHolder");
 	
-	GameObject[] dataItems = m3DStatic.GetChildGameObjectsByName(dataHolder, false, "Data");
+	GameObject[] dataItems = (GameObject[])m3DStatic.GetChildGameObjectsByName(dataHolder, false, "Data");
 	
-	GameObject[] uiItems = m3DStatic.GetChildGameObjectsByName(dataHolder, false, "profile");
+	GameObject[] uiItems = (GameObject[])m3DStatic.GetChildGameObjectsByName(dataHolder, false, "profile");
 	
 	
 	

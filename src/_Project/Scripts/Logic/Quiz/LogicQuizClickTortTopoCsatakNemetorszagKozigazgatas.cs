@@ -52,7 +52,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
     this.SetExcludedCollidersEnabled(false);
   }
 
-  public override void SetExcludedCollidersEnabled (bool state)
+  public virtual void SetExcludedCollidersEnabled (bool state)
   {
     int i;
     for (i = 0;i < excludedColliders.Length;i++)
@@ -67,7 +67,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
     this.SetExcludedCollidersEnabled(true);
   }
 
-  public override void SwitchContent (object[] _params)
+  public virtual void SwitchContent (object[] _params)
   {
     int i;
     UnityEngine.GameObject obj = null;
@@ -97,7 +97,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
 
   public override void Update ()
   {
-    if (!this.dataLoaded && this.kData.language.dataXML != null)
+    if (!this.dataLoaded && kData.language.dataXML != null)
     {
       this.dataLoaded = true;
     }
@@ -113,7 +113,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
       if (this.isActive)
       {
         kCameraControl cameraControl;
-        cameraControl = this.k.cameraManager.GetCurrentCamera();
+        cameraControl = global::k.cameraManager.GetCurrentCamera();
         RaycastHit[] raycastHits;
         raycastHits = null;
         raycastHits = UnityEngine.Physics.RaycastAll(((UnityEngine.Component)cameraControl).camera.ScreenPointToRay(UnityEngine.Input.mousePosition), float.PositiveInfinity, ((UnityEngine.Component)cameraControl).camera.cullingMask);
@@ -245,9 +245,9 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
         }
       }
     }
-    if (UnityEngine.Application.isPlaying && this.kData.language.dataXML != null && this.kData.language.dataXML.children[xmlChildIndex] != null && clickObjects.Length == 0)
+    if (UnityEngine.Application.isPlaying && kData.language.dataXML != null && kData.language.dataXML.children[xmlChildIndex] != null && clickObjects.Length == 0)
     {
-      this.allNodes = this.kData.language.dataXML.children[xmlChildIndex];
+      this.allNodes = kData.language.dataXML.children[xmlChildIndex];
       this.GetClickObjects();
     }
   }

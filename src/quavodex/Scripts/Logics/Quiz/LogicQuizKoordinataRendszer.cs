@@ -56,7 +56,7 @@ public class LogicQuizKoordinataRendszer : LogicQuiz
 		base.Update ();
 	}
 	
-	public override void GetPoints ()
+	public virtual void GetPoints ()
 	{
 		if(this.objParent)
 		{
@@ -166,7 +166,7 @@ public class LogicQuizKoordinataRendszer : LogicQuiz
 		SwitchCamera();
 	}
 	
-	public override void SwitchCamera ()
+	public virtual void SwitchCamera ()
 	{
 		this.cameraLinkManager.SwitchCamera(this.cameraName);
 	}

@@ -14,7 +14,7 @@ public class LogicQuizNezetek : LogicQuizClick
 	
 	private string rightClickName;
 	
-	public override void SetObjectVisibility ()
+	public virtual void SetObjectVisibility ()
 	{
 		//a válaszgombok sorba állítása
 		
@@ -22,7 +22,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		this.allWrongObjects = new LogicQuizClickObjectData[0];
 		for(int i = 0; i < this.clickObjects.Length; i++)
 		{
-			if(((GameObject)this.clickObjects[i].click).name.IndexOf(this.rightClickName) < 0)
+			if(this.clickObjects[i].click.gameObject.name.IndexOf(this.rightClickName) < 0)
 			{
 				this.allWrongObjects = (LogicQuizClickObjectData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.allWrongObjects, (new LogicQuizClickObjectData[]{this.clickObjects[i]}));
 			}
@@ -58,7 +58,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		
 	}
 	
-	public override void ShuffleObjects (int times)
+	public virtual void ShuffleObjects (int times)
 	{
 		for (int i = 0; i < times; i++)
 		{
@@ -71,7 +71,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		}
 	}
 	
-	public override void ShufflePositions (int times)
+	public virtual void ShufflePositions (int times)
 	{
 		for (int i = 0; i < times; i++)
 		{
@@ -99,7 +99,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		base.DoContinueLogic ();
 	}
 	
-	public override void SetCurrentImage (string imageName)
+	public virtual void SetCurrentImage (string imageName)
 	{
 		for(int i = 0; i < this.images.Length; i++)
 		{
@@ -144,10 +144,10 @@ public class LogicQuizNezetek : LogicQuizClick
 				
 				for(int i = 0; i < this.clickObjects.Length; i++)
 				{
-					if(this.clickObjects[i] != null && (bool)this.clickObjects[i].click && this.IsStringInArray(((GameObject)this.clickObjects[i].click).name, clickNameFields))
+					if(this.clickObjects[i] != null && (bool)this.clickObjects[i].click && this.IsStringInArray(this.clickObjects[i].click.gameObject.name, clickNameFields))
 					{
 						this.rightClickObjects = (LogicQuizClickObjectData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.rightClickObjects, (new LogicQuizClickObjectData[]{this.clickObjects[i]}));
-						this.rightClickName = ((GameObject)this.clickObjects[i].click).name;
+						this.rightClickName = this.clickObjects[i].click.gameObject.name;
 					}
 				}
 			}
@@ -165,7 +165,7 @@ public class LogicQuizNezetek : LogicQuizClick
 						queueClickObject.queueIndexes = (LogicQuizClickObjectQueueIndexData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), queueClickObject.queueIndexes, (new LogicQuizClickObjectQueueIndexData[]{new LogicQuizClickObjectQueueIndexData()}));
 						for(int j = 0; j < this.clickObjects.Length; j++)
 						{
-							if((bool)this.clickObjects[j].click && this.IsStringInArray(((GameObject)this.clickObjects[j].click).name, queuedClickNameFields))
+							if((bool)this.clickObjects[j].click && this.IsStringInArray(this.clickObjects[j].click.gameObject.name, queuedClickNameFields))
 							{
 								queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length-1].list = (int[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length-1].list, (new int[]{j}));
 							}

@@ -51,6 +51,7 @@ public class Menu3DProjectDataImagePreviewLinkManager : MonoBehaviour
                 {
                     projectDataImagePreviewLink.previews[i] = thisPreview;
                     foundEmpty = true;
+                    break;
                 }
             }
 

@@ -1,0 +1,4 @@
+/**
+* The build options of a player setup.
+*/
+public enum RenderPlayerCustomSetupOptions { OnlyFlatSkinResources }

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+// Marks the title Text of a scene tile
+[Serializable]
+public class TitleScript : MonoBehaviour {
+}

@@ -1,0 +1,4 @@
+/**
+* How the scene's service talks to ValdatroBook.
+*/
+public enum ValdatroBookCommunicationMode { InternalService }

@@ -1,0 +1,4 @@
+/**
+* The answer a dialog box button sends back: positive, negative or custom.
+*/
+public enum ButtonValue { custom, positive, negative }

@@ -1,0 +1,4 @@
+/**
+* Body shape of a toast message.
+*/
+public enum ToastType { rounded, elipsis }

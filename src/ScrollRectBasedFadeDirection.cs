@@ -1,0 +1,4 @@
+/**
+* The scroll axis a text fades along.
+*/
+public enum ScrollRectBasedFadeDirection { Vertical, Horizontal }

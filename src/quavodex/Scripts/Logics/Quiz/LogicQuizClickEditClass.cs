@@ -1,0 +1,10 @@
+using System;
+
+/**
+* Editor commands of a click quiz.
+*/
+[Serializable]
+public class LogicQuizClickEditClass
+{
+	public bool createReferences = false;
+}

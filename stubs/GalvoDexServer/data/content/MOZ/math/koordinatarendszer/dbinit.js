@@ -1,0 +1,1 @@
+{ "id": "koordinatarendszer", "categoryId": "MOZ/math", "settings": { "languages": ["en", "hu"], "skin": "Flat" } }

@@ -1,0 +1,7 @@
+var service = {
+	"settings": { "language": "en", "baseUrl": "http://www.galvodex.example/" },
+	"supportedLanguages": {
+		"en": { "caption": "English", "captionHu": "Angol", "latin": true, "order": 1, "textDir": "ltr" },
+		"hu": { "caption": "Magyar", "captionHu": "Magyar", "latin": true, "order": 2, "textDir": "ltr" }
+	}
+};
