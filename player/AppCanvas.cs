@@ -10,6 +10,8 @@ using NativeEdit;
 using UnityEngine;
 using UnityEngine.UI;
 
+#pragma warning disable SYSLIB0050 // Unity's serializer reads [Serializable] and [NonSerialized]
+
 public static class GalvoDexAppCanvas
 {
 	public const string PrefabFolder = "Prefabs/";
@@ -84,6 +86,9 @@ public static class GalvoDexAppCanvas
 		controller.rawImageOne = Ui(slideshow, "SlideOne", typeof(RawImage)).GetComponent<RawImage>();
 		controller.rawImageTwo = Ui(slideshow, "SlideTwo", typeof(RawImage)).GetComponent<RawImage>();
 		controller.rawImageThree = Ui(slideshow, "SlideThree", typeof(RawImage)).GetComponent<RawImage>();
+		var shadeFader = Ui(slideshow, "SlideshowShade", typeof(Image), typeof(GalvoDexUIScrollRectBasedTextFader)).GetComponent<GalvoDexUIScrollRectBasedTextFader>();
+		shadeFader.targetUIElement = scroll;
+		shadeFader.header = true;
 		controller.slideshowTexture = new Texture2D(16, 10);
 		controller.advImage = new Texture2D(16, 10);
 		GameObject listHolder = Ui(scroll, "PageHolder_list", typeof(CanvasGroup), typeof(GalvoDexAndroidFade));
@@ -121,14 +126,11 @@ public static class GalvoDexAppCanvas
 		// The header: title, menu, search and category icon, and the buttons that change the view.
 		GameObject header = Ui(root, "Header", typeof(GalvoDexAppHeaderFloat));
 		header.GetComponent<GalvoDexAppHeaderFloat>().timeToFade = 0.3f;
-		GameObject headerBackground = Ui(header, "HBackground", typeof(CanvasGroup), typeof(Image), typeof(GalvoDexAppHeaderFader), typeof(GalvoDexUIScrollRectBasedTextFader));
+		GameObject headerBackground = Ui(header, "HBackground", typeof(CanvasGroup), typeof(Image), typeof(GalvoDexAppHeaderFader));
 		headerBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 200f);
 		var headerFader = headerBackground.GetComponent<GalvoDexAppHeaderFader>();
 		headerFader.appController = controller;
 		headerFader.headerRectTransform = headerBackground.GetComponent<RectTransform>();
-		var titleFader = headerBackground.GetComponent<GalvoDexUIScrollRectBasedTextFader>();
-		titleFader.targetUIElement = scroll;
-		titleFader.header = true;
 		views.headerCanvas = headerBackground.GetComponent<CanvasGroup>();
 		Label(headerBackground, "header_title");
 		GameObject headerScroll = Ui(header, "HeaderScroll", typeof(ScrollRect), typeof(GalvoDexAppHeaderScroll));
@@ -182,7 +184,7 @@ public static class GalvoDexAppCanvas
 		Join(Labelled(sandwich, "RegisterButton", "sandwich_register"), registration, "RegistrationPanelEntry");
 		Join(Labelled(sandwich, "PremiumButton", "sandwich_premium"), utilities, "OpenGalvodexShop");
 		Join(Labelled(sandwich, "RateButton", "sandwich_rate"), utilities, "RateUsPlatformDependent");
-		Join(Labelled(sandwich, "ShareButton", "sandwich_share"), utilities, "ShareApp");
+		Join(Labelled(sandwich, "ShareAppButton", "sandwich_share"), utilities, "ShareApp");
 		Join(Labelled(sandwich, "WebsiteButton", "sandwich_mozaik"), utilities, "LinkOpenerOut", "http://www.galvodex.example/");
 		Join(Labelled(sandwich, "AboutButton", "sandwich_about"), panels, "PanelTransition", about);
 		Join(Labelled(sandwich, "SettingsButton", "sandwich_settings"), panels, "PanelTransition", optionsPanel);
@@ -230,6 +232,7 @@ public static class GalvoDexAppCanvas
 		loginError.SetActive(false);
 		Join(Labelled(loginForm, "LoginButton", "login_button_text"), login, "CallLogin");
 		Join(Labelled(loginForm, "CreateAccountButton", "create_account"), registration, "RegistrationPanelEntry");
+		Join(Clickable(loginForm, "LoginBackButton"), panels, "PanelTransition", loginPanel);
 
 		// Register: the age question, the parent notice and the form.
 		registration.agePanel = Ui(registerPanel, "AgePanel");
@@ -259,7 +262,7 @@ public static class GalvoDexAppCanvas
 		Label(registration.notificationPanel, "register_password_info");
 		GameObject registerError = clear.registerErrorPanel = Ui(form, "RegisterErrorPanel");
 		clear.registerErrorText = Label(registerError, "register_error");
-		Join(Labelled(form, "RegisterButton", "register_create"), registration, "RegisterWrapper");
+		Join(Labelled(form, "CreateButton", "register_create"), registration, "RegisterWrapper");
 		Join(Clickable(form, "RegistrationBackButton"), registration, "RegistrationBack");
 		Join(Clickable(form, "TestToggleButton"), registration, "TestModeToggle");
 
@@ -276,8 +279,8 @@ public static class GalvoDexAppCanvas
 		Join(Labelled(profile, "LogoutButton", "profile_logout"), login, "CallLogout");
 
 		// Options: the toggles, deleting favourites and recent, the server and the language picker.
-		OptionToggle(optionsPanel, "StayLoggedInToggle", "isStayLoggedIn", controller);
-		OptionToggle(optionsPanel, "SaveEnergyToggle", "isSaveEnergy", controller);
+		OptionToggle(optionsPanel, "StayLoggedInToggle", "isStayLoggedIn", true, controller);
+		OptionToggle(optionsPanel, "SaveEnergyToggle", "isSaveEnergy", false, controller);
 		Join(Labelled(optionsPanel, "DeleteFavoritesButton", "options_delete_favorites"), options, "SetOption", "deleteFavorites");
 		Join(Labelled(optionsPanel, "DeleteRecentButton", "options_delete_recent"), options, "SetOption", "deleteRecent");
 		Join(Labelled(optionsPanel, "ServerButton", "options_choose_server"), options, "CallServerPicker");
@@ -372,7 +375,7 @@ public static class GalvoDexAppCanvas
 	}
 
 	// A scene tile: title, description, thumbnail, play/played, favourite, badges; a tap opens its details.
-	static GameObject ProjectContainer(string name, Vector2 size, bool buttons)
+	static GameObject ProjectContainer(string name, Vector2 size, bool share)
 	{
 		GameObject root = Prefab(name, typeof(Canvas), typeof(Button), typeof(GalvoDexAppProject), typeof(GalvoDexAppScrollItem), typeof(NativeShare));
 		root.GetComponent<RectTransform>().sizeDelta = size;
@@ -409,11 +412,8 @@ public static class GalvoDexAppCanvas
 		project.freeReset = Ui(root, "FreeReset");
 		project.freeReset.SetActive(false);
 		project.center = Ui(root, "Center");
-		if (buttons)
-		{
+		if (share)
 			Join(Clickable(root, "ShareButton"), project, "SetShare");
-			Join(Clickable(root, "DetailsButton"), project, "CallDetailsSetup");
-		}
 		foreach (Component c in root.GetComponentsInChildren<Component>(true)) UnityDefaults(c, 0);
 		return root;
 	}
@@ -506,7 +506,8 @@ public static class GalvoDexAppCanvas
 		return extra;
 	}
 
-	static void OptionToggle(GameObject parent, string name, string option, GalvoDexAppController controller)
+	// An option switch; its knob stands on the side of the option's default, and a click sets the other value.
+	static void OptionToggle(GameObject parent, string name, string option, bool on, GalvoDexAppController controller)
 	{
 		GameObject root = Ui(parent, name, typeof(Button), typeof(GalvoDexAppToggle));
 		var toggle = root.GetComponent<GalvoDexAppToggle>();
@@ -515,7 +516,7 @@ public static class GalvoDexAppCanvas
 		toggle.@base = Ui(root, "Base");
 		toggle.baseColor = Ui(toggle.@base, "BaseColor", typeof(Image));
 		toggle.knob = Ui(root, "Knob");
-		toggle.knob.transform.localPosition = new Vector3(-30f, 0f, 0f);
+		toggle.knob.transform.localPosition = new Vector3(on ? 30f : -30f, 0f, 0f);
 		toggle.knobColor = Ui(toggle.knob, "KnobColor", typeof(Image));
 		toggle.knobOnColor = new Color32(255, 255, 255, 255);
 		toggle.knobOffColor = new Color32(240, 240, 240, 255);

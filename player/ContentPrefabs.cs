@@ -16,11 +16,10 @@ public static class ContentPrefabs
 		Resources.Register(Folder + Quiz + kConstants.BUNDLE_LANGNARRS + "hu", Narration(Quiz, "hu"));
 	}
 
-	// The 3D menu (MOZ/tool/3dmenu).
+	// The 3D menu (MOZ/tool/3dmenu): the service and the camera so far; the menu's own objects (Menu3DManager and its wall) are its place to fill.
 	static GameObject Menu3DScene()
 	{
-		GameObject root = ProjectScene(Menu3D);
-		return root;
+		return ProjectScene(Menu3D);
 	}
 
 	// A quiz (MOZ/math/koordinatarendszer). Its logic comes with the issue "Scene logics": the "Logic" object is its place.
@@ -81,6 +80,8 @@ public static class ContentPrefabs
 			Process(language, service.GetComponent<DbInitData>()),
 			Process(config, language),
 			Process(skin, config),
+			Process(service.GetComponent<kTextManager>(), skin),
+			Process(service.GetComponent<kWindowDialogManager>(), skin),
 			Process(service.GetComponent<kLinks>(), skin),
 			Process(service.GetComponent<kControlButtons>(), skin),
 			Process(service.GetComponent<kPopupMenu>(), skin),

@@ -119,9 +119,31 @@ public class FirstScene
 
 		Resources.Register(kConstants.CONTRAST_MATERIAL, new Material(Shader.Find("Hidden/Contrast")) { name = "Contrast" });
 
+		// The framework's own prefabs and assets: the 2D text parts, the line ends, the VR interface, the auto walk icon.
+		foreach (string part in new[] { "Text", "Background", "Flag", "Hint", "Link", "Selection" })
+			Resources.Register("Prefabs/Text2D/Text2D " + part, Prefab("Text2D " + part, part == "Text" ? typeof(GUIText) : typeof(GUITexture)));
+		foreach (string path in new[] { kConstants.LINE_PREFAB_CONE, kConstants.LINE_PREFAB_DISC, kConstants.LINE_PREFAB_SPHERE })
+			Resources.Register(path, Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(MeshRenderer)));
+		GameObject vrUI = GameObject.CreateAsset("VR UI");
+		foreach (string part in new[] { "VrHelpUI", "VrWarningUI" })
+			Child(vrUI, part).AddComponent<CanvasGroup>();
+		Resources.Register(kConstants.VR_UI_PREFAB, vrUI);
+		Resources.Register("Prefabs/Auto Walk Icon/Auto Walk Icon", Prefab("Auto Walk Icon", typeof(MeshRenderer)));
+		Resources.Register("Materials/Auto Walk Icon Enabled", new Material(Shader.Find("Unlit/Transparent")) { name = "Auto Walk Icon Enabled" });
+		Resources.Register("Materials/Auto Walk Icon Disabled", new Material(Shader.Find("Unlit/Transparent")) { name = "Auto Walk Icon Disabled" });
+
 		Resources.Register(AppCanvasPath, AppCanvas());
 
 		ContentPrefabs.Register();
+	}
+
+	static GameObject Prefab(string name, Type component)
+	{
+		GameObject prefab = GameObject.CreateAsset(name);
+		prefab.AddComponent(component);
+		if (component == typeof(MeshRenderer))
+			prefab.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		return prefab;
 	}
 
 	// The loader: its progress bar and category icon on a canvas, the "Object" that the camera looks at, and the loader camera.

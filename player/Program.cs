@@ -1,7 +1,6 @@
 // The host's part of the player, which Unity does: it loads the first scene and runs frames until Application.Quit() or --frames N.
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -34,11 +33,6 @@ public static class Program
 			Console.Error.WriteLine(Usage);
 			return 2;
 		}
-
-		// The project's resources (src/Resources) are found above the program or, when it is built elsewhere, above the working folder.
-		for (DirectoryInfo d = new DirectoryInfo(Environment.CurrentDirectory); Resources.folderPath == null && d != null; d = d.Parent)
-			if (Directory.Exists(Path.Combine(d.FullName, "src", "Resources")))
-				Resources.folderPath = Path.Combine(d.FullName, "src", "Resources");
 
 		FirstScene.Build(mode, server);
 

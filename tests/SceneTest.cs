@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +12,21 @@ using Xunit;
 // Each test starts from a cleared scene and steps frames through the engine stand-in's loop.
 public abstract class SceneTest : IDisposable
 {
+	// The project's own statics (the service locator, kGlobals, kData, …) as they stand before any test ran.
+	static readonly Dictionary<FieldInfo, object> projectStatics = typeof(kAsset).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters).Select(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t; })
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+
+	static int testNumber;
+
 	protected SceneTest()
 	{
 		EngineLoop.Reset();
-		Application.dataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galvodex-tests-" + Environment.ProcessId);
+		foreach (var pair in projectStatics) pair.Key.SetValue(null, pair.Value);
+		Environment.SetEnvironmentVariable("HTTP_PROXY", null); // a test's server is gone once the test ends
+		// A fresh data folder per test: saved PlayerPrefs and downloaded files do not carry over.
+		Application.dataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galvodex-tests-" + Environment.ProcessId, (++testNumber).ToString());
 	}
 
 	public virtual void Dispose()

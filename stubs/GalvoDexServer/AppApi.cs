@@ -106,12 +106,12 @@ public sealed partial class GalvoDexServer
 		return items;
 	}
 
-	// A scene as the app reads it: its page URL ends with "-<lexikon id>".
+	// A scene as the app reads it: its page (under the language folder) is "<id>-<lexikon id>".
 	static JsonObject Item(JsonElement p, string language)
 	{
 		return new JsonObject
 		{
-			["url"] = "http://www.galvodex.example/" + language.ToUpperInvariant() + "/" + p.GetProperty("id").GetString() + "-" + Text(p, "lexikon", null),
+			["url"] = p.GetProperty("id").GetString() + "-" + Text(p, "lexikon", null),
 			["title"] = Text(p, "title", language),
 			["description"] = Text(p, "description", language),
 			["isFree"] = p.TryGetProperty("free", out JsonElement free) && free.GetBoolean(),

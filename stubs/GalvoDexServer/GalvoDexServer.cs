@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 public sealed partial class GalvoDexServer : IDisposable
@@ -68,9 +68,7 @@ public sealed partial class GalvoDexServer : IDisposable
 		using (GalvoDexServer server = Open(port, data))
 		{
 			Console.WriteLine("GalvoDex server stand-in: " + server.url + " (set HTTP_PROXY=" + server.url + " for the program; Ctrl+C stops it)");
-			var stop = new ManualResetEventSlim();
-			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
-			stop.Wait();
+			server.app.WaitForShutdown();
 		}
 	}
 

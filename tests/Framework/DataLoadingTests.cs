@@ -193,6 +193,7 @@ public class DataLoadingTests : SceneTest
 	[Fact]
 	public void ConnectivityChecks()
 	{
+		FrameworkData.CopyProject(Application.dataFolder); // the scene's own data loads without error
 		string served = Path.Combine(Application.dataFolder, "served");
 		Directory.CreateDirectory(Path.Combine(served, "Mobile", "api"));
 		File.WriteAllText(Path.Combine(served, "Mobile", "api", "ping"), "ok");
@@ -219,7 +220,7 @@ public class DataLoadingTests : SceneTest
 			Assert.True(k.dataSource.HasGalvodexConnection());
 		}
 
-		k.data.ParseService("{\"settings\":{\"baseUrl\":\"" + url + "closed\"}}");
+		k.data.ParseService("{\"settings\":{\"baseUrl\":\"http://127.0.0.1:9/\"}}"); // nothing listens there
 		k.dataSource.StartCoroutine(k.dataSource.TestGalvodexConnection());
 		TestHttpServer.FramesUntil(() => !k.dataSource.HasGalvodexConnection());
 	}

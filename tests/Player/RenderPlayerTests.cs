@@ -126,11 +126,13 @@ public class RenderPlayerTests : SceneTest
 		RenderPlayer player = Boot(RenderPlayerMode.GalvoDex_Android);
 		kSiteLock siteLock = player.gameObject.AddComponent<kSiteLock>();
 
-		player.RunAsValdatroApp(Open(Quiz));
+		// The free 3D menu: a premium scene opened without a session is refused by the server's open-event log (time stops).
+		string menu3D = "http://www.galvodex.example/elnono3D/MOZ/tool/3dmenu";
+		player.RunAsValdatroApp(Open(menu3D));
 		Wait(() => kGlobals.sceneStarted);
 
 		Assert.True(siteLock.hijacked);
-		Assert.Contains("event Test UnallowedBundleUrl " + Quiz + " 1", player.googleAnalytics.hits);
+		Assert.Contains("event Test UnallowedBundleUrl " + menu3D + " 1", player.googleAnalytics.hits);
 		Wait(() => Application.targetFrameRate >= 4 && Application.targetFrameRate < 8);
 	}
 }

@@ -9,7 +9,7 @@ public class ViewFadeTests : SceneTest
 	[Fact]
 	public void SlideshowPansAndCrossFades()
 	{
-		ServiceScene.Build(typeof(kScreen)).SetActive(true);
+		ServiceScene.Build(typeof(kData), typeof(kControl), typeof(kScreen), typeof(kSkinManager), typeof(kPageManager), typeof(kToolBar), typeof(kControlBar)).SetActive(true);
 		GameObject cameraObject = Make("slideshowCamera");
 		cameraObject.SetActive(false);
 		Camera camera = cameraObject.AddComponent<Camera>();
@@ -45,7 +45,7 @@ public class ViewFadeTests : SceneTest
 		Assert.Same(camera.transform, quad.parent);
 		Assert.Equal(new[] { 3f, 5f, 7f, 9f }, System.Array.ConvertAll(manager.imageData, d => d.renderer.transform.localPosition.z));
 		Assert.Equal(2f, quad.localScale.x / quad.localScale.y, 4);
-		Assert.True(leftX < 0f && quad.localPosition.x > 0f, leftX + " " + quad.localPosition.x + " " + string.Join("|", Debug.messages.ConvertAll(m => m.Value)));
+		Assert.True(leftX < 0f && quad.localPosition.x > 0f);
 
 		Frames(13);   // 0.96 s: 0.06 into the 0.2 s transition from image 3 to image 1
 

@@ -269,6 +269,8 @@ public class DownloadStruct {
 		string sessionId = string.Empty;
 		Dictionary<string, string> cookies = UnityCookies.ParseCookies(www);
 		if (cookies.ContainsKey("PHPSESSID")) sessionId = cookies["PHPSESSID"];
+		else if (www == null && client != null && client.ResponseHeaders != null && client.ResponseHeaders["Set-Cookie"] != null)
+			foreach (string cookie in client.ResponseHeaders["Set-Cookie"].Split(',')) if (cookie.Trim().StartsWith("PHPSESSID=")) sessionId = cookie.Trim().Substring(10).Split(';')[0];
 		
 		return sessionId;
 

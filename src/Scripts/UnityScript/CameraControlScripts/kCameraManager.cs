@@ -42,7 +42,7 @@ public class kCameraManager : kAsset
 	}
 
 
-	// Start: only the current camera is on; the cameras receive the events; the fader gets its own render camera
+	// Start: only the current camera is on; the cameras receive the events; the fader gets its own render camera and starts transparent
 	public override void Start()
 	{
 		foreach (kCameraControl cam in cameras)
@@ -60,6 +60,7 @@ public class kCameraManager : kAsset
 		faderCamera.depth = kConstants.MAX_FADER_RENDER_CAMERA_DEPTH;
 		faderObject.AddComponent(typeof(GUILayer));
 		fader = (CameraFader)faderObject.AddComponent(typeof(CameraFader));
+		fader.SetAlpha(0f);
 	}
 
 

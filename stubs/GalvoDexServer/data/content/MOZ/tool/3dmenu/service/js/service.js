@@ -1,5 +1,5 @@
 var service = {
-	"settings": { "language": "en", "baseUrl": "http://www.galvodex.example/" },
+	"settings": { "language": "en", "baseUrl": "http://www.galvodex.example/", "relatedImgAddress": "elnono3D" },
 	"supportedLanguages": {
 		"en": { "caption": "English", "captionHu": "Angol", "latin": true, "order": 1, "textDir": "ltr" },
 		"hu": { "caption": "Magyar", "captionHu": "Magyar", "latin": true, "order": 2, "textDir": "ltr" }
