@@ -50,7 +50,7 @@ public static class ContentPrefabs
 		typeof(kTextManager), typeof(kTextHint), typeof(kTextGame), typeof(kTextGameWindow), typeof(kLinks), typeof(kToolBar), typeof(kControlBar),
 		typeof(kControlButtons), typeof(kSubmenu), typeof(kPopupMenu), typeof(kMenuButton), typeof(kMenuButtonBar), typeof(kZoom), typeof(kZoomBar),
 		typeof(kContrast), typeof(kContrastBar), typeof(kVirtualJoystick), typeof(kAnaglyph), typeof(kScreenshotTool), typeof(kAudioListener),
-		typeof(kLoader), typeof(kLog), typeof(kSystemInfo), typeof(kTestMode), typeof(kWatermark),
+		typeof(kLoader), typeof(kLog), typeof(kSystemInfo), typeof(kTestMode), typeof(kWatermark), typeof(kPlatform),
 	};
 
 	// The service and the cameras of a project scene. The data comes first (service → data.xml → dbinit → languages → config),

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// kPlatform: the platform queries and the per-platform setup (framework.md job 49). Nothing in the program calls the
-// setup steps, so the test calls them as their names say: before and after the services are set up.
+// kPlatform: the platform queries and the per-platform setup (framework.md job 49), which the service runs before and
+// after it sets up its services.
 public class PlatformTests : SceneTest
 {
 	readonly RuntimePlatform platform = Application.platform;
@@ -36,11 +36,7 @@ public class PlatformTests : SceneTest
 		GameObject root = ServiceScene.Build(typeof(kData), typeof(kControl), typeof(kScreen), typeof(kPerformance), typeof(kFPS), typeof(kTextManager), typeof(kPlatform));
 		root.GetComponent<kPlatform>().android.textClickDistance = 25;
 		root.SetActive(true);
-		kPlatform platformService = root.GetComponent<kPlatform>();
-
-		platformService.PreSetupPlatforms();
-		Frames(1);
-		platformService.PostSetupPlatforms();
+		FramesUntil(() => k.service.IsInitialized());
 
 		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 		Assert.Equal(kConstants.FPS_LOW_MOBILE, k.performance.lowFPS);

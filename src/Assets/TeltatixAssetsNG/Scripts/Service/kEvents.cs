@@ -94,7 +94,8 @@ public partial class kEvents : kAsset
 	public virtual void DoWindowDialogClosed(string _windowId) { Send("OnWindowDialogClosed", _windowId); }
 	public virtual void DoControlButtonClick(ControlButtonStruct _button) { Send("OnControlButtonClick", _button); }
 	public virtual void DoContrastChanged(float _contrast) { Send("OnContrastChanged", _contrast); }
-	public virtual void DoExecuteMenu3D() { Send("OnExecuteMenu3D"); }
+	// The scene gets OnExecuteMenu3D; the player, which opens the 3D menu from outside the scene, OnExternalExecuteMenu3D.
+	public virtual void DoExecuteMenu3D() { Send("OnExecuteMenu3D"); Send("OnExternalExecuteMenu3D"); }
 	public virtual void DoExecuteRelated(RelatedStruct _related) { Send("OnExecuteRelated", _related, string.Empty); }
 	public virtual void DoExecuteRelated(RelatedStruct _related, string _startButton) { Send("OnExecuteRelated", _related, _startButton); }
 	public virtual void DoOpenRelatedDialogClosed(string _relatedId) { Send("OnOpenRelatedDialogClosed", _relatedId); }

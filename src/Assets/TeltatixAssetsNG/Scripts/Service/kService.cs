@@ -61,6 +61,7 @@ public partial class kService : kAsset
 	public static kVirtualJoystick virtualJoystick;
 	public static kFpsClickArrow fpsClickArrow;
 	public static kAnaglyph anaglyph;
+	public static kPlatform platform;
 
 	public ServiceStartAction startAction = ServiceStartAction.Start;
 	public ServiceQuitAction quitAction = ServiceQuitAction.QuitImmediatelly;
@@ -94,6 +95,9 @@ public partial class kService : kAsset
 	{
 		base.Initialize();
 
+		if (platform)
+			platform.PreSetupPlatforms();
+
 		StartCoroutine(RunInitializationProcesses());
 	}
 
@@ -113,6 +117,9 @@ public partial class kService : kAsset
 		foreach (InitializationProcess process in initializationProcessData)
 			while (!process.target.IsInitialized())
 				yield return null;
+
+		if (platform)
+			platform.PostSetupPlatforms();
 
 		EndInitialization();
 		kGlobals.sceneStarted = true;
