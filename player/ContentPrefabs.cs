@@ -16,17 +16,72 @@ public static class ContentPrefabs
 		Resources.Register(Folder + Quiz + kConstants.BUNDLE_LANGNARRS + "hu", Narration(Quiz, "hu"));
 	}
 
-	// The 3D menu (MOZ/tool/3dmenu): the service and the camera so far; the menu's own objects (Menu3DManager and its wall) are its place to fill.
+	// The 3D menu (MOZ/tool/3dmenu): its manager with the menu's project (the quiz) and its scene; a wall whose row holds the
+	// project's preview on the wall's curve, where the menu editor left it; the menu camera on its rail in front of the wall.
 	static GameObject Menu3DScene()
 	{
-		return ProjectScene(Menu3D);
+		GameObject root = ProjectScene(Menu3D);
+		Menu3DCamera menuCamera = SceneCamera<Menu3DCamera>(root);
+		menuCamera.railCurve = Curve(FirstScene.Child(root, "Rail"), 2, 1);
+		menuCamera.railSegmentIndex = 0.5f;
+
+		GameObject menu = FirstScene.Child(root, "Menu3D");
+		Menu3DManager manager = menu.AddComponent<Menu3DManager>();
+		manager.menuCamera = menuCamera;
+		manager.languages = new[] { new Menu3DManagerLanguageStruct { id = "en" }, new Menu3DManagerLanguageStruct { id = "hu" } };
+
+		GameObject projectObject = FirstScene.Child(menu, Quiz);
+		RenderPlayerMenuProjectData project = projectObject.AddComponent<RenderPlayerMenuProjectData>();
+		project.id = Quiz;
+		project.mainCategoryId = "MOZ";
+		project.subCategoryId = "math";
+		project.languages = new[] { "en", "hu" };
+		project.image = new Texture2D(16, 9) { name = Quiz };
+		kText2D title = FirstScene.Child(projectObject, "Title").AddComponent<kText2D>();
+		title.loadFromDataFile = false;
+		title.text = "Coordinate system";
+		project.titles = new[] { new RenderPlayerMenuProjectTextData { id = "en", label = title } };
+		Menu3DScene scene = FirstScene.Child(menu, "Scene " + Quiz).AddComponent<Menu3DScene>();
+		scene.projectData = project;
+		manager.scenes = new[] { scene };
+
+		GameObject wallObject = FirstScene.Child(menu, "Wall");
+		Menu3DWall wall = wallObject.AddComponent<Menu3DWall>();
+		wall.curve = Curve(wallObject, 10, -1);
+		Menu3DRow row = FirstScene.Child(wallObject, "Row").AddComponent<Menu3DRow>();
+		row.wall = wall;
+		row.manager = manager;
+		Menu3DImagePreview preview = FirstScene.Child(row.gameObject, "Preview " + Quiz).AddComponent<Menu3DImagePreview>();
+		preview.data = project;
+		preview.imageBasePosition = FirstScene.Child(row.gameObject, "Base " + Quiz).AddComponent<Menu3DImageBasePosition>();
+		preview.imageBasePosition.curveSegmentIndex = preview.imageBasePosition.railSegmentIndex = 0.5f;
+		row.imageObjects = new Menu3DImageBase[] { preview };
+		row.imageObjectBasePositions = new[] { preview.imageBasePosition };
+		return root;
 	}
 
-	// A quiz (MOZ/math/koordinatarendszer). Its logic comes with the issue "Scene logics": the "Logic" object is its place.
+	// A closed square curve around the scene's centre, its normals pointing out (the camera's rail) or in (a wall).
+	static Menu3DCurve Curve(GameObject go, float half, float normal)
+	{
+		Menu3DCurve curve = go.AddComponent<Menu3DCurve>();
+		curve.data.curveSegmentPoints = new[] { new Vector3(-half, 0, half), new Vector3(half, 0, half), new Vector3(half, 0, -half), new Vector3(-half, 0, -half) };
+		curve.data.curveSegmentNormals = Array.ConvertAll(curve.data.curveSegmentPoints, p => p.normalized * normal);
+		return curve;
+	}
+
+	// A quiz (MOZ/math/koordinatarendszer): its logic under the scene's logic manager, with its window and its link to the cameras.
+	// The questions are the first group of the language's data.xml.
 	static GameObject QuizScene()
 	{
 		GameObject root = ProjectScene(Quiz);
-		FirstScene.Child(root, "Logic");
+		kCameraOrbit orbit = SceneCamera<kCameraOrbit>(root);
+		orbit.target = FirstScene.Child(orbit.transform.parent.gameObject, "Target").transform;
+
+		GameObject logic = FirstScene.Child(root, "Logic");
+		LogicQuizKoordinataRendszer quiz = logic.AddComponent<LogicQuizKoordinataRendszer>();
+		quiz.windowQuiz = logic.AddComponent<WindowQuiz>();
+		logic.AddComponent<LogicControl>().logics = new Logic[] { quiz };
+		logic.AddComponent<CameraLinkManager>();
 		return root;
 	}
 
@@ -53,7 +108,7 @@ public static class ContentPrefabs
 		typeof(kLoader), typeof(kLog), typeof(kSystemInfo), typeof(kTestMode), typeof(kWatermark), typeof(kPlatform),
 	};
 
-	// The service and the cameras of a project scene. The data comes first (service → data.xml → dbinit → languages → config),
+	// The service and the camera manager of a project scene. The data comes first (service → data.xml → dbinit → languages → config),
 	// then the services that wait for it; the player starts the initialization (startAction Wait).
 	static GameObject ProjectScene(string id)
 	{
@@ -90,17 +145,21 @@ public static class ContentPrefabs
 			Process(service.GetComponent<kContrastBar>(), skin),
 		};
 
-		GameObject cameras = FirstScene.Child(root, "Cameras");
-		kCameraManager cameraManager = cameras.AddComponent<kCameraManager>();
-		GameObject target = FirstScene.Child(cameras, "Target");
-		GameObject camera = FirstScene.Child(cameras, "Main Camera");
+		FirstScene.Child(root, "Cameras").AddComponent<kCameraManager>();
+		return root;
+	}
+
+	// The scene's main camera under the camera manager, with the scene's camera control; the scene starts with it.
+	static T SceneCamera<T>(GameObject root) where T : kCameraControl
+	{
+		kCameraManager cameraManager = root.transform.Find("Cameras").GetComponent<kCameraManager>();
+		GameObject camera = FirstScene.Child(cameraManager.gameObject, "Main Camera");
 		camera.transform.localPosition = new Vector3(0f, 2f, -10f);
 		camera.transform.localRotation = Quaternion.LookRotation(-camera.transform.localPosition);
 		camera.AddComponent<Camera>();
-		kCameraOrbit orbit = camera.AddComponent<kCameraOrbit>();
-		orbit.target = target.transform;
-		cameraManager.startCamera = orbit;
-		return root;
+		T control = camera.AddComponent<T>();
+		cameraManager.startCamera = control;
+		return control;
 	}
 
 	static InitializationProcess Process(kAsset target, params kAsset[] waitFor)

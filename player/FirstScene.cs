@@ -44,8 +44,9 @@ public class FirstScene
 		renderPlayer.galvoDexOpenUrlLangTemplate = "http://www.lexicon-portal.example/LANGUAGETEMPLATE/lexikon.php?cmd=getlist&let=7";
 
 		scene.Root("RenderPlayerDevGUI").AddComponent<RenderPlayerDevGUI>();
-		scene.Root("RenderPlayerLoadingProgress").AddComponent<RenderPlayerLoadingProgress>();
-		scene.Root("RENDERPLAYER_MANAGER");
+		// Under the player, which receives the scenes' events (OnReady, the camera changes) for its children.
+		Child(player, "RenderPlayerLoadingProgress").AddComponent<RenderPlayerLoadingProgress>();
+		Child(player, "RENDERPLAYER_MANAGER");
 		renderPlayer.googleAnalytics = scene.Root("GAv3").AddComponent<GoogleAnalyticsV3>();
 		scene.Root("EventSystem").AddComponent<EventSystem>();
 		scene.Root("GalvodexAppCenterDummy").AddComponent<GalvodexAppCenterDummy>();

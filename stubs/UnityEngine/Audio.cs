@@ -11,8 +11,9 @@ namespace UnityEngine
 
 	public sealed class AudioListener : Behaviour
 	{
-		// The master volume, kept as set.
+		// The master volume, kept as set (full again for each test run of the loop).
 		public static float volume { get; set; } = 1f;
+		static AudioListener() { EngineLoop.onReset += () => volume = 1f; }
 	}
 
 	public sealed class AudioClip : Object

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // RenderPlayer from player/'s own first scene, with the server stand-in behind the example hosts: loading by URL and id, scene
-// access, narration bundles and the self-update (player.md §1 jobs 2, 13, 20; app.md job 32).
+// access, narration bundles and the self-update (player.md §1 jobs 2, 13, 20; app.md job 32); the 3D menu, the loading screen,
+// the host bridge, account and proxy, the monitor selector (jobs 4, 7-10, 15-17, 31) and the quiz's logic.
 public class PlayerTests : SceneTest
 {
 	const string Base = "http://www.galvodex.example/elnono3D/";
@@ -177,5 +179,194 @@ public class PlayerTests : SceneTest
 
 		Assert.Equal(app, app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
 		Assert.False(Application.isQuitRequested);
+	}
+
+	static string Host(string project, string session = "")
+	{
+		return "internals={\"bundleUrl\":\"" + Base + project + "\",\"webSessionID\":\"" + session + "\",\"globals\":{\"language\":\"EN\"}}";
+	}
+
+	static bool Dialog(string id)
+	{
+		return k.windowDialogManager && k.windowDialogManager.GetWindowDialog(id) && k.windowDialogManager.GetWindowDialog(id).enabled;
+	}
+
+	// The 3D menu and a scene from it (jobs 4, 9): in the quiz, the navigate dialog's Yes fades the scene out to the player's loader
+	// camera and opens the 3D menu. There the menu camera stands on its rail, and the wall's row shows the quiz's preview in its view.
+	// The menu starts the quiz (after the access check) and the quiz opens.
+	[Fact]
+	public void TheMenuOpensFromTheDialogAndStartsTheQuiz()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		string session = server.accounts.Login("student@galvodex.example", "student1");
+		server.accounts.SetPremium("student@galvodex.example", true);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer", session));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+
+		k.windowDialogManager.StartCoroutine(k.galvoDexSceneAccessManager.RequestOpen3DMenu(new object[1]));
+		TestHttpServer.FramesUntil(() => Dialog("navigateToMenu3D"));
+		GUI.Click("Yes");
+		FramesUntil(() => AudioListener.volume == 0f);
+		Assert.Equal(kConstants.LOADER_CAMERA_OBJECT, k.cameraManager.GetCurrentCamera().name);
+		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
+		Assert.Same(scene.renderPlayer.transform, scene.renderPlayer.transform.Find(kConstants.LOADER_OBJECT).parent);
+
+		Menu3DManager menu = UnityEngine.Object.FindObjectOfType<Menu3DManager>();
+		Frames(2);
+		Assert.Same(menu.menuCamera, k.cameraManager.GetCurrentCamera());
+		Assert.Equal(menu.menuCamera.railCurve.GetPoint(0.5f), menu.menuCamera.transform.position);
+		Assert.True(UnityEngine.Object.FindObjectOfType<Menu3DImagePreview>().filterDisplayAttached);
+		Assert.Equal(0f, (float)menu.projectRailIndexDifferences["koordinatarendszer"]);
+
+		menu.StartScene(menu.scenes[0].projectData);
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer", 2));
+		Assert.Equal(Base + "MOZ/math/koordinatarendszer", k.dataSource.GetBundlePath());
+	}
+
+	// The quiz's logic in the player: the scene's logic manager starts the coordinate quiz, whose window asks the first question of
+	// the project's data; a wrong and then a right answer picked in the window are counted in its score.
+	[Fact]
+	public void TheQuizLogicRunsInThePlayer()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		WindowQuiz window = UnityEngine.Object.FindObjectOfType<WindowQuiz>();
+
+		UnityEngine.Object.FindObjectOfType<LogicControl>().StartLogic(0);
+		FramesUntil(() => window.enabled);
+		Assert.Equal("Where is the point (2, 3)?", window.question);
+		Assert.Equal(new[] { "A", "B", "C", "D" }, window.answers.OrderBy(a => a));
+
+		GUI.Click("B");
+		Frames(2);
+		Assert.Equal(new[] { 1, 1, 0, 4 }, new[] { window.current, window.wrong, window.right, window.max });
+		GUI.Click("Next");
+		Frames(1);
+		Assert.Equal("Where is the point (-1, 4)?", window.question);
+		GUI.Click("B");
+		Frames(2);
+		Assert.Equal(new[] { 2, 1, 1, 4 }, new[] { window.current, window.wrong, window.right, window.max });
+	}
+
+	// The loading screen (jobs 7, 8, 17): the project comes up behind the skin's (Flat) loader, set up for its category; the
+	// loader's progress bar fills while the bundle downloads and initializes, and the scene's services wait until it is full.
+	// The ready scene logs the load's two timings.
+	[Fact]
+	public void TheLoadingScreenShowsTheProgressAndLogsItsTimes()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		RenderPlayer.loadingProgress.showProgress = true;
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		var fills = new List<float>();
+		TestHttpServer.FramesUntil(() =>
+		{
+			GameObject loader = GameObject.Find(kConstants.LOADER_OBJECT);
+			if (loader)
+				fills.Add(loader.GetComponent<RenderPlayerLoadingProgressData>().progressBarImage.fillAmount);
+			return Ready("koordinatarendszer");
+		});
+
+		LoaderObjectManager manager = UnityEngine.Object.FindObjectOfType<LoaderObjectManager>();
+		RenderPlayerLoadingProgressData data = manager.loaderGameObject.GetComponent<RenderPlayerLoadingProgressData>();
+		Assert.Equal(LoaderObjectType.Flat, manager.type);
+		Assert.Equal(new[] { "MOZ", "math", "koordinatarendszer" }, new[] { data.mainCategoryId, data.subCategoryId, data.projectId });
+		float[] rising = fills.Skip(fills.IndexOf(fills.Min())).ToArray();
+		Assert.True(rising[0] < 0.1f && rising.Last() == 1f, "progress " + string.Join(" ", rising));
+		Assert.Equal(rising.OrderBy(f => f), rising);
+		foreach (string phase in new[] { "WWW Load", "Bundle Load" })
+			Assert.Single(scene.renderPlayer.googleAnalytics.hits, h => h.StartsWith("timing TestBundleLoadingTime ") && h.EndsWith(" " + phase + " koordinatarendszer"));
+	}
+
+	// Cancel, clear and reload (job 10): Escape while the quiz loads cancels the load and the app canvas comes back. Reloading opens
+	// the quiz; the clear before it removes what was left at the root, but keeps the player's own objects.
+	[Fact]
+	public void EscapeCancelsTheLoadAndReloadOpensTheProject()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		FramesUntil(() => scene.renderPlayer.galvoDexFreeViewCanvas != null, 100);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		FramesUntil(() => scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>() != null);
+		Assert.True(scene.renderPlayer.loadingInProgress);
+
+		Input.SetKey(KeyCode.Escape, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Escape, false);
+		Frames(1);
+		Assert.False(scene.renderPlayer.loadingInProgress);
+		Assert.Null(scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>());
+		Assert.True(scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
+
+		new GameObject("Left at the root");
+		scene.renderPlayer.ReloadScene();
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		Assert.Null(GameObject.Find("Left at the root"));
+		Assert.All(scene.roots, root => Assert.True(root));
+	}
+
+	public class HostMessages : MonoBehaviour
+	{
+		public readonly List<string> got = new List<string>(), toHost = new List<string>();
+		public void ShowPage(object[] p) { got.Add((string)p[0]); }
+		public void OnSendJsonMsgToValdatroBook(object[] p) { toHost.Add((string)p[0]); }
+	}
+
+	// The host bridge (job 15): each function of the host's request reaches the running scene as an event with its parameters as
+	// JSON; in mozaBook mode the player tells the host when it loses and regains the focus.
+	[Fact]
+	public void TheHostsRequestReachesTheSceneAndTheFocusReachesTheHost()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu"));
+		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
+		HostMessages messages = k.service.transform.root.gameObject.AddComponent<HostMessages>();
+
+		scene.renderPlayer.SendMessage("ExecuteValdatroBookRequest", "{\"ShowPage\":{\"id\":\"search\"}}");
+		Assert.Equal("{\"id\":\"search\"}", messages.got.Single());
+
+		scene.renderPlayer.SetMozabookMode(true);
+		EngineLoop.SendApplicationMessage("OnApplicationFocus", false);
+		EngineLoop.SendApplicationMessage("OnApplicationFocus", true);
+		Assert.Equal(new[] { "{\"OnActivate\":{\"activate\":\"false\"}}", "{\"OnActivate\":{\"activate\":\"true\"}}" }, messages.toHost);
+	}
+
+	// Account, session and proxy (job 16): the proxy setting sends the downloads to the stand-in, over plain http; the special account
+	// goes with the next download only; the session postfix goes with the project's bundle and the scene's data files.
+	[Fact]
+	public void ProxySpecialAccountAndSessionGoWithTheDownloads()
+	{
+		FirstScene scene = FirstScene.Build(RenderPlayerMode.GalvoDex_Android);
+		server = GalvoDexServer.Open();
+		scene.renderPlayer.SetProxySettings("{\"server\":\"" + server.url + "\"}");
+		scene.renderPlayer.SetSpecialAccount(new object[] { "teacher", "secret" });
+
+		DownloadStruct first = RenderPlayer.downloadManager.CreateDownload(Base + "MOZ/tool/3dmenu/dbinit.js");
+		DownloadStruct second = RenderPlayer.downloadManager.CreateDownload(Base + "MOZ/math/koordinatarendszer/dbinit.js");
+		Assert.Equal(Base + "MOZ/tool/3dmenu/dbinit.js?loginname=teacher&password=secret", first.url);
+		Assert.Equal(Base + "MOZ/math/koordinatarendszer/dbinit.js", second.url);
+		TestHttpServer.FramesUntil(() => first.isDone && second.isDone);
+		Assert.Contains("\"3dmenu\"", first.text);
+
+		FirstScene.UseServer(server.url);
+		scene.renderPlayer.SetUrlSessionPostFix("?PHPSESSID=s1&SID=s1");
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		Assert.EndsWith("/koordinatarendszer.a3d?PHPSESSID=s1&SID=s1", scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>().url);
+		Assert.Equal("?PHPSESSID=s1&SID=s1", k.dataSource.GetBundleUrlPostFix());
+	}
+
+	// The monitor selector (job 31): on a big screen that the host reported, a free user's scene brings the big-screen dialog;
+	// losing the focus turns the saved full-screen mode off.
+	[Fact]
+	public void TheMonitorSelector()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("FoundBigScreen");
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu"));
+		TestHttpServer.FramesUntil(() => Dialog("bigScreenFreeUser"));
+
+		PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", 1);
+		EngineLoop.SendApplicationMessage("OnApplicationFocus", false);
+		Assert.Equal(0, PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode"));
 	}
 }

@@ -1552,7 +1552,7 @@ public partial class RenderPlayer : MonoBehaviour
 
     public virtual void SetMozabookMode(bool _state)
     {
-        mozabookMode = _state;
+        mozabookMode = kGlobals.mozabook = _state;
     }
 
     public virtual void SwitchToMozabookMode()
