@@ -64,9 +64,18 @@ public class Menu3DTests : SceneTest
 	}
 
 	// The 3D menu over the menu's projects: one scene per project, one category per synthetic category.
-	static Menu3DManager Manager(RenderPlayerMenuDataManager data)
+	// Records the project that the menu opens, where the player would load it.
+	public class OpeningManager : Menu3DManager
 	{
-		Menu3DManager manager = Make("Menu3D").AddComponent<Menu3DManager>();
+		public object[] opened;
+		protected override void OpenScene(object[] @params) { opened = @params; }
+	}
+
+	static Menu3DManager Manager(RenderPlayerMenuDataManager data) { return Manager<Menu3DManager>(data); }
+
+	static T Manager<T>(RenderPlayerMenuDataManager data) where T : Menu3DManager
+	{
+		T manager = Make("Menu3D").AddComponent<T>();
 		manager.languages = data.source.languages.Select(id => new Menu3DManagerLanguageStruct { id = id }).ToArray();
 		manager.categories = data.source.syntheticCategories.Select(c =>
 		{
@@ -159,7 +168,7 @@ public class Menu3DTests : SceneTest
 	[Fact]
 	public void SearchPageAndWindowSearchAsTyped()
 	{
-		Menu3DManager manager = Manager(Menu());
+		OpeningManager manager = Manager<OpeningManager>(Menu());
 		GameObject root = Make("Service");
 		root.SetActive(false);
 		RenderPlayerMenuSearch search = Make("Search", root.transform).AddComponent<RenderPlayerMenuSearch>();
@@ -177,6 +186,15 @@ public class Menu3DTests : SceneTest
 		Assert.Equal("p3 p1", Ids(search.searchResults));
 		Assert.Contains("\"show\": 1", root.GetComponent<Receiver>().got[0]);
 		Assert.Contains("\"lang\": \"EN\"", root.GetComponent<Receiver>().got[0]);
+
+		// A press and release on the first result row starts its project.
+		Rect[] rows = (Rect[])typeof(Menu3DSearchPage).GetField("projectRects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+		FramesUntil(() => rows[0] != kConstants.NULLRECT);
+		kGlobals.sceneStarted = kGlobals.mozabook = true;
+		Event.Queue(new Event { type = EventType.MouseDown, button = 0, mousePosition = new Vector2(rows[0].x + rows[0].width / 2, rows[0].y + rows[0].height / 2) });
+		Event.Queue(new Event { type = EventType.MouseUp, button = 0, mousePosition = new Vector2(rows[0].x + rows[0].width / 2, rows[0].y + rows[0].height / 2) });
+		FramesUntil(() => manager.opened != null);
+		Assert.Equal("p3", manager.opened[2]);
 
 		GUI.Click(string.Empty);
 		FramesUntil(() => search.searchResults.Length == 0);
