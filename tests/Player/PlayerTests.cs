@@ -6,7 +6,7 @@ using Xunit;
 
 // RenderPlayer from player/'s own first scene, with the server stand-in behind the example hosts: loading by URL and id, scene
 // access, narration bundles and the self-update (player.md §1 jobs 2, 13, 20; app.md job 32); the 3D menu, the loading screen,
-// the host bridge, account and proxy, the monitor selector (jobs 4, 7-10, 15-17, 31) and the quiz's logic.
+// quit and back, the host bridge, account and proxy, the monitor selector and the internet test (jobs 4, 7-11, 15-17, 31) and the quiz's logic.
 public class PlayerTests : SceneTest
 {
 	const string Base = "http://www.galvodex.example/elnono3D/";
@@ -158,11 +158,14 @@ public class PlayerTests : SceneTest
 	}
 
 	// Quit and back (job 11): the Escape key in a running scene asks the player to quit. The GalvoDex app clears the scene and
-	// shows its canvas again; the development player clears the scene; neither quits.
+	// shows its canvas again; the development player clears the scene; the Chinese app goes to the background (a device call) and
+	// ValdatroBook on Windows stays; none quits.
 	[Theory]
-	[InlineData(RenderPlayerMode.GalvoDex_Android)]
-	[InlineData(RenderPlayerMode.Development_Android)]
-	public void EscapeInAScene(RenderPlayerMode mode)
+	[InlineData(RenderPlayerMode.GalvoDex_Android, true)]
+	[InlineData(RenderPlayerMode.Development_Android, true)]
+	[InlineData(RenderPlayerMode.GalvoDex_Android_Chinese, false)]
+	[InlineData(RenderPlayerMode.ValdatroBook_Windows, false)]
+	public void EscapeInAScene(RenderPlayerMode mode, bool clears)
 	{
 		FirstScene scene = Started(mode);
 		bool app = mode == RenderPlayerMode.GalvoDex_Android;
@@ -172,13 +175,82 @@ public class PlayerTests : SceneTest
 		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
 		Assert.False(app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
 
+		Escape();
+		EngineLoop.Run(50, () => GameObject.Find("3dmenu(Clone)") == null);
+
+		Assert.Equal(clears, GameObject.Find("3dmenu(Clone)") == null);
+		Assert.Equal(app, app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
+		Assert.False(Application.isQuitRequested);
+	}
+
+	static void Escape()
+	{
 		Input.SetKey(KeyCode.Escape, true);
 		Frames(1);
 		Input.SetKey(KeyCode.Escape, false);
-		FramesUntil(() => GameObject.Find("3dmenu(Clone)") == null, 50);
+	}
 
-		Assert.Equal(app, app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
+	// Quit (job 11): the toolbar's exit brings the quit dialog in the Chinese app and in an app that a host opened (on the command
+	// line); the dialog's Yes, or Escape in an app that a host opened, quits.
+	[Theory]
+	[InlineData(RenderPlayerMode.GalvoDex_Android_Chinese, false)]
+	[InlineData(RenderPlayerMode.GalvoDex_Ios, true)]
+	public void TheExitAsksAndQuits(RenderPlayerMode mode, bool hostOpened)
+	{
+		FirstScene scene = Started(mode);
+		typeof(RenderPlayerExternalCommunication).GetField("externalOpening", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(scene.renderPlayer.externalCommunication, hostOpened);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu"));
+		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
+
+		k.events.DoExternalApplicationQuit(ApplicationQuitEvent.ToolBarExitButton);
+		FramesUntil(() => Dialog(kConstants.WDIALOG_QUITWINDOW));
 		Assert.False(Application.isQuitRequested);
+
+		if (hostOpened)
+			Escape();
+		else
+			GUI.Click("Yes");
+		FramesUntil(() => Application.isQuitRequested, 10);
+	}
+
+	// Back to the 3D menu (job 11): with returnToMenu3D, Escape in a project started from the menu opens the menu again; Escape
+	// in the menu clears it, and the development browser goes back to its main list.
+	[Fact]
+	public void EscapeReturnsToTheMenu()
+	{
+		FirstScene scene = Started(RenderPlayerMode.Development_Android);
+		scene.renderPlayer.returnToMenu3D = true;
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu"));
+		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
+		Menu3DManager menu = UnityEngine.Object.FindObjectOfType<Menu3DManager>();
+		menu.StartScene(menu.scenes[0].projectData);
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		scene.renderPlayer.directory = "MOZ/tool/";
+
+		Escape();
+		TestHttpServer.FramesUntil(() => Ready("3dmenu", 2));
+		Assert.Equal("MOZ/tool/", scene.renderPlayer.directory);
+
+		Escape();
+		FramesUntil(() => GameObject.Find("3dmenu(Clone)") == null, 50);
+		Assert.Equal(string.Empty, scene.renderPlayer.directory);
+	}
+
+	// The internet test (job 31): a project that brings its data inside checks the internet once it is loaded; with no answer the
+	// player goes offline.
+	[Fact]
+	public void AProjectWithItsDataInsideFindsNoInternet()
+	{
+		FirstScene scene = Started(RenderPlayerMode.Development_Android);
+		((GameObject)Resources.Load(ContentPrefabs.Folder + ContentPrefabs.Menu3D)).transform.Find("Service").GetComponent<kDataSource>().accessMode = DataAccessMode.Internal;
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu"));
+		TestHttpServer.FramesUntil(() => scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>()?.GetDownload()?.url.Contains(".a3d") == true
+			&& scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>().GetDownload().isDone);
+		Assert.False(scene.renderPlayer.GetOfflineModeOn());
+
+		server.Dispose();
+		TestHttpServer.FramesUntil(() => scene.renderPlayer.GetOfflineModeOn());
 	}
 
 	static string Host(string project, string session = "")

@@ -78,6 +78,7 @@ public partial class RenderPlayer
         }
 
         forceInternalDataMode = k.dataSource && k.dataSource.accessMode == DataAccessMode.Internal;
+        StartCoroutine(TestInternet());
 
         // The extra bundles of the project
         foreach (AssetBundleContainer container in customBundleLoading)
