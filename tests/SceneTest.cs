@@ -43,6 +43,15 @@ public abstract class SceneTest : IDisposable
 
 	protected static void Frames(int count) { EngineLoop.Run(count); }
 
+	// A key pressed for one frame and released in the next.
+	protected static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineLoop.Run(1);
+		Input.SetKey(key, false);
+		EngineLoop.Run(1);
+	}
+
 	protected static int FramesUntil(Func<bool> condition, int max = 500)
 	{
 		int n = EngineLoop.Run(max, condition);

@@ -111,14 +111,6 @@ public class AppTests : SceneTest
 		Wait(() => PanelShown(panel));
 	}
 
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		EngineLoop.Run(1);
-		Input.SetKey(key, false);
-		EngineLoop.Run(1);
-	}
-
 	// Until a toast with this text is on the screen.
 	static void Toasted(string text)
 	{

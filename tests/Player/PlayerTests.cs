@@ -175,19 +175,12 @@ public class PlayerTests : SceneTest
 		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
 		Assert.False(app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
 
-		Escape();
+		Press(KeyCode.Escape);
 		EngineLoop.Run(50, () => GameObject.Find("3dmenu(Clone)") == null);
 
 		Assert.Equal(clears, GameObject.Find("3dmenu(Clone)") == null);
 		Assert.Equal(app, app && scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
 		Assert.False(Application.isQuitRequested);
-	}
-
-	static void Escape()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Frames(1);
-		Input.SetKey(KeyCode.Escape, false);
 	}
 
 	// Quit (job 11): the toolbar's exit brings the quit dialog in the Chinese app and in an app that a host opened (on the command
@@ -208,7 +201,7 @@ public class PlayerTests : SceneTest
 		Assert.False(Application.isQuitRequested);
 
 		if (hostOpened)
-			Escape();
+			Press(KeyCode.Escape);
 		else
 			GUI.Click("Yes");
 		FramesUntil(() => Application.isQuitRequested, 10);
@@ -228,11 +221,11 @@ public class PlayerTests : SceneTest
 		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
 		scene.renderPlayer.directory = "MOZ/tool/";
 
-		Escape();
+		Press(KeyCode.Escape);
 		TestHttpServer.FramesUntil(() => Ready("3dmenu", 2));
 		Assert.Equal("MOZ/tool/", scene.renderPlayer.directory);
 
-		Escape();
+		Press(KeyCode.Escape);
 		FramesUntil(() => GameObject.Find("3dmenu(Clone)") == null, 50);
 		Assert.Equal(string.Empty, scene.renderPlayer.directory);
 	}
@@ -361,10 +354,7 @@ public class PlayerTests : SceneTest
 		FramesUntil(() => scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>() != null);
 		Assert.True(scene.renderPlayer.loadingInProgress);
 
-		Input.SetKey(KeyCode.Escape, true);
-		Frames(1);
-		Input.SetKey(KeyCode.Escape, false);
-		Frames(1);
+		Press(KeyCode.Escape);
 		Assert.False(scene.renderPlayer.loadingInProgress);
 		Assert.Null(scene.renderPlayer.GetComponent<RenderPlayerBundleWWW>());
 		Assert.True(scene.renderPlayer.galvoDexFreeViewCanvas.gameObject.activeSelf);
