@@ -70,12 +70,13 @@ public static class ContentPrefabs
 	}
 
 	// A quiz (MOZ/math/koordinatarendszer): its logic under the scene's logic manager, with its window and its link to the cameras.
-	// The questions are the first group of the language's data.xml.
+	// The questions are the first group of the language's data.xml; a label shows the first one.
 	static GameObject QuizScene()
 	{
 		GameObject root = ProjectScene(Quiz);
 		kCameraOrbit orbit = SceneCamera<kCameraOrbit>(root);
 		orbit.target = FirstScene.Child(orbit.transform.parent.gameObject, "Target").transform;
+		FirstScene.Child(root, "Question").AddComponent<kText2D>();
 
 		GameObject logic = FirstScene.Child(root, "Logic");
 		LogicQuizKoordinataRendszer quiz = logic.AddComponent<LogicQuizKoordinataRendszer>();

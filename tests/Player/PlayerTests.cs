@@ -392,6 +392,25 @@ public class PlayerTests : SceneTest
 		Assert.Equal(new[] { "{\"OnActivate\":{\"activate\":\"false\"}}", "{\"OnActivate\":{\"activate\":\"true\"}}" }, messages.toHost);
 	}
 
+	// The host's settings (job 15): the host's JSON opens the quiz in its language, with its volume, skin and skin size, and its
+	// dictionary ("HU") as the second language. The quiz's label has the Hungarian translation: it shows its flag where the
+	// language differs from it (framework job 25). A language that the project lacks leaves the project's default.
+	[Theory]
+	[InlineData("hu", "hu", "Hol van a (2, 3) pont?", false)]
+	[InlineData("de", "en", "Where is the point (2, 3)?", true)]
+	public void TheHostsSettingsReachTheScene(string language, string shown, string label, bool flag)
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", "internals={\"bundleUrl\":\"" + Base + "MOZ/math/koordinatarendszer\",\"globals\":{\"language\":\"" + language
+			+ "\",\"dictionary\":\"HU\",\"volume\":5,\"skin\":\"Flat\",\"guiscale\":150},\"locals\":{\"initButton\":\"b2\"}}");
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+
+		kText2D text = k.service.transform.root.Find("Question").GetComponent<kText2D>();
+		Assert.Equal(new[] { shown, label, "Flat" }, new[] { kGlobals.languageId, text.GetText(), kGlobals.skinId });
+		Assert.Equal(new[] { 0.5f, 1.5f }, new[] { kGlobals.volume, kGlobals.skinSize });
+		Assert.Equal(new object[] { "hu", flag }, new object[] { kData.secondaryLanguage.id, text.IsTranslatable() });
+	}
+
 	// Account, session and proxy (job 16): the proxy setting sends the downloads to the stand-in, over plain http; the special account
 	// goes with the next download only; the session postfix goes with the project's bundle and the scene's data files.
 	[Fact]

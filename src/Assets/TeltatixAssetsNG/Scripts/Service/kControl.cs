@@ -1,4 +1,5 @@
 using System;
+using LitJson;
 using UnityEngine;
 
 /**
@@ -36,6 +37,33 @@ public partial class kControl : kAsset
 
 		if (previousLanguageId != _languageId)
 			kService.events.DoLanguageChanged(previousLanguageId, _languageId);
+	}
+
+
+	// SetSecondaryLanguage: the language of the texts' translations (their flag)
+	public virtual void SetSecondaryLanguage(string _languageId)
+	{
+		string previousLanguageId = kGlobals.secondaryLanguageId;
+
+		kGlobals.secondaryLanguageId = _languageId;
+		kService.data.secondaryLanguageId = _languageId;
+		kData.secondaryLanguage = kService.data.GetLanguage(_languageId);
+
+		if (previousLanguageId != _languageId)
+			kService.events.DoSecondaryLanguageChanged(previousLanguageId, _languageId);
+	}
+
+
+	// OnDataLoaded: the data's volume and second language, the host's (in the dbinit) before the service's
+	public virtual void OnDataLoaded(object[] _params)
+	{
+		JsonData volume = kJson.JsonGetData(kData.dbinit, "settings/volume") ?? kJson.JsonGetData(kData.service, "settings/volume");
+		JsonData secondaryLanguage = kJson.JsonGetData(kData.dbinit, "settings/secondaryLanguage") ?? kJson.JsonGetData(kData.service, "settings/secondaryLanguage");
+
+		if (volume != null)
+			kGlobals.volume = kJson.JsonToFloat(volume);
+		if (kService.data.GetLanguage(kJson.JsonToString(secondaryLanguage)) != null)
+			SetSecondaryLanguage(kService.data.GetLanguage(kJson.JsonToString(secondaryLanguage)).id);
 	}
 
 

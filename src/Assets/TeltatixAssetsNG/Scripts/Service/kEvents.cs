@@ -110,6 +110,7 @@ public partial class kEvents : kAsset
 
 	// Control
 	public virtual void DoLanguageChanged(string _previousLanguageId, string _languageId) { Send("OnLanguageChanged", _previousLanguageId, _languageId); }
+	public virtual void DoSecondaryLanguageChanged(string _previousLanguageId, string _languageId) { Send("OnSecondaryLanguageChanged", _previousLanguageId, _languageId); }
 	public virtual void DoFullScreen(bool _state) { Send("OnFullScreen", _state); }
 	public virtual void DoSetAnaglyph(bool _state) { Send("OnSetAnaglyph", _state); }
 	public virtual void DoPerformanceLevelChanged(PerformanceLevel _level) { Send("OnPerformanceLevelChanged", _level); }

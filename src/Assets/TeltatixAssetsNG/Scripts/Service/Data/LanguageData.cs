@@ -32,8 +32,9 @@ public partial class LanguageData : kAsset
 		}
 
 		kData.defaultLanguage = kData.languages.Length > 0 ? kData.languages[0].id : kConstants.LANGUAGE_DEFAULT;
-		if (kJson.JsonContainsKey(kData.service, "settings/language") && kService.data.GetLanguage(kJson.JsonToString(kData.service["settings"]["language"])) != null)
-			kData.defaultLanguage = kService.data.GetLanguage(kJson.JsonToString(kData.service["settings"]["language"])).id;
+		foreach (JsonData data in new JsonData[] { kData.service, kData.dbinit })	// the host's language (in the dbinit) before the service's, where the project has it
+			if (kJson.JsonContainsKey(data, "settings/language") && kService.data.GetLanguage(kJson.JsonToString(data["settings"]["language"])) != null)
+				kData.defaultLanguage = kService.data.GetLanguage(kJson.JsonToString(data["settings"]["language"])).id;
 
 		foreach (LanguageStruct languageStruct in kData.languages)
 		{

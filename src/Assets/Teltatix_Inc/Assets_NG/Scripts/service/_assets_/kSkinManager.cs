@@ -1,4 +1,5 @@
 using System;
+using LitJson;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -30,9 +31,17 @@ public class kSkinManager : kAsset
 	}
 
 
-	// Initialize: the skin's GUI skin is loaded and the receivers get OnSkinChanged
+	// Initialize: the data's skin and skin size (the host's in the dbinit before the service's) are taken, the skin's GUI skin
+	// is loaded and the receivers get OnSkinChanged
 	public override void Initialize()
 	{
+		JsonData skinId = kJson.JsonGetData(kData.dbinit, "settings/skin") ?? kJson.JsonGetData(kData.service, "settings/skin");
+		JsonData skinSize = kJson.JsonGetData(kData.dbinit, "settings/skinSize") ?? kJson.JsonGetData(kData.service, "settings/skinSize");
+
+		if (skinId != null)
+			kGlobals.skinId = kJson.JsonToString(skinId);
+		if (skinSize != null)
+			kGlobals.skinSize = kJson.JsonToFloat(skinSize);
 		skin = currentSkin;
 		guiSkin = null;
 		GetCurrentGUISkin();
