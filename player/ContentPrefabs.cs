@@ -105,7 +105,7 @@ public static class ContentPrefabs
 		typeof(kSkinManager), typeof(kGUIManager), typeof(kPageManager), typeof(kWindowManager), typeof(kWindowDialogManager),
 		typeof(kTextManager), typeof(kTextHint), typeof(kTextGame), typeof(kTextGameWindow), typeof(kLinks), typeof(kToolBar), typeof(kControlBar),
 		typeof(kControlButtons), typeof(kSubmenu), typeof(kPopupMenu), typeof(kMenuButton), typeof(kMenuButtonBar), typeof(kZoom), typeof(kZoomBar),
-		typeof(kContrast), typeof(kContrastBar), typeof(kVirtualJoystick), typeof(kAnaglyph), typeof(kScreenshotTool), typeof(kAudioListener),
+		typeof(kContrast), typeof(kContrastBar), typeof(kVirtualJoystick), typeof(kAnaglyph), typeof(kVR), typeof(kScreenshotTool), typeof(kAudioListener),
 		typeof(kLoader), typeof(kLog), typeof(kSystemInfo), typeof(kTestMode), typeof(kWatermark), typeof(kPlatform),
 	};
 

@@ -343,6 +343,38 @@ public class PlayerTests : SceneTest
 			Assert.Single(scene.renderPlayer.googleAnalytics.hits, h => h.StartsWith("timing TestBundleLoadingTime ") && h.EndsWith(" " + phase + " koordinatarendszer"));
 	}
 
+	// The draw tool (framework job 41 in the player): each load shows the player's draw tool; the user has not drawn, so a drag up
+	// on the left contrast strip of the quiz that a signed-in user opened raises the contrast.
+	[Fact]
+	public void TheContrastStripWorksWhileTheDrawToolIsShown()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer", server.accounts.Login("student@galvodex.example", "student1")));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		float contrast = k.contrast.contrast;
+
+		Input.SetTouches(new Touch { position = new Vector2(10, Screen.height - 100), phase = TouchPhase.Began });
+		Frames(1);
+		Input.SetTouches(new Touch { position = new Vector2(10, Screen.height - 60), deltaPosition = new Vector2(0, 40), phase = TouchPhase.Moved });
+		Frames(1);
+		Input.SetTouches();
+		Assert.True(k.contrast.contrast > contrast);
+	}
+
+	// VR mode (framework job 51 in the player): the host's vr setting starts VR mode in the quiz that a signed-in user opens: the
+	// scene goes full screen and the VR warning comes first.
+	[Fact]
+	public void TheHostsVRSettingStartsVRMode()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer", server.accounts.Login("student@galvodex.example", "student1")).Replace("\"EN\"", "\"EN\",\"vr\":true"));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+
+		CanvasGroup warning = GameObject.Find("VrWarningUI").GetComponent<CanvasGroup>();
+		FramesUntil(() => warning.alpha == 1, 100);
+		Assert.True(kGlobals.fullScreen);
+	}
+
 	// Cancel, clear and reload (job 10): Escape while the quiz loads cancels the load and the app canvas comes back. Reloading opens
 	// the quiz; the clear before it removes what was left at the root, but keeps the player's own objects.
 	[Fact]

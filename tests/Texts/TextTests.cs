@@ -83,7 +83,7 @@ public class TextTests : SceneTest
 		return text;
 	}
 
-	// Start: the scene wakes up; then the service initializes the skin, the links and the texts; the camera shows its texts
+	// Start: the scene wakes up; then the service initializes the skin, the links and the texts; the camera manager shows its camera's texts
 	void Start()
 	{
 		kService services = service.GetComponent<kService>();
@@ -95,9 +95,7 @@ public class TextTests : SceneTest
 		Frames(1);
 		services.Initialize();
 		FramesUntil(() => services.IsInitialized());
-		k.textManager.ActivateTexts(k.cameraManager.GetCurrentCamera(), true);
-		k.textManager.ActivateLines(k.cameraManager.GetCurrentCamera());
-		Frames(1);
+		Frames(Mathf.CeilToInt(1 / (k.textManager.fadeSpeed * Time.deltaTime)) + 1);   // the shown texts fade in
 	}
 
 	Vector2 ScreenPoint(GameObject go)
@@ -241,29 +239,29 @@ public class TextTests : SceneTest
 		Assert.Equal(Vector3.Distance(label.transform.position, point.transform.position) + line.@base.offset, Vector3.Distance(baseEnd.position, point.transform.position), 3);
 	}
 
-	// job 29
+	// job 29: the camera manager shows the texts on the layers that its camera renders: the first camera's once the scene is
+	// ready, the second camera's (and no others) after a switch; a shown 3D text takes a tap
 	[Fact]
-	public void TextsAndLinesShowOnlyOnTheLayersTheCameraRenders()
+	public void TextsShowOnlyOnTheLayersTheCurrentCameraRenders()
 	{
-		kText3D shown = Text3D("shown", new Vector3(0, 0, 10), 0);
-		kText3D other = Text3D("other", new Vector3(0, 2, 10), 1);
-		other.gameObject.layer = 9;
-		MeshRenderer asText = Make("asText", scene.transform).AddComponent<MeshRenderer>();
-		asText.gameObject.layer = 9;
-		service.GetComponent<kTextManager>().objectsAsText = new Renderer[] { asText };
+		kText3D first = Text3D("first", new Vector3(0, 0, 10), 0);
+		kText3D second = Text3D("second", new Vector3(0, 2, 10), 1);
+		second.gameObject.layer = 9;
+		Camera secondCamera = Make("Second Camera", scene.transform).AddComponent<Camera>();
+		secondCamera.cullingMask = 1 << 9;
+		secondCamera.gameObject.AddComponent<kCameraFixed>();
 		cam.cullingMask = 1 << 0;
 		Start();
-		k.textManager.DeactivateObjects();
 
-		Assert.True(shown.gameObject.activeSelf);
-		Assert.False(other.gameObject.activeSelf);
+		Assert.True(first.gameObject.activeSelf);
+		Assert.False(second.gameObject.activeSelf);
 
-		cam.cullingMask = 1 << 9;
-		k.textManager.DeactivateTexts(true);
-		k.textManager.ActivateTexts(k.cameraManager.GetCurrentCamera(), true);
-		k.textManager.ActivateObjects();
-		Assert.True(other.gameObject.activeSelf && asText.enabled);
-		Assert.False(shown.gameObject.activeSelf);
+		k.cameraManager.Switch("Second Camera", FadingMethod.None);
+		Assert.False(first.gameObject.activeSelf);
+		Assert.True(second.gameObject.activeSelf);
+
+		Tap(secondCamera.WorldToScreenPoint(second.transform.position));
+		FramesUntil(() => k.textManager.GetSelectedText3D() == second);
 	}
 
 	// job 30

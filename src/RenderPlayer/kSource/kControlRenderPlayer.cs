@@ -27,7 +27,8 @@ public partial class kControl
 	}
 
 
-	// OnReady: the controls of the dbinit (the host's settings) show or hide the related links and the 3D menu button
+	// OnReady: the controls of the dbinit (the host's settings) show or hide the related links and the 3D menu button;
+	// the host's vr setting starts VR mode
 	public virtual void OnReady()
 	{
 		if (kJson.JsonContainsKey(kData.dbinit, "controls/related"))
@@ -35,6 +36,9 @@ public partial class kControl
 
 		if (kJson.JsonContainsKey(kData.dbinit, "controls/menu3D"))
 			SetMenu3DVisible(kJson.JsonToBoolean(kData.dbinit["controls"]["menu3D"]), true);
+
+		if (kJson.JsonContainsKey(kData.dbinit, "settings/vr") && kJson.JsonToBoolean(kData.dbinit["settings"]["vr"]))
+			SetVR(true);
 
 		externalsSet = true;
 	}

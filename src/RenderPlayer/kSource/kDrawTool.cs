@@ -2,15 +2,15 @@ using System;
 using UnityEngine;
 
 /**
-* kDrawTool: the drawing overlay (k.drawTool). While its draw mode is on, a drag draws instead of changing the scene
-* (the contrast strips keep their value).
+* kDrawTool: the drawing overlay (k.drawTool). The player shows it with each load; its draw mode comes on when the user
+* draws. While the draw mode is on, a drag draws instead of changing the scene (the contrast strips keep their value).
 */
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/DrawTool")]
 public class kDrawTool : kAsset
 {
+	public bool visible = false;
 	public bool drawMode = false;
-	public bool settingsVisible = false;
 	public int brushColorIndex = 0;
 	public int lineWidthIndex = 0;
 
@@ -21,15 +21,15 @@ public class kDrawTool : kAsset
 	}
 
 
-	// DoSettingDrawMode: the draw mode is switched (_settingsVisible: with the tool's settings shown)
-	public virtual void DoSettingDrawMode(bool _drawMode, bool _settingsVisible)
+	// DoSettingDrawMode: the tool is shown or hidden, and its draw mode is switched (_drawMode: the user draws)
+	public virtual void DoSettingDrawMode(bool _visible, bool _drawMode)
 	{
+		visible = _visible;
 		drawMode = _drawMode;
-		settingsVisible = _settingsVisible;
 	}
 
 
-	// Close: the draw mode and the settings end
+	// Close: the tool is hidden and its draw mode ends
 	public virtual void Close()
 	{
 		DoSettingDrawMode(false, false);

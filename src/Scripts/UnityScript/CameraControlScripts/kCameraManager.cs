@@ -64,6 +64,13 @@ public class kCameraManager : kAsset
 	}
 
 
+	// OnReady: the scene's services are ready; the texts, lines and objects as text of the first camera show
+	public virtual void OnReady()
+	{
+		ShowTexts(currentCamera);
+	}
+
+
 	// Update: the running flight
 	public override void Update()
 	{
@@ -226,6 +233,19 @@ public class kCameraManager : kAsset
 			_transition.fromCamera.SetEnabled(false);
 		_transition.toCamera.SetEnabled(true);
 		currentCamera = _transition.toCamera;
+		ShowTexts(currentCamera);
+	}
+
+	// ShowTexts: the texts, lines and objects as text on the camera's layers show; the other texts hide
+	protected virtual void ShowTexts(kCameraControl _camera)
+	{
+		if (!kService.textManager)
+			return;
+
+		kService.textManager.DeactivateTexts(true);
+		kService.textManager.ActivateTexts(_camera);
+		kService.textManager.ActivateLines(_camera);
+		kService.textManager.ActivateObjects(_camera);
 	}
 
 	protected virtual void SetFading(TransitionStruct _transition, bool _fading)

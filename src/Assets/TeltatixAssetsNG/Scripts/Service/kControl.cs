@@ -90,9 +90,15 @@ public partial class kControl : kAsset
 	partial void SetScreenshotMode(bool _state);
 
 
+	// SetVR: VR mode starts or ends through kVR, which turns kGlobals.vr on once its warning is accepted
 	public virtual void SetVR(bool _state)
 	{
-		kGlobals.vr = _state;
+		if (!_state)
+			kGlobals.vr = false;
+		if (_state && kService.vr)
+			kService.vr.ActivateVRMode();
+		else if (kService.vr)
+			kService.vr.DeactivateVRMode();
 	}
 
 
