@@ -256,7 +256,7 @@ public class LogicBetuKeresoAlphabet : Logic
 			int sameSoundCubeIndex = -1;
 			int anotherSoundCubeIndex = -1;
 			
-			if(colorLerpProgress > 1f){
+			if(colorLerpProgress >= 1f){
 				colorLerpProgress = 0;
 			}
 			
@@ -282,7 +282,6 @@ public class LogicBetuKeresoAlphabet : Logic
 							{
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								highlightedCube.material.color = Color.Lerp(highlightedCube.material.color, highlightColor, colorLerpProgress);
-								yield return null;
 							}
 							
 							yield return new WaitForSeconds(1f);
@@ -300,7 +299,6 @@ public class LogicBetuKeresoAlphabet : Logic
 							while(colorLerpProgress < 1f){
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								selectedCube.material.color = Color.Lerp(selectedCube.material.color, selectionColor, colorLerpProgress);
-								yield return null;
 							}
 							
 							yield return new WaitForSeconds(1f);
@@ -309,7 +307,6 @@ public class LogicBetuKeresoAlphabet : Logic
 							while(colorLerpProgress < 1f){
 								colorLerpProgress += Time.deltaTime * selectionSpeed;
 								selectedCube.material.color = Color.Lerp(selectedCube.material.color, originalColor, colorLerpProgress);
-								yield return null;
 							}
 							
 							isClickable = true;

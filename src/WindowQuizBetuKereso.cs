@@ -60,6 +60,13 @@ public class WindowQuizBetuKereso : WindowQuiz
 		yield break;
 	}
 
+	// SetButtonState: the texts follow the state
+	public override void SetButtonState(QuizButtonState _state)
+	{
+		base.SetButtonState(_state);
+		UpdateTexts();
+	}
+
 	// UpdateTexts: the task, or the evaluation at the end
 	public virtual void UpdateTexts()
 	{

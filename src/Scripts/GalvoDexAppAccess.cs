@@ -68,7 +68,7 @@ public class GalvoDexAppAccess : MonoBehaviour
 		{
 			if( galvoDexSceneAccessData.valid )
 			{
-				if( ( kUtils.StringsEqual( galvoDexSceneAccessData.accessReason, "force" ) || kUtils.StringsEqual( galvoDexSceneAccessData.accessReason, "session" ) ) && galvoDexSceneAccessData.limitRemaining > 0 )
+				if( kUtils.StringsEqual( galvoDexSceneAccessData.accessReason, "force" ) || kUtils.StringsEqual( galvoDexSceneAccessData.accessReason, "session" ) && galvoDexSceneAccessData.limitRemaining > 0 )
 				{
 					currentDialog = "SessionFree";
 					ShowDialog( "SessionFree" , _container );

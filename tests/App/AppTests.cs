@@ -303,6 +303,22 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
+	// The access answer's reason picks the dialog (as the first commit has it): "force" offers the scene with the weekly limit
+	// even when none is left; "session" with none left reaches the limit.
+	[Theory]
+	[InlineData("force", "SessionFree")]
+	[InlineData("session", "SessionLimitReached")]
+	public void TheAccessReasonPicksTheDialog(string reason, string dialog)
+	{
+		Boot();
+		var access = new GalvoDexSceneAccessDataStruct { valid = true, accessReason = reason, limitRemaining = 0, limitResetDate = "2030-01-07" };
+		typeof(GalvoDexAppAccess).GetField("galvoDexSceneAccessData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.appAccess, access);
+
+		app.appAccess.StartCoroutine(app.appAccess.EvaluateAccess(Tile("The human heart").container));
+		Wait(() => PanelShown("Dialog"));
+		Assert.Equal(dialog, app.appAccess.dialog.currentDialog);
+	}
+
 	void LogIn(string user, string password)
 	{
 		Open("SandwichButton", "SandwichMenu");

@@ -357,20 +357,17 @@ public class LogicTests : SceneTest
 		Assert.Equal(QuizButtonState.Evaluate, window.buttonState);
 	}
 
-	// Job 2: the letter finder goes to its game camera and plays a random letter. A click on another letter's cube turns it to the
-	// selection colour frame by frame and back after a second; a click on the letter's cube highlights it, hides it and its sound
-	// and plays the next letter; after the last one the window evaluates.
-	[Fact]
-	public void LetterFinder()
+	// The letter finder's scene (cubes and sounds A, B, C; the game asks the letters of the order), entered until its game camera.
+	static LogicBetuKeresoAlphabet LetterFinderScene(out WindowQuizBetuKereso window, params string[] order)
 	{
 		GameObject root = Scene();
 		kCameraFixed menuCamera = Cam<kCameraFixed>(root, "Menu Camera", new Vector3(0, 10, -10));
 		kCameraFixed gameCamera = Cam<kCameraFixed>(root, "Betuk Camera", new Vector3(0, 0, -8));
-		WindowQuizBetuKereso window = Make("Window", root.transform).AddComponent<WindowQuizBetuKereso>();
+		window = Make("Window", root.transform).AddComponent<WindowQuizBetuKereso>();
 		window.questionText = "Melyik betűt hallod?";
 		window.evaluationText = "Ügyes!";
 		GameDataManagerAlphabet gameData = Make("Game Data", root.transform).AddComponent<GameDataManagerAlphabet>();
-		gameData.gameData = new[] { new GameDataAlphabet(), new GameDataAlphabet { order = new[] { new LetterStruct { name = "B" }, new LetterStruct { name = "A" }, new LetterStruct { name = "C" } } } };
+		gameData.gameData = new[] { new GameDataAlphabet(), new GameDataAlphabet { order = order.Select(name => new LetterStruct { name = name }).ToArray() } };
 		gameData.gameDataIndex = 1;
 		GameObject cubes = Make("Kockak", root.transform), sounds = Make("Hangok", root.transform);
 		foreach (var letter in new[] { ("A", -2f), ("B", 0f), ("C", 2f) })
@@ -391,23 +388,37 @@ public class LogicTests : SceneTest
 
 		finder.DoEnterLogic(true);
 		FramesUntil(() => k.cameraManager.GetCurrentCamera() == gameCamera);
+		return finder;
+	}
+
+	// The cube of the letter asked now.
+	static GameObject Asked(LogicBetuKeresoAlphabet finder)
+	{
+		return finder.letterStruct.First(l => l.sound == finder.windowQuizBetuKereso.randomCharacterSounds[finder.questionIndex]).cube;
+	}
+
+	// Job 2: the letter finder goes to its game camera and plays a random letter. A click on another letter's cube turns it to the
+	// selection colour and back after a second; a click on the letter's cube highlights it, hides it and its sound and plays the
+	// next letter; after the last one the window evaluates.
+	[Fact]
+	public void LetterFinder()
+	{
+		LogicBetuKeresoAlphabet finder = LetterFinderScene(out WindowQuizBetuKereso window, "B", "A", "C");
 		Assert.True(window.enabled);
 		Assert.Equal("Melyik betűt hallod?", window.question);
 		Assert.Equal(new[] { "B", "A", "C" }, finder.letterStruct.Select(l => l.cube.name));
 		Assert.Equal(finder.letterStruct.Select(l => l.sound).OrderBy(s => s.name), window.randomCharacterSounds.OrderBy(s => s.name));
 		Assert.Equal(new[] { 1, 0, 0, 3 }, Scores(window));
-		GameObject Asked() { return finder.letterStruct.First(l => l.sound == window.randomCharacterSounds[finder.questionIndex]).cube; }
 
-		GameObject wrong = finder.letterStruct.First(l => l.cube != Asked()).cube;
+		GameObject wrong = finder.letterStruct.First(l => l.cube != Asked(finder)).cube;
 		Click(wrong);
-		Assert.True(wrong.renderer.material.color != Color.white && wrong.renderer.material.color != finder.selectionColor);
-		FramesUntil(() => wrong.renderer.material.color == finder.selectionColor);
+		Assert.Equal(finder.selectionColor, wrong.renderer.material.color);
 		FramesUntil(() => wrong.renderer.material.color == Color.white, 100);
 		Assert.Equal(0, finder.questionIndex);
 
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject asked = Asked();
+			GameObject asked = Asked(finder);
 			GameObject sound = window.randomCharacterSounds[i];
 			Click(asked);
 			FramesUntil(() => !asked.activeSelf && !sound.activeSelf, 100);
@@ -419,6 +430,34 @@ public class LogicTests : SceneTest
 		}
 		FramesUntil(() => window.buttonState == QuizButtonState.Evaluate, 100);
 		Assert.Equal("Ügyes!", window.question);
+	}
+
+	// The asked cube is highlighted also after another cube's colour came back (that lerp ended at exactly 1).
+	[Fact]
+	public void LetterFinderHighlightsTheAskedCubeAfterAWrongOne()
+	{
+		LogicBetuKeresoAlphabet finder = LetterFinderScene(out _, "B", "A");
+		GameObject wrong = finder.letterStruct.First(l => l.cube != Asked(finder)).cube;
+		Click(wrong);
+		FramesUntil(() => wrong.renderer.material.color == Color.white, 100);
+
+		GameObject asked = Asked(finder);
+		Click(asked);
+		Assert.Equal(finder.highlightColor, asked.renderer.material.color);
+	}
+
+	// A new game after the evaluation (the logic entered again) asks again: the window's text follows its button state.
+	[Fact]
+	public void ANewLetterGameAsksAgain()
+	{
+		LogicBetuKeresoAlphabet finder = LetterFinderScene(out WindowQuizBetuKereso window, "A");
+		Click(Asked(finder));
+		FramesUntil(() => window.buttonState == QuizButtonState.Evaluate, 100);
+		Assert.Equal("Ügyes!", window.question);
+
+		finder.DoEnterLogic(true);
+		Assert.Equal(QuizButtonState.Waiting, window.buttonState);
+		Assert.Equal("Melyik betűt hallod?", window.question);
 	}
 
 	// Job 8: the shadow puzzle's layouts: the current layout's pieces are shown and the others' hidden, the projection and the grid

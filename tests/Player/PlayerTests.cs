@@ -114,6 +114,18 @@ public class PlayerTests : SceneTest
 		Assert.Single(server.accounts.BySession(session).opened);
 	}
 
+	// Scene access stays in force in ValdatroBook mode: a non-free scene that the host opens without a session is refused by the
+	// server's open-event log as in GalvoDex mode (the access-forbidden dialog, time stops).
+	[Fact]
+	public void ValdatroBookModeStillChecksTheAccess()
+	{
+		FirstScene scene = Started(RenderPlayerMode.ValdatroBook_Windows);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", "internals={\"bundleUrl\":\"" + Base + "MOZ/math/koordinatarendszer\"}");
+		TestHttpServer.FramesUntil(() => Time.timeScale == 0f);
+
+		Assert.True(k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_ACCESS_FORBIDDEN).enabled);
+	}
+
 	// Narration bundles (job 13): English has no narration bundle on the server, so the service's alternate language (Hungarian)
 	// is loaded, and its audio joins the project's data.
 	[Fact]

@@ -118,6 +118,27 @@ public class RenderPlayerTests : SceneTest
 		Assert.Equal(new[] { "http://bundles.example/m3d/WEB_NG/MOZ/tool/3dmenu" }, player.bundleUrlHistory);
 	}
 
+	// The thumbnails of a project list load into that list also when the level changes while they load.
+	[Fact]
+	public void TheThumbnailsLoadIntoTheirListWhenTheLevelChanges()
+	{
+		Boot(RenderPlayerMode.Development_Android);
+		Wait(() => RenderPlayer.devGUI.levelUpdated);
+		GUI.Click("MOZ");
+		Wait(() => RenderPlayer.devGUI.GetMenuLevel() == 1 && RenderPlayer.devGUI.levelUpdated);
+		GUI.Click("tool");
+		// No time between the frames: the list's thumbnail is still on its way when the level changes.
+		for (var clock = System.Diagnostics.Stopwatch.StartNew(); !(RenderPlayer.devGUI.GetMenuLevel() == 2 && RenderPlayer.devGUI.levelUpdated) && clock.ElapsedMilliseconds < 5000; )
+			EngineLoop.Run(1);
+		LoaderMenuItem project = RenderPlayer.devGUI.menuList[0];
+		Assert.False(project.isLoaded);
+
+		GUI.Click("Vissza (cd..)");
+		Wait(() => RenderPlayer.devGUI.GetMenuLevel() == 1 && RenderPlayer.devGUI.levelUpdated && project.isLoaded);
+		Assert.Equal("3dmenu", project.menuText);
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception);
+	}
+
 	// The site lock stays in force: a project from a host that is not allowed marks the player hijacked (logged with the load),
 	// and the frame rate is cut down.
 	[Fact]

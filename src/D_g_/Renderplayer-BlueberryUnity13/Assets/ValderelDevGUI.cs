@@ -171,6 +171,7 @@ public partial class RenderPlayerDevGUI : MonoBehaviour {
 	}
 
 	private System.Collections.IEnumerator LoadBundlePictures() {
+		LoaderMenuItem[] menuListOrig = this.menuListOrig; // the list it started with
 		if(menuLevel == 2) {
 			for (int i = 0; i < menuListOrig.Length; i++) {
 				DownloadStruct picture = RenderPlayer.downloadManager.CreateDownload(kConverter.SpecialCharactersToASCII(developmentBundleBaseUrl + RenderPlayer.renderPlayer.directory + menuListOrig[i].menuText + kConstants.BUNDLE_SUB_DIR + "/" + menuListOrig[i].menuText + ".jpg"));

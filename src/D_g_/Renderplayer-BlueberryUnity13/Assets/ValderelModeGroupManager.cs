@@ -56,10 +56,7 @@ public class RenderPlayerModeGroup {
 		RenderPlayerMode.GalvoDex_Ios,
 		RenderPlayerMode.GalvoDex_Windows,
 		RenderPlayerMode.GalvoDex_Mac,
-		RenderPlayerMode.GalvoDex_Linux }),
-										new RenderPlayerModeGroup(RenderPlayerModeGroups.ValdatroBook, new RenderPlayerMode[] {
-		RenderPlayerMode.ValdatroBook_Windows,
-		RenderPlayerMode.ValdatroBook_Android })
+		RenderPlayerMode.GalvoDex_Linux })
 	};
 
 	public static RenderPlayerMode[] GetModes(RenderPlayerModeGroups group) {
