@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using NativeEdit;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 #pragma warning disable SYSLIB0050 // Unity's serializer reads [Serializable] and [NonSerialized]
@@ -80,6 +81,13 @@ public static class GalvoDexAppCanvas
 		GameObject scroll = Ui(root, "Scroll", typeof(ScrollRect), typeof(CanvasGroup));
 		scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 1500f);
 		manager.pageScroll = scroll;
+		// The swipe: a drag on the list starts it, the scroll's moves find the tile nearest to its position, its end opens that tile.
+		scroll.GetComponent<ScrollRect>().onValueChanged.AddDynamicPersistentListener(controller, "StoreProjectsDistances");
+		EventTrigger swipe = scroll.AddComponent<EventTrigger>();
+		swipe.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.BeginDrag });
+		swipe.triggers[0].callback.AddPersistentListener(controller, "SetSwipeStartingPoint", 0f);
+		swipe.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.EndDrag });
+		swipe.triggers[1].callback.AddPersistentListener(controller, "OnSwipeHappened");
 		GameObject pageHolder = Ui(scroll, "PageHolder", typeof(CanvasGroup), typeof(GalvoDexAndroidFade));
 		GameObject slideshow = Ui(pageHolder, "Slideshow", typeof(Animation));
 		controller.slideshow = slideshow.GetComponent<Animation>();

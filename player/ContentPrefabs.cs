@@ -51,13 +51,25 @@ public static class ContentPrefabs
 		Menu3DRow row = FirstScene.Child(wallObject, "Row").AddComponent<Menu3DRow>();
 		row.wall = wall;
 		row.manager = manager;
-		Menu3DImagePreview preview = FirstScene.Child(row.gameObject, "Preview " + Quiz).AddComponent<Menu3DImagePreview>();
+		// The preview prototype (an asset) that the walls' previews are made from; the row's preview is one, set on its base.
+		manager.data.settings.imagePreviewPrototype = ImagePreview(GameObject.CreateAsset("Image Preview"));
+		Menu3DImagePreview preview = ImagePreview(FirstScene.Child(row.gameObject, "Preview " + Quiz));
 		preview.data = project;
 		preview.imageBasePosition = FirstScene.Child(row.gameObject, "Base " + Quiz).AddComponent<Menu3DImageBasePosition>();
 		preview.imageBasePosition.curveSegmentIndex = preview.imageBasePosition.railSegmentIndex = 0.5f;
+		row.SetToBase(preview);
 		row.imageObjects = new Menu3DImageBase[] { preview };
 		row.imageObjectBasePositions = new[] { preview.imageBasePosition };
 		return root;
+	}
+
+	// A preview of the 3D menu: its image plane under it.
+	static Menu3DImagePreview ImagePreview(GameObject go)
+	{
+		Menu3DImagePreview preview = go.AddComponent<Menu3DImagePreview>();
+		preview.imagePlane = FirstScene.Child(go, "ImagePlane").AddComponent<MeshRenderer>();
+		preview.imagePlane.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+		return preview;
 	}
 
 	// A closed square curve around the scene's centre, its normals pointing out (the camera's rail) or in (a wall).
@@ -70,7 +82,9 @@ public static class ContentPrefabs
 	}
 
 	// A quiz (MOZ/math/koordinatarendszer): its logic under the scene's logic manager, with its window and its link to the cameras.
-	// The questions are the first group of the language's data.xml; a label shows the first one.
+	// The questions are the first group of the language's data.xml; a label shows the first one; each shows its point (pont_A,
+	// pont_B) and switches to its camera (Main, Side). The control button "quiz" (dbinit.js) starts it: the event popup menu's
+	// item starts its template event.
 	static GameObject QuizScene()
 	{
 		GameObject root = ProjectScene(Quiz);
@@ -83,6 +97,17 @@ public static class ContentPrefabs
 		quiz.windowQuiz = logic.AddComponent<WindowQuiz>();
 		logic.AddComponent<LogicControl>().logics = new Logic[] { quiz };
 		logic.AddComponent<CameraLinkManager>();
+		quiz.cameras = new[] { orbit.camera, SceneCamera<kCameraFixed>(root, "Side Camera", 10f).camera };
+		quiz.objParent = FirstScene.Child(root, "Points");
+		FirstScene.Child(quiz.objParent, "pont_A").AddComponent<MeshRenderer>().transform.localPosition = new Vector3(2f, 3f, 0f);
+		FirstScene.Child(quiz.objParent, "pont_B").AddComponent<MeshRenderer>().transform.localPosition = new Vector3(-1f, 4f, 0f);
+
+		GameObject events = FirstScene.Child(root, "Template Events");
+		events.AddComponent<TemplateEventManager>();
+		TemplateEvent start = FirstScene.Child(events, "Quiz").AddComponent<TemplateEvent>();
+		start.gameObject.AddComponent<TemplateEventLogicControl>();
+		EventPopupMenu popup = FirstScene.Child(root, "Event Popup Menu").AddComponent<EventPopupMenu>();
+		popup.menu = new[] { new EventPopupMenuItem { menuItems = new[] { new EventPopupMenuItemData { id = "quiz", onEnable = new[] { start } } } } };
 		return root;
 	}
 
@@ -102,7 +127,7 @@ public static class ContentPrefabs
 		typeof(kService), typeof(kGlobals), typeof(kUtils), typeof(kEvents), typeof(kData), typeof(kControl), typeof(kDataSource),
 		typeof(ServiceData), typeof(XMLData), typeof(DbInitData), typeof(LanguageData), typeof(ConfigData), typeof(JsonDataConverter),
 		typeof(ValdatroBookJsonInspector), typeof(GalvoDexSceneAccessManager), typeof(kScreen), typeof(kInput), typeof(kPerformance), typeof(kFPS),
-		typeof(kSkinManager), typeof(kGUIManager), typeof(kPageManager), typeof(kWindowManager), typeof(kWindowDialogManager),
+		typeof(kSkinManager), typeof(kGUIManager), typeof(kPageManager), typeof(kInfoPage), typeof(kExportPage), typeof(kWindowManager), typeof(kWindowDialogManager),
 		typeof(kTextManager), typeof(kTextHint), typeof(kTextGame), typeof(kTextGameWindow), typeof(kLinks), typeof(kToolBar), typeof(kControlBar),
 		typeof(kControlButtons), typeof(kSubmenu), typeof(kPopupMenu), typeof(kMenuButton), typeof(kMenuButtonBar), typeof(kZoom), typeof(kZoomBar),
 		typeof(kContrast), typeof(kContrastBar), typeof(kVirtualJoystick), typeof(kAnaglyph), typeof(kVR), typeof(kScreenshotTool), typeof(kAudioListener),
@@ -122,6 +147,7 @@ public static class ContentPrefabs
 		service.GetComponent<kDataSource>().accessMode = DataAccessMode.External;
 		service.GetComponent<kSkinManager>().currentSkin.prefix = "Skins/Flat/Flat";
 		service.GetComponent<kTestMode>().enabled = false;
+		service.GetComponent<kTextManager>().backgroundRectOffset = new RectOffset();
 		FirstScene.Child(service, "Temporary").AddComponent<kTemporary>();
 		GameObject arrow = FirstScene.Child(service, "Click Arrow");
 		FirstScene.Child(arrow, "Arrow").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
@@ -150,16 +176,19 @@ public static class ContentPrefabs
 		return root;
 	}
 
-	// The scene's main camera under the camera manager, with the scene's camera control; the scene starts with it.
-	static T SceneCamera<T>(GameObject root) where T : kCameraControl
+	// A camera of the scene under the camera manager (with the GUILayer that every Unity camera has) and the scene's camera
+	// control; the scene starts with the first.
+	static T SceneCamera<T>(GameObject root, string name = "Main Camera", float x = 0f) where T : kCameraControl
 	{
 		kCameraManager cameraManager = root.transform.Find("Cameras").GetComponent<kCameraManager>();
-		GameObject camera = FirstScene.Child(cameraManager.gameObject, "Main Camera");
-		camera.transform.localPosition = new Vector3(0f, 2f, -10f);
+		GameObject camera = FirstScene.Child(cameraManager.gameObject, name);
+		camera.transform.localPosition = new Vector3(x, 2f, -10f);
 		camera.transform.localRotation = Quaternion.LookRotation(-camera.transform.localPosition);
 		camera.AddComponent<Camera>();
+		camera.AddComponent<GUILayer>();
 		T control = camera.AddComponent<T>();
-		cameraManager.startCamera = control;
+		if (!cameraManager.startCamera)
+			cameraManager.startCamera = control;
 		return control;
 	}
 

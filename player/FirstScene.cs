@@ -158,6 +158,18 @@ public class FirstScene
 		data.canvas = canvas.AddComponent<Canvas>();
 		data.progressBarImage = Child(canvas, "ProgressBar").AddComponent<Image>();
 		data.categoryIconImage = Child(canvas, "CategoryIcon").AddComponent<Image>();
+		// The served projects' logo data (the quiz has its own logo) and a blank placeholder sprite per category type.
+		data.serializedData = ScriptableObject.CreateInstance<SerializableRenderPlayerMenuProjectLogoData>();
+		data.serializedData.projects = new[]
+		{
+			new RenderPlayerMenuProjectLogoStruct { mainCategoryId = "MOZ", subCategoryId = "tool", projectId = ContentPrefabs.Menu3D, categoryType = RenderPlayerMenuSyntheticCategoryType.None },
+			new RenderPlayerMenuProjectLogoStruct { mainCategoryId = "MOZ", subCategoryId = "math", projectId = ContentPrefabs.Quiz, categoryType = RenderPlayerMenuSyntheticCategoryType.Custom },
+		};
+		data.logoData = new[]
+		{
+			new RenderPlayerLoadingProgressLogoData { categoryType = RenderPlayerMenuSyntheticCategoryType.None, sprite = Blank("None") },
+			new RenderPlayerLoadingProgressLogoData { categoryType = RenderPlayerMenuSyntheticCategoryType.Custom, sprite = Blank(ContentPrefabs.Quiz) },
+		};
 
 		Child(root, kConstants.LOADER_OBJECT_OBJECT);
 		GameObject camera = Child(root, kConstants.LOADER_CAMERA_OBJECT);
@@ -165,6 +177,14 @@ public class FirstScene
 		data.cameraControl = camera.AddComponent<kCameraFixed>();
 		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
 		return root;
+	}
+
+	// A blank placeholder sprite (a Custom logo is named by its project).
+	static Sprite Blank(string name)
+	{
+		Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
+		sprite.name = name;
+		return sprite;
 	}
 
 	// The GalvoDex app canvas and the prefabs that the app loads (player/AppCanvas.cs).

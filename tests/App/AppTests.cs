@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -552,12 +553,14 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 26 and 31: the loading panel shows an error after ten seconds and tries again; the loading screen fades out once
-	// every tile is ready; the developer helpers clear the error, the favourites and the saved preferences.
+	// Jobs 26 and 31: the loading screen of the start fades out once the first list is in and every tile is ready; the loading
+	// panel shows an error after ten seconds and tries again; the developer helpers clear the error, the favourites and the
+	// saved preferences.
 	[Fact]
 	public void ShowsLoadingStatesAndDeveloperHelpers()
 	{
 		Boot();
+		Wait(() => !Find("LoadingScreen").activeSelf);
 
 		app.loadingPanel.LoadingPanelInFade();
 		Frames(650);
@@ -566,8 +569,6 @@ public class AppTests : SceneTest
 		Assert.False(Find("LoadingError").activeSelf);
 		app.loadingPanel.LoadingPanelOutFade();
 		Wait(() => !app.loadingPanel.gameObject.activeSelf);
-		canvas.GetComponent<GalvoDexAndroidLoadingScreen>().CallLoadingScreenFadeOut();
-		Wait(() => !Find("LoadingScreen").activeSelf);
 
 		app.manager.error = true;
 		app.autoLogin.favorites = "sejt#100001";
@@ -600,14 +601,14 @@ public class AppTests : SceneTest
 		Assert.False(far.GetComponent<Canvas>().enabled);
 		Assert.True(Tile("Volcano").GetComponent<Canvas>().enabled);
 
+		// A drag on the list (the scroll's EventTrigger and its value change): the tile nearest to the scroll's position opens.
 		GalvoDexAppProject swiped = Tile("Volcano");
-		swiped.transform.localPosition = new Vector3(0f, 400f, 0f);
-		Vector3[] corners = new Vector3[4];
-		swiped.GetComponent<RectTransform>().GetWorldCorners(corners);
-		app.SetSwipeStartingPoint(corners[0].y);
-		app.StoreProjectsDistances(new Vector2(0f, (corners[0].y + corners[1].y) / 2f));
+		swiped.transform.position = new Vector3(0f, 0.5f, 0f);
+		EventTrigger drag = scroll.GetComponent<EventTrigger>();
+		drag.OnBeginDrag(null);
+		scroll.onValueChanged.Invoke(new Vector2(0f, scroll.verticalNormalizedPosition));
 		Assert.Same(swiped, app.closestProject);
-		app.OnSwipeHappened();
+		drag.OnEndDrag(null);
 		Wait(() => PanelShown("DetailsSheet") && !app.details.detailsSetupRunning);
 		Assert.Equal(app.closestProject.container.title, app.details.title.text);
 		NoExceptions();

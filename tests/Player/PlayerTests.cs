@@ -6,7 +6,8 @@ using Xunit;
 
 // RenderPlayer from player/'s own first scene, with the server stand-in behind the example hosts: loading by URL and id, scene
 // access, narration bundles and the self-update (player.md §1 jobs 2, 13, 20; app.md job 32); the 3D menu, the loading screen,
-// quit and back, the host bridge, account and proxy, the monitor selector and the internet test (jobs 4, 7-11, 15-17, 31) and the quiz's logic.
+// quit and back, the host bridge, account and proxy, the monitor selector and the internet test (jobs 4, 7-11, 15-17, 25, 31); the quiz
+// started by its control button (scenes.md job 7) and a project scene's text services (framework.md jobs 25, 27, 28).
 public class PlayerTests : SceneTest
 {
 	const string Base = "http://www.galvodex.example/elnono3D/";
@@ -268,8 +269,8 @@ public class PlayerTests : SceneTest
 		return k.windowDialogManager && k.windowDialogManager.GetWindowDialog(id) && k.windowDialogManager.GetWindowDialog(id).enabled;
 	}
 
-	// The 3D menu and a scene from it (jobs 4, 9): in the quiz, the navigate dialog's Yes fades the scene out to the player's loader
-	// camera and opens the 3D menu. There the menu camera stands on its rail, and the wall's row shows the quiz's preview in its view.
+	// The 3D menu and a scene from it (jobs 4, 9, 25): in the quiz, the navigate dialog's Yes fades the scene out to the player's
+	// loader camera and opens the 3D menu. There the menu camera stands on its rail, and the wall's row shows the quiz's preview in its view.
 	// The menu starts the quiz (after the access check) and the quiz opens.
 	[Fact]
 	public void TheMenuOpensFromTheDialogAndStartsTheQuiz()
@@ -292,43 +293,101 @@ public class PlayerTests : SceneTest
 		Frames(2);
 		Assert.Same(menu.menuCamera, k.cameraManager.GetCurrentCamera());
 		Assert.Equal(menu.menuCamera.railCurve.GetPoint(0.5f), menu.menuCamera.transform.position);
-		Assert.True(UnityEngine.Object.FindObjectOfType<Menu3DImagePreview>().filterDisplayAttached);
+		Menu3DImagePreview preview = UnityEngine.Object.FindObjectOfType<Menu3DImagePreview>();
+		Assert.True(preview.filterDisplayAttached);
 		Assert.Equal(0f, (float)menu.projectRailIndexDifferences["koordinatarendszer"]);
+		// Job 25: the preview lies on the wall's curve (moved along its facing by its view depth); a row update (as the menu editor
+		// does) lays it out again, a unit of the menu's preview prototype and a gap along the wall's first side, on the curve.
+		Menu3DRow row = preview.GetComponentInParent<Menu3DRow>();
+		Menu3DImageBasePosition place = preview.imageBasePosition;
+		Assert.Equal(Math.Abs(place.GetViewDepth()), Vector3.Distance(row.wall.curve.GetPoint(0.5f), preview.transform.position), 3);
+		row.update = true;
+		Frames(1);
+		row.update = false;
+		FramesUntil(() => Math.Abs(place.curveSegmentIndex - (1f + row.wall.GetGapUnitSize()) / 20f) < 1e-5f);
+		Assert.Equal(Math.Abs(place.GetViewDepth()), Vector3.Distance(row.wall.curve.GetPoint(place.curveSegmentIndex), preview.transform.position), 3);
 
 		menu.StartScene(menu.scenes[0].projectData);
 		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer", 2));
 		Assert.Equal(Base + "MOZ/math/koordinatarendszer", k.dataSource.GetBundlePath());
 	}
 
-	// The quiz's logic in the player: the scene's logic manager starts the coordinate quiz, whose window asks the first question of
-	// the project's data; a wrong and then a right answer picked in the window are counted in its score.
+	// The quiz from the 3D menu (scenes job 7): the menu opens the quiz; a click on its control button (the event popup menu's
+	// item; the control bar, which opens that menu, draws nothing here) starts the button's template event, which starts the quiz.
+	// Each question shows its point and switches to its camera; a wrong and a right answer picked in the window are counted.
 	[Fact]
-	public void TheQuizLogicRunsInThePlayer()
+	public void TheQuizStartsFromItsControlButton()
 	{
 		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
-		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		string session = server.accounts.Login("student@galvodex.example", "student1");
+		server.accounts.SetPremium("student@galvodex.example", true);
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/tool/3dmenu", session));
+		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
+		Menu3DManager menu = UnityEngine.Object.FindObjectOfType<Menu3DManager>();
+		menu.StartScene(menu.scenes[0].projectData);
 		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
 		WindowQuiz window = UnityEngine.Object.FindObjectOfType<WindowQuiz>();
+		EventPopupMenu popup = UnityEngine.Object.FindObjectOfType<EventPopupMenu>();
+		Renderer[] points = { GameObject.Find("pont_A").renderer, GameObject.Find("pont_B").renderer };
+		FramesUntil(() => popup.initialized);
+		Assert.Equal("Quiz", popup.menu[0].menuItems[0].name);
 
-		UnityEngine.Object.FindObjectOfType<LogicControl>().StartLogic(0);
-		FramesUntil(() => window.enabled);
+		popup.ToggleVisible();
+		GUI.Click(string.Empty);
+		FramesUntil(() => window.enabled && k.cameraManager.GetCurrentCamera().name == "Side Camera");
 		Assert.Equal("Where is the point (2, 3)?", window.question);
 		Assert.Equal(new[] { "A", "B", "C", "D" }, window.answers.OrderBy(a => a));
-
+		Assert.Equal(new[] { true, false }, points.Select(p => p.enabled));
 		GUI.Click("B");
 		Frames(2);
 		Assert.Equal(new[] { 1, 1, 0, 4 }, new[] { window.current, window.wrong, window.right, window.max });
+
 		GUI.Click("Next");
-		Frames(1);
+		FramesUntil(() => k.cameraManager.GetCurrentCamera().name == "Main Camera");
 		Assert.Equal("Where is the point (-1, 4)?", window.question);
+		Assert.Equal(new[] { false, true }, points.Select(p => p.enabled));
 		GUI.Click("B");
 		Frames(2);
 		Assert.Equal(new[] { 2, 1, 1, 4 }, new[] { window.current, window.wrong, window.right, window.max });
 	}
 
-	// The loading screen (jobs 7, 8, 17): the project comes up behind the skin's (Flat) loader, set up for its category; the
-	// loader's progress bar fills while the bundle downloads and initializes, and the scene's services wait until it is full.
-	// The ready scene logs the load's two timings.
+	// Text services of a project scene (framework jobs 25, 27, 28): the quiz's prefab gets a 2D label and a pointer line to it. Once
+	// the camera's texts and lines are on (the camera manager's part), a tap on the label selects it (the scene camera's GUILayer
+	// finds it), Ctrl+C copies it (no info or export page is shown) and the line ends at the label's background.
+	[Fact]
+	public void TheSceneTextsAreTappedCopiedAndPointedAt()
+	{
+		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
+		Transform quiz = ((GameObject)Resources.Load(ContentPrefabs.Folder + ContentPrefabs.Quiz)).transform;
+		kText2D label = Make("Label", quiz).AddComponent<kText2D>();
+		label.transform.position = new Vector3(1f, 1f, 0f);
+		label.loadFromDataFile = false;
+		label.text = "Origin";
+		kLine line = Make("Origin Point", quiz).AddComponent<kLine>();
+		line.@base.@object = label.gameObject;
+		label.lines = new[] { line };
+		scene.renderPlayer.SendMessage("RunAsValdatroApp", Host("MOZ/math/koordinatarendszer"));
+		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		kCameraControl camera = k.cameraManager.GetCurrentCamera();
+		FramesUntil(() => label.gameObject.activeSelf);
+
+		Vector2 at = camera.camera.WorldToScreenPoint(label.transform.position);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = at, phase = phase });
+			Frames(1);
+		}
+		Input.SetTouches();
+		FramesUntil(() => k.textManager.GetSelectedText2D() && k.textManager.GetSelectedText2D().name == "Label");
+		Event.Queue(new Event { type = EventType.KeyDown, keyCode = KeyCode.C, control = true });
+		Frames(1);
+		Assert.Equal("Origin", kUtils.clipboardText);
+		Assert.True(GameObject.Find("Origin Point").GetComponent<kLine>().@base.offset < 0f);
+	}
+
+	// The loading screen (jobs 7, 8, 17): the project comes up behind the skin's (Flat) loader, set up for its category with the
+	// quiz's own logo; the loader's progress bar fills while the bundle downloads and initializes, and the scene's services wait
+	// until it is full. The ready scene logs the load's two timings.
 	[Fact]
 	public void TheLoadingScreenShowsTheProgressAndLogsItsTimes()
 	{
@@ -348,6 +407,7 @@ public class PlayerTests : SceneTest
 		RenderPlayerLoadingProgressData data = manager.loaderGameObject.GetComponent<RenderPlayerLoadingProgressData>();
 		Assert.Equal(LoaderObjectType.Flat, manager.type);
 		Assert.Equal(new[] { "MOZ", "math", "koordinatarendszer" }, new[] { data.mainCategoryId, data.subCategoryId, data.projectId });
+		Assert.Equal("koordinatarendszer", data.categoryIconImage.sprite.name);
 		float[] rising = fills.Skip(fills.IndexOf(fills.Min())).ToArray();
 		Assert.True(rising[0] < 0.1f && rising.Last() == 1f, "progress " + string.Join(" ", rising));
 		Assert.Equal(rising.OrderBy(f => f), rising);

@@ -33,7 +33,7 @@ public class WindowsTests : SceneTest
 		kGlobals.sceneStarted = true;
 		kGlobals.fullScreen = false;
 		kData.language = new LanguageStruct { id = "hu", service = JsonMapper.ToObject("{}"),
-			dbinit = JsonMapper.ToObject("{\"buttons\":{\"b1\":{\"text\":\"Terkep\"},\"b2\":{\"text\":\"Kviz\"}}}") };
+			dbinit = kData.dbinit = JsonMapper.ToObject("{\"controlButtons\":{\"b1\":{\"text\":\"Terkep\"},\"b2\":{\"text\":\"Kviz\"}}}") };
 		Resources.Register(kConstants.CONTRAST_MATERIAL, new Material(Shader.Find("Contrast")));
 
 		GameObject root = Make("Service");

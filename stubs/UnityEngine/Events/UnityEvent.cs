@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine, not available here): a list of listeners called in order.
+// Stand-in for UnityEngine.Events.UnityEvent, UnityEvent<T0> and UnityAction (Unity engine, not available here): a list of listeners called in order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,18 +13,20 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent
 	{
-		// A persistent listener as the inspector joins it: a method of a target object, with an optional argument.
+		// A persistent listener as the inspector joins it: a method of a target object, with an optional argument, or (dynamic)
+		// with the event's own argument.
 		[Serializable]
 		public class PersistentCall
 		{
 			public Object target;
 			public string methodName;
 			public object argument;
+			public bool dynamic;
 		}
 
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		// Instantiate points a target inside the copied hierarchy at its copy, as Unity does.
-		readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
+		protected readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
@@ -40,19 +42,35 @@ namespace UnityEngine.Events
 		public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
 		public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
 
-		public void Invoke()
+		public void Invoke() { Call(null); }
+
+		protected void Call(object eventArgument)
 		{
 			foreach (PersistentCall call in persistentCalls.ToArray())
 			{
 				if (call.target == null) continue;
-				int count = call.argument == null ? 0 : 1;
+				object argument = call.dynamic ? eventArgument : call.argument;
+				int count = call.argument == null && !call.dynamic ? 0 : 1;
 				MethodInfo method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-					.FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == count && (count == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(call.argument)));
+					.FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == count && (count == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(argument)));
 				if (method == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
-				try { method.Invoke(call.target, count == 0 ? null : new[] { call.argument }); }
+				try { method.Invoke(call.target, count == 0 ? null : new[] { argument }); }
 				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 			}
 			foreach (UnityAction call in listeners.ToArray()) call();
 		}
+	}
+
+	// An event with one argument (ScrollRect.onValueChanged, an EventTrigger's entry).
+	[Serializable]
+	public class UnityEvent<T0> : UnityEvent
+	{
+		// Stand-in only: joins a method that takes the event's argument (a dynamic call in the inspector).
+		public void AddDynamicPersistentListener(Object target, string methodName)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, dynamic = true });
+		}
+
+		public void Invoke(T0 arg0) { Call(arg0); }
 	}
 }

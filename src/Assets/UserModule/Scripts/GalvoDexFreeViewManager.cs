@@ -144,6 +144,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 					isLoadingActive = false;
 					imageLoadedCount = 0;
 					appController.ScrollToggle(true);
+					loading.CallLoadingScreenFadeOut();
 				}
 			}
 		}

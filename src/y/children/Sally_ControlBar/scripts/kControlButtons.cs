@@ -3,7 +3,8 @@ using UnityEngine;
 
 /**
 * kControlButtons: the buttons of the control bar (k.controlButtons) and the one that is selected.
-* The buttons come from the language's dbinit ("buttons": id → {"text": ...}); the first one is selected at start.
+* The buttons come from the project's dbinit ("controlButtons": id → {...}), their texts from the language's
+* ("controlButtons": id → {"text": ...}); the first one is selected at start.
 */
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/ControlButtons")]
@@ -19,8 +20,8 @@ public partial class kControlButtons : kAsset
 	public override void Initialize()
 	{
 		buttons = new ControlButtonStruct[0];
-		if (kJson.JsonContainsKey(kData.language.dbinit, "buttons"))
-			foreach (string id in ((System.Collections.IDictionary)kData.language.dbinit["buttons"]).Keys)
+		if (kJson.JsonContainsKey(kData.dbinit, "controlButtons"))
+			foreach (string id in ((System.Collections.IDictionary)kData.dbinit["controlButtons"]).Keys)
 			{
 				ControlButtonStruct button = new ControlButtonStruct();
 				button.id = id;
@@ -65,7 +66,7 @@ public partial class kControlButtons : kAsset
 	// GetButtonData: the button's data in the dbinit (null if it has none)
 	public virtual JsonData GetButtonData(JsonData _dbinit, string _id)
 	{
-		return kJson.JsonContainsKey(_dbinit, "buttons/" + _id) ? _dbinit["buttons"][_id] : null;
+		return kJson.JsonContainsKey(_dbinit, "controlButtons/" + _id) ? _dbinit["controlButtons"][_id] : null;
 	}
 
 

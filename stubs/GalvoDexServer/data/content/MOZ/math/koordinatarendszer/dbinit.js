@@ -1,1 +1,1 @@
-{ "id": "koordinatarendszer", "categoryId": "MOZ/math", "settings": { "languages": ["en", "hu"], "skin": "Flat" } }
+{ "id": "koordinatarendszer", "categoryId": "MOZ/math", "settings": { "languages": ["en", "hu"], "skin": "Flat" }, "controlButtons": { "quiz": {} } }

@@ -1,1 +1,1 @@
-{ "title": "Coordinate system" }
+{ "title": "Coordinate system", "controlButtons": { "quiz": { "text": "Quiz" } } }

@@ -1,1 +1,1 @@
-{ "title": "Koordináta-rendszer" }
+{ "title": "Koordináta-rendszer", "controlButtons": { "quiz": { "text": "Kvíz" } } }
