@@ -1,6 +1,6 @@
 // The GalvoDex app canvas (Resources/RenderPlayer/Prefabs/galvoDexFreeViewCanvas) and the prefabs that the app loads from
-// Resources (app.md §0), as the Unity scene holds them: the root with the app's components, the named objects that the
-// scripts find, and the buttons joined to the methods that they call (app.md §1). Only what some line of the app looks up.
+// Resources, as the Unity scene holds them: the root with the app's components, the named objects that the
+// scripts find, and the buttons joined to the methods that they call. Only what some line of the app looks up.
 using System;
 using System.Collections;
 using System.Collections.Generic;

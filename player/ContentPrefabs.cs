@@ -14,6 +14,8 @@ public static class ContentPrefabs
 		Resources.Register(Folder + Menu3D, Menu3DScene());
 		Resources.Register(Folder + Quiz, QuizScene());
 		Resources.Register(Folder + Quiz + kConstants.BUNDLE_LANGNARRS + "hu", Narration(Quiz, "hu"));
+		// The human heart (BIO/emberi_test/sziv), outside the MOZ category, so the app asks for its access first: the project's services only.
+		Resources.Register(Folder + "sziv", ProjectScene("sziv"));
 	}
 
 	// The 3D menu (MOZ/tool/3dmenu): its manager with the menu's project (the quiz) and its scene; a wall whose row holds the

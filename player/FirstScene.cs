@@ -1,4 +1,4 @@
-// The player's first scene as Unity would load it (player.md §0): the RenderPlayer object and what its Awake/Start look up,
+// The player's first scene as Unity would load it: the RenderPlayer object and what its Awake/Start look up,
 // and the prefabs that Resources.Load is asked for. The program and the tests build the same scene.
 using System;
 using System.Collections.Generic;

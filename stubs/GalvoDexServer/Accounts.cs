@@ -11,6 +11,8 @@ public sealed partial class Accounts
 	public sealed class User
 	{
 		public string username, password, name;
+		// The legal notice: whether the user accepted it (users.json; the stand-in never accepts it) and where it is read.
+		public string legalNoticeStatus, legalNoticeUrl;
 		// No user is premium; only a test's own call (SetPremium) makes one.
 		public bool premium;
 		// When the user opened a non-free scene (the open-event log).
@@ -30,7 +32,8 @@ public sealed partial class Accounts
 		weeklyLimit = content.settings.GetProperty("weeklyLimit").GetInt32();
 		shopUrl = content.settings.GetProperty("shopUrl").GetString();
 		foreach (JsonElement u in JsonDocument.Parse(File.ReadAllText(Path.Combine(content.folder, "users.json"))).RootElement.EnumerateArray())
-			users.Add(new User { username = u.GetProperty("username").GetString(), password = u.GetProperty("password").GetString(), name = u.GetProperty("name").GetString() });
+			users.Add(new User { username = u.GetProperty("username").GetString(), password = u.GetProperty("password").GetString(), name = u.GetProperty("name").GetString(),
+				legalNoticeStatus = u.GetProperty("legal_notice_status").GetString(), legalNoticeUrl = u.GetProperty("legal_notice_url").GetString() });
 	}
 
 	// A new session for the user, or null when the name or password is wrong.

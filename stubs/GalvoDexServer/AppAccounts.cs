@@ -22,8 +22,8 @@ public sealed partial class Accounts
 			["userNev"] = user.name,
 			["userEmail"] = user.username,
 			["country_code"] = countries.TryGetValue(user.username, out string country) ? country : string.Empty,
-			["legal_notice_status"] = "ACCEPTED",
-			["legal_notice_url"] = "http://www.galvodex.example/legal.php",
+			["legal_notice_status"] = user.legalNoticeStatus,
+			["legal_notice_url"] = user.legalNoticeUrl,
 			["avatar"] = "avatar/" + user.username.Split('@')[0] + ".jpg"
 		};
 		if (user.premium) answer["premiumExpirationDate"] = DateTime.UtcNow.Date.AddYears(1).ToString("yyyy-MM-dd") + " 00:00:00";
@@ -50,7 +50,8 @@ public sealed partial class Accounts
 			else if (string.IsNullOrEmpty(password) || password.Length < 8 || password != confirmation) error = "password";
 			else if (users.Any(u => string.Equals(u.username, email, StringComparison.OrdinalIgnoreCase))) error = "email_taken";
 			if (error != null) return new JsonObject { ["error"] = error }.ToJsonString();
-			users.Add(new User { username = email, password = password, name = name });
+			// The app's form says that registering accepts the terms.
+			users.Add(new User { username = email, password = password, name = name, legalNoticeStatus = "ACCEPTED", legalNoticeUrl = "http://www.galvodex.example/legal.php" });
 			countries[email] = country ?? string.Empty;
 			return new JsonObject { ["loginname"] = email }.ToJsonString();
 		}

@@ -75,7 +75,8 @@ public sealed partial class GalvoDexServer : IDisposable
 	// A proxied request keeps the example host in its Host header and the path in its request line: the path alone decides.
 	Task Answer(HttpContext context)
 	{
-		string path = context.Request.Path.Value ?? "/";
+		// Like the real web servers, a doubled slash counts as one (the app's bundle URL has "//elnono3D/").
+		string path = System.Text.RegularExpressions.Regex.Replace(context.Request.Path.Value ?? "/", "/{2,}", "/");
 		string query = context.Request.QueryString.HasValue ? context.Request.QueryString.Value.Substring(1) : string.Empty;
 
 		if (path == "/")

@@ -85,6 +85,9 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
+		// The system clipboard: keeps the text last copied.
+		public static string systemCopyBuffer { get; set; }
+
 		// As Unity: GUI.matrix = T(pivot) * R(z by angle) * T(-pivot) * GUI.matrix. Groups do not move the pivot here (nothing is clipped).
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity engine, not available here): real GET requests through HttpClient and file:// reads, done when the whole body is in.
+// Stand-in for UnityEngine.WWW (Unity engine, not available here): real GET requests through HttpClient and file:// reads, done when the whole body is in (taken once per frame, as in Unity).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,18 @@ namespace UnityEngine
 
 		readonly string urlField;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
-		volatile bool done;
+		volatile bool fetched;
+		// Unity's isDone only changes between frames: the worker's state is taken at the first look in a frame and kept for the rest of it.
+		int takenFrame = -1;
+		bool takenDone;
+		bool done
+		{
+			get
+			{
+				if (takenFrame != Time.frameCount) { takenFrame = Time.frameCount; takenDone = fetched; }
+				return takenDone;
+			}
+		}
 		long received;
 		long expected = -1;
 		byte[] data = new byte[0];
@@ -146,7 +157,7 @@ namespace UnityEngine
 				while (inner.InnerException != null) inner = inner.InnerException;
 				errorText = cancel.IsCancellationRequested ? "aborted" : inner.Message;
 			}
-			done = true;
+			fetched = true;
 		}
 
 		void ReadFile(string address)

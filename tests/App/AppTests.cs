@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The GalvoDex app (app.md §1) from player/'s first scene in GalvoDex mode, with the server stand-in behind the example hosts:
+// The GalvoDex app from player/'s first scene in GalvoDex mode, with the server stand-in behind the example hosts:
 // a test types into the canvas's input fields, clicks its buttons (their onClick as the scene joins them), steps frames
 // until the downloads are in and asserts what the app shows or stores.
 public class AppTests : SceneTest
@@ -269,8 +269,8 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 11 and 13: a guest is asked to log in; after the login the weekly limit is offered and "open" opens the scene;
-	// at the limit the app offers the shop.
+	// Jobs 11, 13, 32 and 33: a guest is asked to log in; after the login the weekly limit is offered and "open" loads the scene
+	// (its ready event comes, the server logs the open); at the limit the app offers the shop.
 	[Fact]
 	public void ChecksSceneAccessBeforePlaying()
 	{
@@ -288,12 +288,13 @@ public class AppTests : SceneTest
 		Wait(() => PanelShown("Dialog"));
 		Assert.StartsWith("You can open 3 more premium scenes", Shown("dialog_text"));
 		Click("ButtonB");
-		Wait(() => !canvas.activeSelf);
-		Assert.Contains("http://www.galvodex.example//elnono3D/BIO/emberi_test/sziv", Logged(""));
+		Wait(() => RenderPlayer.renderPlayer.googleAnalytics.hits.Contains("event Test BundleLoaded sziv 1") && server.accounts.BySession(app.manager.sessionId).opened.Count == 1);
+		Assert.False(canvas.activeSelf);
+		Assert.Equal("sziv(Clone)", k.service.transform.root.name);
 
 		RenderPlayer.renderPlayer.OnExternalApplicationQuit(new object[] { ApplicationQuitEvent.EscapeKeyCode });
 		Wait(() => canvas.activeSelf);
-		for (int i = 0; i < 3; i++) server.accounts.LogOpen("{\"session_id\":\"" + app.manager.sessionId + "\",\"scene_id\":\"sziv\"}");
+		for (int i = 0; i < 2; i++) server.accounts.LogOpen("{\"session_id\":\"" + app.manager.sessionId + "\",\"scene_id\":\"sziv\"}");
 		Listed();
 		Click(Child(Tile("The human heart"), "PlayButton"));
 		Wait(() => PanelShown("Dialog"));
@@ -331,7 +332,8 @@ public class AppTests : SceneTest
 		Wait(() => !app.login.isLoginRunning);
 	}
 
-	// Jobs 13 and 14: a wrong password shows login_error; the right one logs in (profile, ads, saved login, toast, reloaded
+	// Jobs 13 and 14: a wrong password shows login_error; a user who has not accepted the legal notice gets it opened and,
+	// back in the app and still not accepted, stays a guest; the right one logs in (profile, ads, saved login, toast, reloaded
 	// list); logging out clears them.
 	[Fact]
 	public void LogsInAndOut()
@@ -343,9 +345,17 @@ public class AppTests : SceneTest
 		Assert.True(Find("LoginErrorPanel").activeSelf);
 		Assert.Equal(SubscriptionType.authenticating, app.manager.galvodexLoginInfo.subscriptionType);
 
-		Type("LPassword", "student1");
+		Type("LLogin", "newcomer@galvodex.example");
+		Type("LPassword", "newcomer1");
 		Click(m3DStatic.FindObject(Find("LoginForm"), "LoginButton"));
-		Wait(() => app.manager.galvodexLoginInfo.subscriptionType == SubscriptionType.freeUser);
+		Wait(() => Logged("Application.OpenURL: ").Contains("http://www.galvodex.example/legal.php?user=newcomer"));
+		Assert.True(app.panelController.IsPanelActive("Login"));
+		EngineLoop.SendApplicationMessage("OnApplicationFocus", true);
+		Wait(() => !app.panelController.IsPanelActive("Login"));
+		Assert.True(app.login.loginButton.activeSelf);
+		Assert.False(PlayerPrefs.HasKey("username"));
+
+		LogIn("student@galvodex.example", "student1");
 		Toasted("You are logged in");
 		Listed();
 		Wait(() => Shown("usernameData") != "");

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Cameras (framework.md jobs 1-16 and 51, player.md job 31): the orbit and first-person cameras driven by touches and the
+// Cameras (framework jobs 1-16 and 51, player job 31): the orbit and first-person cameras driven by touches and the
 // device attitude, the camera manager's switches with their fading and events, and the objects that follow the cameras.
 public class CameraTests : SceneTest
 {

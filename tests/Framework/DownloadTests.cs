@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Downloads (kDownloadManager/DownloadStruct through the stand-in WWW) and external files (kExternal)
-// (player.md jobs 18, 19). The scene holds the RenderPlayer object with its download manager, as the first scene does.
+// (player jobs 18, 19). The scene holds the RenderPlayer object with its download manager, as the first scene does.
 public class DownloadTests : SceneTest
 {
 	public DownloadTests()

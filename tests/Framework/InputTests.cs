@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // kInput: tap, double tap and long press announced to the scene, and the "is the touch free" queries
-// (framework.md jobs 39, 40). The scene holds the services that the queries ask.
+// (framework jobs 39, 40). The scene holds the services that the queries ask.
 public class InputTests : SceneTest
 {
 	readonly bool sceneStarted = kGlobals.sceneStarted;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 1 and 9: the pit-stop car game (its timer is a kText2D) and the floor click of the shape-laying game (through
+// scenes jobs 1 and 9: the pit-stop car game (its timer is a kText2D) and the floor click of the shape-laying game (through
 // k.input), played through clicks in the scene.
 public class LogicGameTests : SceneTest
 {

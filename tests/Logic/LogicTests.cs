@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 2-8 and app.md job 34: the scene logics (quizzes and games) played through clicks in the scene (rays from the
+// scenes jobs 2-8 and app job 34: the scene logics (quizzes and games) played through clicks in the scene (rays from the
 // current camera) and through their windows' buttons; the quizzes read their questions from Logic/Data/quiz.xml.
 public class LogicTests : SceneTest
 {
@@ -271,7 +271,7 @@ public class LogicTests : SceneTest
 		Assert.Equal(QuizButtonState.Evaluate, window.buttonState);
 	}
 
-	// The German map of scenes.md job 6, with its parts named by the data (Bayern, Hessen) and the sea's collider left out.
+	// The German map of scenes job 6, with its parts named by the data (Bayern, Hessen) and the sea's collider left out.
 	static LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas GermanMap(GameObject root, out GameObject bayern, out GameObject hessen, out GameObject sea)
 	{
 		bayern = Box("Bayern", root.transform, -1, new Color(1, 1, 0, 0.3f));
@@ -517,7 +517,7 @@ public class LogicTests : SceneTest
 		Assert.Equal("layout1", layouts[1].name);
 	}
 
-	// app.md job 34: the cameras that a button's event reaches (its own, its cases' and its linked events'), the translation ids of
+	// app job 34: the cameras that a button's event reaches (its own, its cases' and its linked events'), the translation ids of
 	// the quizzes that it starts (each once), and whether a camera renders a layer (an animated layer change counts all its phases).
 	[Fact]
 	public void TemplateEventHelpers()

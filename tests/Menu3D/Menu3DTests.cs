@@ -5,7 +5,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// player.md jobs 22-25: the RenderPlayer menu's search, the 3D menu's search, the search page and window, the 3D menu's wall.
+// player jobs 22-25: the RenderPlayer menu's search, the 3D menu's search, the search page and window, the 3D menu's wall.
 public class Menu3DTests : SceneTest
 {
 	// Records the messages for the host.

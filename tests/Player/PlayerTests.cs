@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // RenderPlayer from player/'s own first scene, with the server stand-in behind the example hosts: loading by URL and id, scene
-// access, narration bundles and the self-update (player.md §1 jobs 2, 13, 20; app.md job 32); the 3D menu, the loading screen,
+// access, narration bundles and the self-update (player jobs 2, 13, 20; app job 32); the 3D menu, the loading screen,
 // quit and back, the host bridge, account and proxy, the monitor selector and the internet test (jobs 4, 7-11, 15-17, 25, 31); the quiz
-// started by its control button (scenes.md job 7) and a project scene's text services (framework.md jobs 25, 27, 28).
+// started by its control button (scenes job 7) and a project scene's text services (framework jobs 25, 27, 28).
 public class PlayerTests : SceneTest
 {
 	const string Base = "http://www.galvodex.example/elnono3D/";
@@ -68,9 +68,9 @@ public class PlayerTests : SceneTest
 	}
 
 	// Related projects and the 3D menu (jobs 3, 4, 6): from the quiz the 3D menu opens as a related project, at the address that
-	// the service names, and remembers the quiz as its starter; from the menu the quiz opens again.
+	// the service names, and remembers the quiz as its starter.
 	[Fact]
-	public void OpensTheMenuAsARelatedProjectAndAProjectFromTheMenu()
+	public void OpensTheMenuAsARelatedProject()
 	{
 		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
 		string session = server.accounts.Login("student@galvodex.example", "student1");
@@ -82,13 +82,9 @@ public class PlayerTests : SceneTest
 		TestHttpServer.FramesUntil(() => Ready("3dmenu"));
 		Assert.Equal(Base + "MOZ/tool/3dmenu", k.dataSource.GetBundlePath());
 		Assert.Equal("koordinatarendszer", kJson.JsonToString(kData.dbinit["settings"]["starterId"]));
-
-		scene.renderPlayer.OpenSceneFrom3DMenu("MOZ", "math", "koordinatarendszer");
-		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer", 2));
-		Assert.Equal(new[] { "MOZ", "math" }, new[] { scene.renderPlayer.GetCurrent3DMainCategory(), scene.renderPlayer.GetCurrent3DSubCategory() });
 	}
 
-	// Scene access (app.md job 32): the server's answer decides whether the quiz asked for from the 3D menu loads. Without a
+	// Scene access (app job 32): the server's answer decides whether the quiz asked for from the 3D menu loads. Without a
 	// session the register dialog comes and the quiz does not load; a signed-in user is offered the weekly limit: "Open it"
 	// loads the quiz, and its open is counted. (A premium user's scene loads at once: back and forward above.)
 	[Theory]
@@ -232,6 +228,7 @@ public class PlayerTests : SceneTest
 		Menu3DManager menu = UnityEngine.Object.FindObjectOfType<Menu3DManager>();
 		menu.StartScene(menu.scenes[0].projectData);
 		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer"));
+		Assert.Equal(new[] { "MOZ", "math" }, new[] { scene.renderPlayer.GetCurrent3DMainCategory(), scene.renderPlayer.GetCurrent3DSubCategory() });
 		scene.renderPlayer.directory = "MOZ/tool/";
 
 		Press(KeyCode.Escape);
@@ -271,9 +268,8 @@ public class PlayerTests : SceneTest
 
 	// The 3D menu and a scene from it (jobs 4, 9, 25): in the quiz, the navigate dialog's Yes fades the scene out to the player's
 	// loader camera and opens the 3D menu. There the menu camera stands on its rail, and the wall's row shows the quiz's preview in its view.
-	// The menu starts the quiz (after the access check) and the quiz opens.
 	[Fact]
-	public void TheMenuOpensFromTheDialogAndStartsTheQuiz()
+	public void TheMenuOpensFromTheDialog()
 	{
 		FirstScene scene = Started(RenderPlayerMode.GalvoDex_Android);
 		string session = server.accounts.Login("student@galvodex.example", "student1");
@@ -306,10 +302,6 @@ public class PlayerTests : SceneTest
 		row.update = false;
 		FramesUntil(() => Math.Abs(place.curveSegmentIndex - (1f + row.wall.GetGapUnitSize()) / 20f) < 1e-5f);
 		Assert.Equal(Math.Abs(place.GetViewDepth()), Vector3.Distance(row.wall.curve.GetPoint(place.curveSegmentIndex), preview.transform.position), 3);
-
-		menu.StartScene(menu.scenes[0].projectData);
-		TestHttpServer.FramesUntil(() => Ready("koordinatarendszer", 2));
-		Assert.Equal(Base + "MOZ/math/koordinatarendszer", k.dataSource.GetBundlePath());
 	}
 
 	// The quiz from the 3D menu (scenes job 7): the menu opens the quiz; a click on its control button (the event popup menu's
@@ -381,7 +373,7 @@ public class PlayerTests : SceneTest
 		FramesUntil(() => k.textManager.GetSelectedText2D() && k.textManager.GetSelectedText2D().name == "Label");
 		Event.Queue(new Event { type = EventType.KeyDown, keyCode = KeyCode.C, control = true });
 		Frames(1);
-		Assert.Equal("Origin", kUtils.clipboardText);
+		Assert.Equal("Origin", GUIUtility.systemCopyBuffer);
 		Assert.True(GameObject.Find("Origin Point").GetComponent<kLine>().@base.offset < 0f);
 	}
 

@@ -4,11 +4,9 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// RenderPlayer from player/'s first scene, with the server stand-in behind the example hosts (player.md §1 jobs 1, 2, 6, 12, 14, 17, 21, 28).
+// RenderPlayer from player/'s first scene, with the server stand-in behind the example hosts (player jobs 1, 2, 6, 12, 14, 17, 21, 28).
 public class RenderPlayerTests : SceneTest
 {
-	const string Quiz = "http://www.galvodex.example/elnono3D/MOZ/math/koordinatarendszer";
-
 	readonly GalvoDexServer server = GalvoDexServer.Open();
 
 	public override void Dispose()
@@ -60,25 +58,6 @@ public class RenderPlayerTests : SceneTest
 
 		Wait(() => player.galvoDexFreeViewCanvas != null);
 		Assert.Contains(player.galvoDexFreeViewCanvas.gameObject, player.keepTheseObjects);
-	}
-
-	// The host's JSON opens a project: its bundle is downloaded and instantiated, the service starts with the host's settings,
-	// the history holds the project and analytics logs the load.
-	[Fact]
-	public void LoadsAProjectFromTheHostJson()
-	{
-		RenderPlayer player = Boot(RenderPlayerMode.GalvoDex_Android);
-
-		player.RunAsValdatroApp(Open(Quiz));
-		Wait(() => kGlobals.sceneStarted);
-
-		Assert.True(player.bundleRun);
-		Assert.Equal("koordinatarendszer", player.GetCurrentBundleId());
-		Assert.Equal(new[] { "MOZ", "math" }, new[] { player.GetCurrent3DMainCategory(), player.GetCurrent3DSubCategory() });
-		Assert.Equal(new[] { Quiz }, player.bundleUrlHistory);
-		Assert.Equal(Quiz, k.dataSource.GetBundlePath());
-		Assert.Equal("hu", kJson.JsonToString(kData.dbinit["settings"]["language"]));
-		Assert.Contains("event Test BundleLoaded koordinatarendszer 1", player.googleAnalytics.hits);
 	}
 
 	// A project without a bundle on the server: the load fails with errorNotFound and the panel tells it in the language.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 13-14: animations driven by a control clip's time curve, and audio kept in sync with a timeline.
+// scenes jobs 13-14: animations driven by a control clip's time curve, and audio kept in sync with a timeline.
 public class AnimationTests : SceneTest
 {
 	static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }

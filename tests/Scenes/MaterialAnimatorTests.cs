@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 23-25: the material animators write their animated values into the renderer's materials each frame.
+// scenes jobs 23-25: the material animators write their animated values into the renderer's materials each frame.
 public class MaterialAnimatorTests : SceneTest
 {
 	[Theory]

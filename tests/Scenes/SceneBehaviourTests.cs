@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 16-21, 26 and player.md job 31: the scene behaviours that stand on their own.
+// scenes jobs 16-21, 26 and player job 31: the scene behaviours that stand on their own.
 public class SceneBehaviourTests : SceneTest
 {
 	public override void Dispose()
@@ -158,7 +158,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Same(second, data.GetShape(1, new int[0]));
 	}
 
-	// player.md job 31: in the editor the project's layer names (8-31) are stored once.
+	// player job 31: in the editor the project's layer names (8-31) are stored once.
 	[Fact]
 	public void LayerNamesAreStoredInTheEditor()
 	{
@@ -180,7 +180,7 @@ public class SceneBehaviourTests : SceneTest
 		}
 	}
 
-	// player.md job 31: a snapshot keeps an object's transform, state and materials, and restores each part on its own.
+	// player job 31: a snapshot keeps an object's transform, state and materials, and restores each part on its own.
 	[Fact]
 	public void SelectionSnapshotRestoresEachPart()
 	{

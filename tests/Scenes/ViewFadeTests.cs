@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes.md jobs 10-11: the Ken-Burns slideshow and the view fading.
+// scenes jobs 10-11: the Ken-Burns slideshow and the view fading.
 public class ViewFadeTests : SceneTest
 {
 	// Job 10: four images in a queue; quads in front of the slideshow camera at separate depths, as wide as the image aspect,

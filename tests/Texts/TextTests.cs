@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// framework.md jobs 23-38, 53, 54: 2D/3D texts, pointer lines, the hint popup, the text game and links, in a scene of the k services.
+// framework jobs 23-38, 53, 54: 2D/3D texts, pointer lines, the hint popup, the text game and links, in a scene of the k services.
 public class TextTests : SceneTest
 {
 	const string XML_EN = "<data><texts><text text=\"Heart\" hint=\"Pumps blood\" translation_id=\"t_heart\"/><text text=\"Lung\" translation_id=\"t_lung\"/><text text=\"Liver\" translation_id=\"t_liver\"/></texts></data>";
@@ -213,7 +213,7 @@ public class TextTests : SceneTest
 		Event.Queue(new Event { type = EventType.KeyDown, keyCode = KeyCode.C, control = true });
 		Frames(1);
 
-		Assert.Equal("Heart", kUtils.clipboardText);
+		Assert.Equal("Heart", GUIUtility.systemCopyBuffer);
 	}
 
 	// jobs 28, 33: the line from a point to a 2D text ends at the text's background; its end symbols grow with the camera distance

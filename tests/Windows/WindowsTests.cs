@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// framework.md jobs 41-43 and 47 and player.md job 29: the contrast and zoom strips, the corner menu buttons, the screenshot mode,
+// framework jobs 41-43 and 47 and player job 29: the contrast and zoom strips, the corner menu buttons, the screenshot mode,
 // the thumbnail and the event popup menu.
 public class WindowsTests : SceneTest
 {

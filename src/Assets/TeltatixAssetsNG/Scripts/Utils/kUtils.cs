@@ -9,10 +9,6 @@ using UnityEngine;
 [AddComponentMenu("Teltatix Assets NG/Service/Utils")]
 public class kUtils : kAsset
 {
-	// The text last copied with CopyTextToClipboard (the engine stand-in has no system clipboard)
-	public static string clipboardText = string.Empty;
-
-
 	// SendMail: opens the mail client with the address and subject
 	public virtual void SendMail(string _address, string _subject)
 	{
@@ -45,7 +41,7 @@ public class kUtils : kAsset
 
 	public static void CopyTextToClipboard(string _text)
 	{
-		clipboardText = _text ?? string.Empty;
+		GUIUtility.systemCopyBuffer = _text;
 	}
 
 

@@ -1,0 +1,1 @@
+{ "id": "sziv", "categoryId": "BIO/emberi_test", "settings": { "languages": ["en"], "skin": "Flat" } }
