@@ -304,8 +304,8 @@ public class PlayerTests : SceneTest
 		Assert.Equal(Math.Abs(place.GetViewDepth()), Vector3.Distance(row.wall.curve.GetPoint(place.curveSegmentIndex), preview.transform.position), 3);
 	}
 
-	// The quiz from the 3D menu (scenes job 7): the menu opens the quiz; a click on its control button (the event popup menu's
-	// item; the control bar, which opens that menu, draws nothing here) starts the button's template event, which starts the quiz.
+	// The quiz from the 3D menu (scenes job 7): the menu opens the quiz; a click on its control button opens the event popup menu,
+	// whose item starts the button's template event, which starts the quiz.
 	// Each question shows its point and switches to its camera; a wrong and a right answer picked in the window are counted.
 	[Fact]
 	public void TheQuizStartsFromItsControlButton()
@@ -324,7 +324,8 @@ public class PlayerTests : SceneTest
 		FramesUntil(() => popup.initialized);
 		Assert.Equal("Quiz", popup.menu[0].menuItems[0].name);
 
-		popup.ToggleVisible();
+		GUI.Click("Quiz");
+		Frames(1);
 		GUI.Click(string.Empty);
 		FramesUntil(() => window.enabled && k.cameraManager.GetCurrentCamera().name == "Side Camera");
 		Assert.Equal("Where is the point (2, 3)?", window.question);

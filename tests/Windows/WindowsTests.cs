@@ -59,7 +59,8 @@ public class WindowsTests : SceneTest
 		return new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(0, deltaY), deltaTime = Time.deltaTime, phase = phase };
 	}
 
-	// Job 41: a finger dragged up on the left strip (the top quarter of the screen) raises the contrast and shows the bar.
+	// Job 41: a finger dragged up on the left strip (the top quarter of the screen above the control bar's 48 pixels) raises the
+	// contrast and shows the bar.
 	[Fact]
 	public void ContrastStripDragRaisesContrast()
 	{
@@ -69,7 +70,7 @@ public class WindowsTests : SceneTest
 		Input.SetTouches(TouchAt(10, 740, TouchPhase.Moved, 40));
 		Frames(1);
 
-		float expected = 0.5f + 40 * (0.6f - 0.4f) / (800 * 0.25f) * 1.5f;
+		float expected = 0.5f + 40 * (0.6f - 0.4f) / (752 * 0.25f) * 1.5f;
 		Assert.Equal(expected, k.contrast.GetMaterial().GetFloat("_C"), 4);
 		Assert.Equal(expected, kGlobals.contrast, 4);
 		Assert.Equal(1 - (expected - 0.4f) / 0.2f, k.contrastBar.value, 4);
@@ -105,7 +106,8 @@ public class WindowsTests : SceneTest
 		Assert.Equal(zooms, orbit.GetDesiredDistance() != distance);
 	}
 
-	// Job 43: a touch on the bottom-right menu button opens the popup menu there and hides the buttons; choosing a button selects it.
+	// Job 43: with the control bar hidden, a touch on the bottom-right menu button opens the popup menu there and hides the buttons;
+	// choosing a button selects it.
 	[Fact]
 	public void CornerMenuButtonOpensPopupMenu()
 	{
@@ -113,6 +115,7 @@ public class WindowsTests : SceneTest
 		Frames(1);
 		Assert.Equal("b1", k.controlButtons.GetCurrentButton().id);
 
+		k.controlBar.enabled = false;
 		Input.SetTouches(TouchAt(1270, 10, TouchPhase.Began));
 		Frames(1);
 		Input.SetTouches();

@@ -43,4 +43,32 @@ public class kControlBar : kGUIBase
 
 		return new GUIStyle(k.skinManager.GetCurrentGUISkin().GetStyle("Control Button Icon"));
 	}
+
+
+	// OnGUI: the icons of the visible control buttons side by side at the bottom of the screen; a click on the button of the
+	// scene's event popup menu opens or closes that menu, a click on another button selects it
+	public override void OnGUI()
+	{
+		if (kControlButtons.buttons.Length == 0 || GetControlButtonIconStyle() == null)
+			return;
+
+		GUIStyle style = GetControlButtonIconStyle();
+		GUI.skin = k.skinManager.GetCurrentGUISkin();
+		iconsRect = new Rect(0, Screen.height - style.fixedHeight, 0, style.fixedHeight);
+		foreach (ControlButtonStruct button in kControlButtons.buttons)
+			if (button.visible)
+			{
+				button.rect = new Rect(iconsRect.x + iconsRect.width, iconsRect.y, style.fixedWidth, style.fixedHeight);
+				iconsRect.width += style.fixedWidth;
+				if (GUI.Button(button.rect, button.text, style))
+				{
+					EventPopupMenu popupMenu = (EventPopupMenu)FindObjectOfType(typeof(EventPopupMenu));
+					if (popupMenu && popupMenu.activeButton == button)
+						popupMenu.ToggleVisible();
+					else
+						k.controlButtons.SetCurrentButton(button);
+				}
+			}
+		rect = new Rect(0, iconsRect.y, Screen.width, iconsRect.height);
+	}
 }
