@@ -21,7 +21,6 @@ namespace Boo.Lang.Runtime
 		// UnityScript's "+" with a string on either side: concatenation, null as empty, numbers in the invariant culture.
 		public static string op_Addition(string lhs, string rhs) { return string.Concat(lhs, rhs); }
 		public static string op_Addition(string lhs, object rhs) { return string.Concat(lhs, Text(rhs)); }
-		public static string op_Addition(object lhs, string rhs) { return string.Concat(Text(lhs), rhs); }
 
 		static string Text(object value) { return Convert.ToString(value, CultureInfo.InvariantCulture); }
 

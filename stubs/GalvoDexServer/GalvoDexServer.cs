@@ -1,6 +1,5 @@
 // Stand-in for the GalvoDex web servers (www.galvodex.example, bundles.example): Kestrel on 127.0.0.1, reached directly or as the program's proxy; it routes on the path.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -13,8 +12,6 @@ using Microsoft.Extensions.Logging;
 
 public sealed partial class GalvoDexServer : IDisposable
 {
-	static readonly Dictionary<string, GalvoDexServer> running = new Dictionary<string, GalvoDexServer>();
-
 	readonly WebApplication app;
 	public readonly string url;
 	public readonly Content content;
@@ -33,25 +30,13 @@ public sealed partial class GalvoDexServer : IDisposable
 		url = app.Urls.First().TrimEnd('/');
 	}
 
-	// Starts a server on 127.0.0.1 (port 0: a free port) answering from the data folder (default: data/ beside the program); returns its base URL.
-	public static string Start(int port = 0, string dataFolder = null) { return Open(port, dataFolder).url; }
-
 	public static GalvoDexServer Open(int port = 0, string dataFolder = null)
 	{
-		var server = new GalvoDexServer(port, dataFolder);
-		lock (running) running[server.url] = server;
-		return server;
-	}
-
-	// The running server with this base URL.
-	public static GalvoDexServer At(string url)
-	{
-		lock (running) return running.TryGetValue(url.TrimEnd('/'), out GalvoDexServer server) ? server : null;
+		return new GalvoDexServer(port, dataFolder);
 	}
 
 	public void Dispose()
 	{
-		lock (running) running.Remove(url);
 		app.StopAsync().GetAwaiter().GetResult();
 	}
 

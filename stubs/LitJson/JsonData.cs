@@ -40,7 +40,6 @@ namespace LitJson
 
 		public static implicit operator JsonData(string data) { return new JsonData(JsonType.String, data); }
 		public static implicit operator JsonData(int data) { return new JsonData(JsonType.Int, data); }
-		public static implicit operator JsonData(long data) { return new JsonData(JsonType.Long, data); }
 		public static implicit operator JsonData(bool data) { return new JsonData(JsonType.Boolean, data); }
 		public static implicit operator JsonData(double data) { return new JsonData(JsonType.Double, data); }
 		// A float keeps its shortest decimal form: 0.3f is written 0.3, not 0.30000001192092896.
@@ -55,10 +54,6 @@ namespace LitJson
 		public bool IsObject { get { return type == JsonType.Object; } }
 		public bool IsArray { get { return type == JsonType.Array; } }
 		public bool IsString { get { return type == JsonType.String; } }
-		public bool IsInt { get { return type == JsonType.Int; } }
-		public bool IsLong { get { return type == JsonType.Long; } }
-		public bool IsDouble { get { return type == JsonType.Double; } }
-		public bool IsBoolean { get { return type == JsonType.Boolean; } }
 		public JsonType GetJsonType() { return type; }
 
 		public int Count

@@ -25,13 +25,8 @@ namespace UnityEngine
 		public Object mainAsset { get { return main; } }
 
 		// The main asset is the bundle's only asset; it is found by its name or its path, in any case.
-		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return Holds(name) && type.IsInstanceOfType(main) ? main : null; }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest(Load(name, type)); }
-		public Object LoadAsset(string name) { return Load(name); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
 
 		// The bundle goes; the registered prefab stays, since the host may load the bundle again.
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }

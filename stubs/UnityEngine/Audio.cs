@@ -47,7 +47,6 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public bool loop { get; set; }
 		public float pitch { get; set; } = 1f;
-		public float volume { get; set; } = 1f;
 		public float time { get; set; }
 		public bool isPlaying { get { return playing; } }
 
@@ -58,12 +57,6 @@ namespace UnityEngine
 			if (!paused) time = 0f;
 			playing = true;
 			paused = false;
-		}
-		public void Pause()
-		{
-			if (!playing) return;
-			playing = false;
-			paused = true;
 		}
 		public void Stop()
 		{

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Camera (Unity engine, not available here): keeps its settings, draws nothing; the projection math is real.
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
+	public enum RenderingPath { UsePlayerSettings = -1, Forward = 1, DeferredLighting = 2 }
 
 	// The camera looks down +Z of its transform (position and rotation; its scale is ignored, as in Unity).
 	// Viewport: 0..1 from the bottom left; screen: pixels from the bottom left; z is the distance in front of the camera.

@@ -71,9 +71,6 @@ namespace UnityEngine
 		Vector3 centerField = Vector3.zero;
 		float radiusField = 0.5f;
 
-		public Vector3 center { get { return centerField; } set { centerField = value; MarkFitted(); } }
-		public float radius { get { return radiusField; } set { radiusField = value; MarkFitted(); } }
-
 		internal override Bounds WorldBounds()
 		{
 			Vector3 s = transform.lossyScale;

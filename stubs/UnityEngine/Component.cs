@@ -14,37 +14,20 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectField; } internal set { gameObjectField = value; } }
 		public Transform transform { get { return gameObjectField?.transform; } }
 		public override string name { get { return gameObjectField?.name; } set { if (gameObjectField != null) gameObjectField.name = value; } }
-		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
-		public bool CompareTag(string t) { return gameObjectField.CompareTag(t); }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return gameObjectField.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
 		public Component GetComponentInChildren(Type type) { return gameObjectField.GetComponentInChildren(type); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return gameObjectField.GetComponentInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObjectField.GetComponentsInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return gameObjectField.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>() { return gameObjectField.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObjectField.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObjectField.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObjectField.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName) { gameObjectField.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { gameObjectField.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessageUpwards(methodName, value, options); }
 
 		internal virtual bool isEnabled { get { return true; } }
 
@@ -101,8 +84,6 @@ namespace UnityEngine
 		[NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		[NonSerialized] internal readonly List<EngineLoop.InvokeTimer> invokes = new List<EngineLoop.InvokeTimer>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		internal override void OnEnabled() { EngineLoop.Invoke(this, "OnEnable", null, false); }
 		internal override void OnDisabled()
 		{
@@ -130,17 +111,12 @@ namespace UnityEngine
 			if (co != null) co.methodName = methodName;
 			return co;
 		}
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToArray()) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.root == routine).ToArray()) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { invokes.Add(new EngineLoop.InvokeTimer(methodName, Time.time + time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new EngineLoop.InvokeTimer(methodName, Time.time + time, repeatRate)); }
 		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.methodName == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.methodName == methodName); }
 	}
 
 	public class ScriptableObject : Object

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		static Debug() { EngineLoop.onReset += () => messages.Clear(); }
 
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
@@ -23,9 +21,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
 		static void Write(LogType type, object message)
 		{

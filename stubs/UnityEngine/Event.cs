@@ -19,10 +19,7 @@ namespace UnityEngine
 		public int button { get; set; }
 		public int clickCount { get; set; }
 		public KeyCode keyCode { get; set; }
-		public char character { get; set; }
 		public bool control { get; set; }
-		public bool shift { get; set; }
-		public bool alt { get; set; }
 
 		public void Use() { type = EventType.Used; }
 

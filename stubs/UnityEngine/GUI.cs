@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	// The OnGUI passes of one frame (EngineLoop.Step runs OnGUI once per pass, while BeginPass returns true):
 	// 1. one pass per event that Event.Queue queued, with that event as Event.current, in queue order;
@@ -123,10 +123,6 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return Button(position, text, GUIStyle.none); }
 		public static bool Button(Rect position, string text, GUIStyle style) { TakeControlName(); return Clicked(text); }
-		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), GUIStyle.none); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, GUIStyle.none); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { TakeControlName(); return Clicked(content?.caption); }
 
 		// Returns value, flipped when its caption was clicked.
 		public static bool Toggle(Rect position, bool value, string text) { TakeControlName(); return Clicked(text) ? !value : value; }
@@ -142,7 +138,6 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
 
-		public static void BeginGroup(Rect position) { }
 		public static void BeginGroup(Rect position, string text, GUIStyle style) { }
 		public static void EndGroup() { }
 		// Nothing scrolls here: the position given is returned.

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAlignment { Center }
 
 	// Screen rects are in pixels with the origin at the bottom left, as Input.mousePosition.
 	public class GUIElement : Behaviour
@@ -45,7 +45,6 @@ namespace UnityEngine
 		public TextAnchor anchor { get; set; }
 		public float lineSpacing { get; set; } = 1f;
 		public Vector2 pixelOffset { get; set; }
-		public Color color { get; set; } = Color.white;
 
 		// The material set, else the font's, else (as Unity's default font) a white "Font Material" made once.
 		public Material material

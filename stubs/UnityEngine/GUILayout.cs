@@ -13,7 +13,6 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption("MinWidth", minWidth); }
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { Begin(true, new Vector2(0f, 0f), options); }
 		public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) { Begin(true, new Vector2(0f, 0f), options); }
 		public static void EndHorizontal() { End(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, new Vector2(0f, 0f), options); }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { Begin(false, new Vector2(0f, 0f), options); }
 		public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { Begin(false, new Vector2(0f, 0f), options); }
 		public static void EndVertical() { End(); }

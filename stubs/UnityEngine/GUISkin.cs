@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		[NonSerialized] readonly HashSet<string> warned = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
-		public Font font { get; set; }
 		public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
 		public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
 		public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };

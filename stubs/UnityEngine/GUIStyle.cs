@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 
 	[Serializable]
 	public class RectOffset
@@ -39,14 +39,10 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public Texture image { get; set; }
-		public string tooltip { get; set; } = "";
 
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
-
-		// The caption that GUI.Click matches: the text, or the image's name when there is no text.
-		internal string caption { get { return !string.IsNullOrEmpty(text) || image == null ? text : image.name; } }
 	}
 
 	[Serializable]

@@ -24,10 +24,6 @@ namespace UnityEngine
 			components.Add(new Transform { gameObject = this });
 			sceneObjects.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		// Stand-in only: a prefab or bundle asset, kept out of the scene (no messages, not found by Find).
 		public static GameObject CreateAsset(string name)
@@ -62,8 +58,6 @@ namespace UnityEngine
 		}
 		internal void SetActiveSilently(bool value) { active = value; }
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		internal void AwakeTree()
 		{
 			if (!activeInHierarchy) return;
@@ -97,9 +91,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return Typed(components.Where(c => !c.destroyed && type.IsInstanceOfType(c)), type); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return InChildren(type, includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -115,14 +107,6 @@ namespace UnityEngine
 				if (c != null) return c;
 			}
 			return null;
-		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var list = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
 		}
 
 		IEnumerable<Component> InChildren(Type type, bool includeInactive)
@@ -165,7 +149,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = Deliver(methodName, value);
@@ -173,23 +156,11 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool received = Broadcast(methodName, parameter);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = transform; t != null; t = t.parent) received |= t.gameObject.Deliver(methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		bool Broadcast(string methodName, object value)
@@ -225,12 +196,6 @@ namespace UnityEngine
 				if (match && (!name.StartsWith("/") || t.parent == null)) return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return sceneObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, C = 99 }
+	public enum KeyCode { Escape = 27, C = 99 }
 
 	public struct Touch
 	{
@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -60,12 +59,8 @@ namespace UnityEngine
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static bool anyKey { get { return keys.Count > 0 || mouse.Any(m => m); } }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || mouseDown.Any(m => m); } }
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetMouseButton(int button) { return mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Light, LightmapData and LightmapSettings (Unity engine, not available here): they keep what is set; nothing is lit.
 namespace UnityEngine
 {
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightShadows { None = 0, Soft = 2 }
 
 	public class Light : Behaviour
 	{

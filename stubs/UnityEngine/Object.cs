@@ -15,7 +15,6 @@ namespace UnityEngine
 		string objectName;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
 		public override int GetHashCode() { return instanceId; }
@@ -41,8 +40,6 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, Time.time + t);
 		}
 		public static void DestroyImmediate(Object obj) { DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -54,15 +51,7 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Cloner.Clone(original, null, position, rotation);
-			return copy;
-		}
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation); }
 
 		public static Object FindObjectOfType(Type type) { return FindAll(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -86,8 +75,6 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
 	// Instantiate: a deep copy of a GameObject, its children and its components' serialized fields.
 	// References that point inside the copied hierarchy are pointed at the copies, as Unity does.

@@ -62,7 +62,6 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
 		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? layerNames[layer] : ""; }
-		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(layerNames, layerName); }
 
 		// Stand-in only: names a project layer.
 		public static void SetLayerName(int layer, string name) { layerNames[layer] = name ?? ""; }

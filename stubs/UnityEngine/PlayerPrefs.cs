@@ -29,13 +29,10 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Prefs[key] = value; }
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void DeleteAll() { Prefs.Clear(); }

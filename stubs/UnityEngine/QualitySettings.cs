@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.QualitySettings and QualityLevel (Unity engine, not available here): Unity's default quality levels; the current one is what was set.
 namespace UnityEngine
 {
-	public enum QualityLevel { Fastest = 0, Fast = 1, Simple = 2, Good = 3, Beautiful = 4, Fantastic = 5 }
+	public enum QualityLevel { Fast = 1 }
 
 	public static class QualitySettings
 	{

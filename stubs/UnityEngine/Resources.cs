@@ -14,7 +14,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		public TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -38,7 +37,6 @@ namespace UnityEngine
 
 		// Stand-in only: the host registers the prefabs and assets that a scene would find under Resources.
 		public static void Register(string path, Object asset) { registered[path] = asset; }
-		public static void ClearRegistered() { registered.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Screen (Unity engine, not available here): a size, dpi and orientation that the host or a test sets.
 namespace UnityEngine
 {
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
@@ -29,6 +29,5 @@ namespace UnityEngine
 		static Screen() { EngineLoop.onReset += () => { width = 1280; height = 800; dpi = 160f; fullScreen = false; orientation = ScreenOrientation.LandscapeLeft; }; }
 
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 }

@@ -5,16 +5,14 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureWrapMode { Clamp }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -52,12 +50,6 @@ namespace UnityEngine
 			Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
 			return Color.Lerp(a, b, fy);
 		}
-		public Color[] GetPixels()
-		{
-			var list = new Color[pixels.Length];
-			for (int i = 0; i < list.Length; i++) list[i] = pixels[i];
-			return list;
-		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		// Mip level n: the base pixels averaged over 2^n x 2^n blocks (mips are computed from the base, so only level 0 can be set).
 		public Color32[] GetPixels32(int miplevel)
@@ -89,7 +81,6 @@ namespace UnityEngine
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		public bool Resize(int w, int h) { Allocate(w, h); return true; }
 		public bool Resize(int w, int h, TextureFormat format, bool hasMipMap) { this.format = format; Allocate(w, h); return true; }
 		// Nothing is rendered here: the screen reads as transparent black.

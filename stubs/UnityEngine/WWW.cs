@@ -44,7 +44,6 @@ namespace UnityEngine
 			Task.Run(() => Fetch(url));
 		}
 
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		// Nothing is cached here: the bundle is downloaded each time.
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
 

@@ -29,18 +29,12 @@ namespace UnityEngine.Events
 		protected readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		// Stand-in only (Unity's editor does this in the inspector): joins a method of the target, called with the argument if one is given.
 		public void AddPersistentListener(Object target, string methodName, object argument = null)
 		{
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
-
-		public int GetPersistentEventCount() { return persistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
-		public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
 
 		public void Invoke() { Call(null); }
 

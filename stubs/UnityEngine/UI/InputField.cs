@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
 	public class InputField : Selectable
 	{
-		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+		public enum ContentType { Standard, Autocorrected, Password, Pin, Custom }
 		public enum InputType { Standard, AutoCorrect, Password }
 
 		string textField = string.Empty;
