@@ -57,13 +57,13 @@ public partial class kControl : kAsset
 	// OnDataLoaded: the data's volume and second language, the host's (in the dbinit) before the service's
 	public virtual void OnDataLoaded(object[] _params)
 	{
-		JsonData volume = kJson.JsonGetData(kData.dbinit, "settings/volume") ?? kJson.JsonGetData(kData.service, "settings/volume");
-		JsonData secondaryLanguage = kJson.JsonGetData(kData.dbinit, "settings/secondaryLanguage") ?? kJson.JsonGetData(kData.service, "settings/secondaryLanguage");
+		JsonData volume = kData.GetSetting("volume");
+		LanguageStruct secondaryLanguage = kService.data.GetLanguage(kJson.JsonToString(kData.GetSetting("secondaryLanguage")));
 
 		if (volume != null)
 			kGlobals.volume = kJson.JsonToFloat(volume);
-		if (kService.data.GetLanguage(kJson.JsonToString(secondaryLanguage)) != null)
-			SetSecondaryLanguage(kService.data.GetLanguage(kJson.JsonToString(secondaryLanguage)).id);
+		if (secondaryLanguage != null)
+			SetSecondaryLanguage(secondaryLanguage.id);
 	}
 
 

@@ -49,10 +49,10 @@ public class kControlBar : kGUIBase
 	// scene's event popup menu opens or closes that menu, a click on another button selects it
 	public override void OnGUI()
 	{
-		if (kControlButtons.buttons.Length == 0 || GetControlButtonIconStyle() == null)
+		GUIStyle style = kControlButtons.buttons.Length > 0 ? GetControlButtonIconStyle() : null;
+		if (style == null)
 			return;
 
-		GUIStyle style = GetControlButtonIconStyle();
 		GUI.skin = k.skinManager.GetCurrentGUISkin();
 		iconsRect = new Rect(0, Screen.height - style.fixedHeight, 0, style.fixedHeight);
 		foreach (ControlButtonStruct button in kControlButtons.buttons)

@@ -141,6 +141,13 @@ public class kData : kAsset
 	}
 
 
+	// GetSetting: a setting of the data, the host's (in the dbinit) before the service's (null if neither has it)
+	public static JsonData GetSetting(string _id)
+	{
+		return kJson.JsonGetData(dbinit, "settings/" + _id) ?? kJson.JsonGetData(service, "settings/" + _id);
+	}
+
+
 	// IsRightToLeft: the primary (or the given) language is written right to left
 	public virtual bool IsRightToLeft()
 	{

@@ -35,8 +35,8 @@ public class kSkinManager : kAsset
 	// is loaded and the receivers get OnSkinChanged
 	public override void Initialize()
 	{
-		JsonData skinId = kJson.JsonGetData(kData.dbinit, "settings/skin") ?? kJson.JsonGetData(kData.service, "settings/skin");
-		JsonData skinSize = kJson.JsonGetData(kData.dbinit, "settings/skinSize") ?? kJson.JsonGetData(kData.service, "settings/skinSize");
+		JsonData skinId = kData.GetSetting("skin");
+		JsonData skinSize = kData.GetSetting("skinSize");
 
 		if (skinId != null)
 			kGlobals.skinId = kJson.JsonToString(skinId);
