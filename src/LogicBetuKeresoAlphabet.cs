@@ -333,8 +333,8 @@ public class LogicBetuKeresoAlphabet : Logic
 	}
 	
 	public virtual void OnLanguageChanged(){
-		originalColor = letterStruct[0].cube.renderer.material.color;
 		DoExitLogic(true);
+		originalColor = letterStruct[0].cube.renderer.material.color;
 		SettingUp();
 		ActivateAllCubes();
 		windowQuizBetuKereso.AwakeEditor();

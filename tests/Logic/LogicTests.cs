@@ -446,18 +446,28 @@ public class LogicTests : SceneTest
 		Assert.Equal(finder.highlightColor, asked.renderer.material.color);
 	}
 
-	// A new game after the evaluation (the logic entered again) asks again: the window's text follows its button state.
+	// A new game after the evaluation, started again through the logic manager as the control button does, asks again: the window's
+	// text follows its button state, and the letter found last (cube 0 of the one-letter set) has its colour back, so its click
+	// counts. So does the next set's after a language change.
 	[Fact]
 	public void ANewLetterGameAsksAgain()
 	{
 		LogicBetuKeresoAlphabet finder = LetterFinderScene(out WindowQuizBetuKereso window, "A");
-		Click(Asked(finder));
-		FramesUntil(() => window.buttonState == QuizButtonState.Evaluate, 100);
-		Assert.Equal("Ügyes!", window.question);
+		LogicControl control = finder.gameObject.AddComponent<LogicControl>();
+		control.logics = new Logic[] { finder };
+		for (int game = 0; game < 3; game++)
+		{
+			GameObject asked = Asked(finder);
+			Click(asked);
+			FramesUntil(() => !asked.activeSelf && window.buttonState == QuizButtonState.Evaluate, 100);
+			Assert.Equal("Ügyes!", window.question);
 
-		finder.DoEnterLogic(true);
-		Assert.Equal(QuizButtonState.Waiting, window.buttonState);
-		Assert.Equal("Melyik betűt hallod?", window.question);
+			if (game == 1)
+				k.events.DoLanguageChanged("hu", "en");
+			control.StartLogic(finder);
+			Assert.Equal(QuizButtonState.Waiting, window.buttonState);
+			Assert.Equal("Melyik betűt hallod?", window.question);
+		}
 	}
 
 	// Job 8: the shadow puzzle's layouts: the current layout's pieces are shown and the others' hidden, the projection and the grid

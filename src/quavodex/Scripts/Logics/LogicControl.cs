@@ -25,7 +25,7 @@ public class LogicControl : MonoBehaviour
 	public virtual void StartLogic(Logic _logic)
 	{
 		Logic current = GetCurrentLogic();
-		if (current && current.isActive && current != _logic)
+		if (current && current.isActive)
 			current.DoExitLogic(true);
 
 		int index = Array.IndexOf(logics, _logic);
