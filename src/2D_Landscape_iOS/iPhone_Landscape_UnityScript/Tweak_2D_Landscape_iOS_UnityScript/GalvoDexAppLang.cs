@@ -61,7 +61,7 @@ public class GalvoDexAppLang : MonoBehaviour
             }
 
         GUIStyle style = m3DStatic.GetDefaultStyle(_field);
-        if (parameter.Length > 0)
+        if (parameter.Length > 0 && text != null)
             text = text.Replace(parameter[0], parameter[1]);
         if (!string.IsNullOrEmpty(text))
         {
@@ -498,19 +498,20 @@ public class GalvoDexAppLang : MonoBehaviour
     {
         InternalFileStruct iFiles = RenderPlayer.renderPlayer.internalDataService.internalFiles;
 
+        service = null;
         for (int i = 0; i < iFiles.languages.Length; i++)
         {
             languageId = LanguageData.GetUppercaseLanguageId(languageId);
             if (iFiles.languages[i].id == languageId)
                 service = iFiles.languages[i].service.text;
-            if (iFiles.languages[i].id == appController.manager.defaultLanguageId)
+            if (iFiles.languages[i].id == LanguageData.GetUppercaseLanguageId(appController.manager.defaultLanguageId))
                 serviceDefault = iFiles.languages[i].service.text;
         }
 
-        if (service == string.Empty)
+        if (string.IsNullOrEmpty(service))
         {
             service = serviceDefault;
-            appController.manager.languageId = appController.manager.defaultLanguageId;
+            appController.manager.languageId = LanguageData.GetUppercaseLanguageId(appController.manager.defaultLanguageId);
         }
 
         json = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(service));
