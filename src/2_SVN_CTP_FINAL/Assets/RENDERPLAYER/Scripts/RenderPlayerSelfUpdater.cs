@@ -130,6 +130,8 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 					pCount++;
 			}catch(InvalidOperationException)
 			{}
+			catch(System.ComponentModel.Win32Exception)
+			{}
 		}
 		if( pCount > 0 )
 		{
