@@ -68,7 +68,7 @@ public class GalvoDexAppProject : MonoBehaviour
             Texture2D inTex = UnityEngine.Object.Instantiate( container.fullImage.texture ) as Texture2D;
             Rect rect = ( mainImage as Graphic ).rectTransform.rect;
             float ratio = rect.height / rect.width;
-            Rect spriteRect = new Rect( 0, inTex.width * ratio * 0.5f , inTex.width*padding , inTex.width*ratio*padding );
+            Rect spriteRect = new Rect( 0, ( inTex.height - inTex.width*ratio*padding ) * 0.5f , inTex.width*padding , inTex.width*ratio*padding );
             inTex.wrapMode = TextureWrapMode.Clamp;
             mainImage.sprite = Sprite.Create( inTex , spriteRect , new Vector2( 0.5f , 0.5f ) );
         }
