@@ -41,7 +41,7 @@ public class GalvoDexAppSearch : MonoBehaviour
         if(searchInputField.text != string.Empty)
         {
             mSearchText = searchInputField.text;
-            cancelSearchButton.SetActive(false);
+            cancelSearchButton.SetActive(true);
         }
     }
 
