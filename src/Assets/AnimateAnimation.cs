@@ -273,7 +273,7 @@ public class AnimateAnimation : MonoBehaviour
 							}
 							else
 							{
-								blendRatio = (animation[animation.clip.name].time % animation[animation.clip.name].length - prevKeyTime) / (nextKeyTime - prevKeyTime);
+								blendRatio = (nextKeyTime != prevKeyTime) ? (animation[animation.clip.name].time % animation[animation.clip.name].length - prevKeyTime) / (nextKeyTime - prevKeyTime) : 1f;
 					
 								if (prevKeyValue >= 0 && prevKeyValue < clips.Length)
 									if (nextKeyValue >= 0 && nextKeyValue < clips.Length)
