@@ -78,7 +78,7 @@ public class GalvoDexAppViews : MonoBehaviour {
 
         GalvoDexFreeViewManager freeview = this.GetComponent<GalvoDexFreeViewManager>();
 
-        if (choosenView.viewName != string.Empty && choosenView.prefab != null) {
+        if (choosenView != null && choosenView.viewName != string.Empty && choosenView.prefab != null) {
 
             choosenView.prefab.SetActive(true);
 
