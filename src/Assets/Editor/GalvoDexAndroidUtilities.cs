@@ -53,7 +53,7 @@ public class GalvoDexAndroidUtilities : MonoBehaviour
 		{
 			if(inputField.transform.parent.name == "LPassword")
 			{
-				this.gameObject.GetComponent<Image>().color = new Color(183f / 255f, 183f / 255f, 183f / 255f, 1f);
+				GameObject.Find("Eye").GetComponent<Image>().color = new Color(183f / 255f, 183f / 255f, 183f / 255f, 1f);
 			}
 			else
 			{
