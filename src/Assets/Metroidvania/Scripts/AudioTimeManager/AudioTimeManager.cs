@@ -122,7 +122,7 @@ public class AudioTimeManager : MonoBehaviour
 		
 		for (int i = 0; i < data.Length; i++)
 		{
-			if (IsBeingPlayed())
+			if (data[i].audio && IsBeingPlayed())
 			{
 				if (audio.isPlaying)
 				{
