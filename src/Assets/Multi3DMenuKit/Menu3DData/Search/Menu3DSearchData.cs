@@ -64,7 +64,6 @@ public class Menu3DSearchData : MonoBehaviour
 		
 		if (limit > searchDataLength)
 		{
-			searchDataIndex = limit;
 			limit = searchDataLength;
 		}
 		
