@@ -144,7 +144,11 @@ public class PuzzlePiecesData : MonoBehaviour {
 					for (int i=0;i<layoutParents[e].puzzleElements.Length;i++) {
 						if (layoutParents[e].puzzleElements[i].renderer) layoutParents[e].puzzleElements[i].renderer.enabled = false;
 					}
-				} else
+				}
+			}
+			//enable the current layout after all others are disabled
+			{
+				int e=currentLayoutIndex;
 				{
 					for (int i=0;i<layoutParents[e].puzzleElements.Length;i++) {
 						if (layoutParents[e].puzzleElements[i].renderer) layoutParents[e].puzzleElements[i].renderer.enabled = true;
