@@ -115,7 +115,9 @@ public static class kJson
 			case JsonType.Boolean:
 				return (bool)_data;
 			case JsonType.Int:
+				return (int)_data != 0;
 			case JsonType.Long:
+				return (long)_data != 0;
 			case JsonType.Double:
 				return (double)_data != 0;
 			case JsonType.String:
