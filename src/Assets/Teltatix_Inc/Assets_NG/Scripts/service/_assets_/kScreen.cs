@@ -275,7 +275,13 @@ public class kScreen : kAsset
 		
 		if(width > 0 && height > 0)
 		{
-			this.screenshotTexture = this.ScaleTexture(this.screenshotTexture, width, height);
+			Texture2D originalTexture = this.screenshotTexture;
+			this.screenshotTexture = this.ScaleTexture(originalTexture, width, height);
+			
+			if(originalTexture != this.screenshotTexture)
+			{
+				Object.Destroy(originalTexture);
+			}
 		}
 		k.events.DoScreenshot(this.screenshotTexture);
 	}
