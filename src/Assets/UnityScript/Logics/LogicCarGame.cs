@@ -439,7 +439,7 @@ public class LogicCarGame : Logic
                 for (int i = 0; i < this.levers.Length; i++)
                 {
 
-                    if (this.clickHandler.clickedObject.transform.parent == this.levers[i].lever.transform || this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever" + (i + 1))
+                    if (this.clickHandler.clickedObject.transform.parent == this.levers[i].lever.transform || (this.clickHandler.clickedObject.transform.parent != null && this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever" + (i + 1)))
                     {
                         if ((this.levers[i].animationFinished == and) && (this.carAnimationFinished == and))
                         {
@@ -585,8 +585,8 @@ public class LogicCarGame : Logic
                             if (this.clickHandler.clickedObject)
                             {
                                 if (this.clickHandler.clickedObject.transform.parent == this.levers[0].lever.transform || this.clickHandler.clickedObject.transform.parent == this.levers[1].lever.transform
-                                    || this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever1"
-                                     || this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever2")
+                                    || (this.clickHandler.clickedObject.transform.parent != null && (this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever1"
+                                     || this.clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever2")))
                                 {
 
                                     if (down)
