@@ -345,6 +345,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 		Reset();
 		doneLoading = false;
 		fadeInPage = false;
+		timeSinceLastStart = Time.realtimeSinceStartup;
 		categoryFilter = !isSearchResultsPage ? categoryFilter : string.Empty;
 		isLoadingActive = true;
 		var getSceneResults = new SceneResults();
@@ -651,7 +652,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 			{
 				arr = (string[])RuntimeServices.AddArrays(typeof(string), arr, new[] {ids[index]});
 			}
-			else
+			else if (!m3DStatic.ValidateFullId(ids[index]) && ids[index] != string.Empty)
 			{
 				autoLogin.played = autoLogin.played.Replace(ids[index], string.Empty);
 			}
@@ -722,7 +723,13 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 				var sceneData = RenderPlayer.downloadManager.CreateDownload(detailsApiUrl + lexikonID);
 
 				yield return StartCoroutine(sceneData.WaitForDownload());
+
+				if (!string.IsNullOrEmpty(sceneData.error) || kUtils.StringEmpty(sceneData.text))
+					continue;
+
 				var sceneJson = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(sceneData.text));
+				if (!kJson.JsonContainsKey(sceneJson, "data/item"))
+					continue;
 				var item = sceneJson["data"]["item"];
 				var categoryPath = kJson.JsonToString(item["category"]);
 				var category = categoryPath.Split(new[] {"/"[0]})[0];
