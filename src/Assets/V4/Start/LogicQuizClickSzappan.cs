@@ -180,6 +180,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 					for (j = 0; j < clickObjectsMaterials[flashingIndexes[i]].materials.Length; j++) {
 						Color c = clickObjects[flashingIndexes[i]].flashObjectColor;
 						for (l = 0; l < clickObjectsMaterials[flashingIndexes[i]].materials.Length; l++) {
+							if (clickObjectsMaterials[flashingIndexes[i]].materials[l] != null)
 							for (m = 0; m < clickObjects[flashingIndexes[i]].@object.renderer.materials.Length; m++) {
 								if (clickObjects[flashingIndexes[i]].@object.renderer.materials[m].name == Boo.Lang.Runtime.RuntimeServices.op_Addition(clickObjectsMaterials[flashingIndexes[i]].materials[l].name, " (Instance)")) {
 									clickObjects[flashingIndexes[i]].@object.renderer.materials[m].color = Color.Lerp(c, new Color(c.r, c.g, c.b, 0.25f), lerp);
