@@ -53,6 +53,7 @@ public class kCustomWindow : kAsset
 
 	public virtual void Show()
 	{
+		fadingOut = false;
 		enabled = true;
 	}
 
