@@ -103,6 +103,7 @@ public class RenderPlayerMenuSearchData : Menu3DSearchData
 		
 		string[] words = keyword.Split(" "[0]);
 		string[] projectIds = new string[0];
+		bool knownWordFound = false;
 		
 		for (int i = 0; i < words.Length; i++)
 		{
@@ -110,10 +111,11 @@ public class RenderPlayerMenuSearchData : Menu3DSearchData
 			{
 				string[] wordProjectIds = container.searchData[(int)container.searchDataIndexTable[words[i]]].GetProjectIds(searchType);
 				
-				if (projectIds.Length > 0)
+				if (knownWordFound)
 					projectIds = projectIds.Intersect(wordProjectIds).ToArray();
 				else
 					projectIds = wordProjectIds;
+				knownWordFound = true;
 			}
 		}
 		
