@@ -22,6 +22,7 @@ public class RenderPlayerModeGroup {
 		RenderPlayerMode.TelriLia_Windows,
 		RenderPlayerMode.GalvoDex_Windows,
 		RenderPlayerMode.GalvoDex_Mac,
+		RenderPlayerMode.GalvoDex_Linux,
 		RenderPlayerMode.Development_Mac }),
 										new RenderPlayerModeGroup(RenderPlayerModeGroups.Android, new RenderPlayerMode[] {
 		RenderPlayerMode.TelriLia_Android,
