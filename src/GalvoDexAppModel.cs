@@ -68,9 +68,12 @@ using Boo.Lang.Runtime;
                                 yield return StartCoroutine(NewContainer("260860", "3dmenu", appController.manager.languageId, ImageType.icon, false, "projectContainer_3dmenu"));
                                 break;
                         }
-                        tempProject.hasDetails = false;
-                        tempProject.isSpecial = true;
-                        tempProject.SetSpecial();
+                        if (lastDownloadedContainer != null)
+                        {
+                            tempProject.hasDetails = false;
+                            tempProject.isSpecial = true;
+                            tempProject.SetSpecial();
+                        }
                     
             }
 
@@ -140,14 +143,16 @@ using Boo.Lang.Runtime;
         public virtual IEnumerator NewContainer(string lexikonID, string sceneID, string _languageID, ImageType imageType, bool loadAllImages)
         {
             yield return StartCoroutine(GetContainer(lexikonID, sceneID, _languageID, imageType, false));
-            yield return StartCoroutine(SetupContainer(lastDownloadedContainer, appController.views.activeView.firstIndex, String.Empty));
+            if (lastDownloadedContainer != null)
+                yield return StartCoroutine(SetupContainer(lastDownloadedContainer, appController.views.activeView.firstIndex, String.Empty));
         }
 
         public virtual IEnumerator NewContainer(string lexikonID, string sceneID, string _languageID, ImageType imageType, bool loadAllImages, string specialContainer)
         {
            
             yield return StartCoroutine(GetContainer(lexikonID, sceneID, _languageID, ImageType.full, false));
-            yield return StartCoroutine(SetupContainer(lastDownloadedContainer, appController.views.activeView.firstIndex, specialContainer));
+            if (lastDownloadedContainer != null)
+                yield return StartCoroutine(SetupContainer(lastDownloadedContainer, appController.views.activeView.firstIndex, specialContainer));
         }
 
         public virtual IEnumerator GetContainer(string lexikonID, string sceneID, string _languageID, ImageType imageType, bool loadAllImages)
@@ -163,7 +168,17 @@ using Boo.Lang.Runtime;
                 string apiUrl = appController.manager.CreateUrl() + LanguageData.GetUppercaseLanguageId(appController.manager.languageId) + "/Media/api/detail?lexikon_id=";
                 DownloadStruct sceneData = RenderPlayer.downloadManager.CreateDownload(apiUrl + lexikonID);
                 yield return StartCoroutine(sceneData.WaitForDownload());
+                if (!String.IsNullOrEmpty(sceneData.error) || kUtils.StringEmpty(sceneData.text))
+                {
+                    lastDownloadedContainer = null;
+                    yield break;
+                }
                 JsonData sceneJson = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(sceneData.text));
+                if (!kJson.JsonContainsKey(sceneJson, "data/item"))
+                {
+                    lastDownloadedContainer = null;
+                    yield break;
+                }
                 string category = kJson.JsonToString(sceneJson["data"]["item"]["category"]).Split("/"[0])[0];
                 string categoryPath = kJson.JsonToString(sceneJson["data"]["item"]["category"]);
                 string sceneFolder = "elnono3D/" + categoryPath + "/" + sceneID;
