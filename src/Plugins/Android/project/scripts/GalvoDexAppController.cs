@@ -408,20 +408,27 @@ public class GalvoDexAppController : MonoBehaviour
 
 		int i;
 
-		for( i = 0; i < appErrorStack.Length-1; i++)
+		for( i = 0; i < appErrorStack.Length; i++)
 		{
 			if(appErrorStack[i] == s)
 			{
 				found = true;
 
 				appErrorStack[i] += "+";
+
+				break;
 			}
 			else
 			{
 				found = false;
-
-				appErrorStack[appErrorStack.Length] += s;
 			}
+		}
+
+		if(!found)
+		{
+			Array.Resize(ref appErrorStack, appErrorStack.Length + 1);
+
+			appErrorStack[appErrorStack.Length - 1] = s;
 		}
 
 		UnityEngine.Debug.Log(s);
