@@ -962,7 +962,7 @@ public partial class RenderPlayer : MonoBehaviour
 
         SetCurrentCategories(bundleUrl);
 
-        if (skin.Contains("Flat"))
+        if (skin != null && skin.Contains("Flat"))
         {
             skin = "Flat";
         }
