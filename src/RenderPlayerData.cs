@@ -143,7 +143,7 @@ public class NarrationPhaseManagerConfigLanguagePhaseStruct
 	{
 		if (!string.IsNullOrEmpty(@string)) {
 			float @float;
-			if (float.TryParse(@string, out @float)) {
+			if (float.TryParse(@string, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out @float)) {
 				return (@float);
 			}
 		}
