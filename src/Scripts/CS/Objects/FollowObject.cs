@@ -399,7 +399,7 @@ public class FollowObject : MonoBehaviour
 					followTime -= setAnimation.@object[usedClip.name].length;
 				}
 
-				if(setAnimation.clip == setAnimation.@object.clip)
+				if(usedClip == setAnimation.@object.clip)
 				{
 					if(setAnimation.@object.isPlaying)
 					{
