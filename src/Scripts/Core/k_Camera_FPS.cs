@@ -327,7 +327,7 @@ public class kCameraFirstPerson : kCameraControl {
 						float distance = Vector3.Distance(walkingStruct.toPosition, controller.transform.position);
 						if(distance <= 0) distance = 0.0001f;
 						
-						moveDirection = controller.transform.TransformDirection(walkingStruct.toPosition - controller.transform.position);
+						moveDirection = walkingStruct.toPosition - controller.transform.position;
 						moveDirection.y = 0;
 						moveDirection *= clickSettings.walkSpeed * (!clickSettings.running ? 1 : 2) / distance;
 						
