@@ -194,7 +194,7 @@ public class GalvoDexAppAccess : MonoBehaviour
 	public virtual string GetLang( string textId , string catId )
 	{
 		string localText = string.Empty;
-		if( kJson.JsonContainsKey( kData.language.service , textId ) )
+		if( kJson.JsonContainsKey( kData.language.service , catId ) && kJson.JsonContainsKey( kData.language.service[catId] , textId ) )
 		{
 			localText = kJson.JsonToString( kData.language.service[catId][textId] );
 		}
