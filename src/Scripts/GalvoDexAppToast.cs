@@ -34,7 +34,7 @@ public static class GalvoDexAppToast{
 
 
 	public static void Toast(float time, string id, string extraText){
-		WaitingToast wT = new WaitingToast(id, time, ToastType.elipsis);
+		WaitingToast wT = new WaitingToast(id, extraText, time, ToastType.elipsis);
 		if(!GalvoDexAppToast.isToasting){
 			GalvoDexAppToast.toastQueue = (WaitingToast[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WaitingToast), GalvoDexAppToast.toastQueue, new WaitingToast[]{wT});
 			GalvoDexAppToast.DoToast(time, id, ToastType.elipsis, extraText);
@@ -49,7 +49,7 @@ public static class GalvoDexAppToast{
 	}
 
 	public static void Toast(float time, string id, ToastType type, string extraText){
-		WaitingToast wT = new WaitingToast(id, time, type);
+		WaitingToast wT = new WaitingToast(id, extraText, time, type);
 		if(!GalvoDexAppToast.isToasting){
 			GalvoDexAppToast.toastQueue = (WaitingToast[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WaitingToast), GalvoDexAppToast.toastQueue, new WaitingToast[]{wT});
 			GalvoDexAppToast.DoToast(time, id, type, extraText);
@@ -116,7 +116,7 @@ public static class GalvoDexAppToast{
 
 		GalvoDexAppToast.isToasting = false;
 		if(GalvoDexAppToast.toastQueue.Length > 0 && GalvoDexAppToast.toastQueue[0] != null)
-		GalvoDexAppToast.Toast(GalvoDexAppToast.toastQueue[0].time, GalvoDexAppToast.toastQueue[0].id, true, string.Empty);
+		GalvoDexAppToast.Toast(GalvoDexAppToast.toastQueue[0].time, GalvoDexAppToast.toastQueue[0].id, GalvoDexAppToast.toastQueue[0].type, true, GalvoDexAppToast.toastQueue[0].msg);
 	}
 
 	private static void OrderQueue(){
