@@ -33,9 +33,17 @@ public class kAnaglyph : kAsset
 	public virtual void DetachFromCamera()
 	{
 		if (leftEye)
+		{
+			if (leftEye.targetTexture)
+				Destroy(leftEye.targetTexture);
 			Destroy(leftEye.gameObject);
+		}
 		if (rightEye)
+		{
+			if (rightEye.targetTexture)
+				Destroy(rightEye.targetTexture);
 			Destroy(rightEye.gameObject);
+		}
 		attachedCamera = null;
 	}
 
