@@ -66,10 +66,12 @@ public class kVR : kAsset
 			}
 
 		if (vrHelpCanvasGroup != null)
+		{
 			vrHelpCanvasGroup.alpha = vrHelpCurrentAlpha;
 
-		vrHelpCanvasGroup.interactable = (vrHelpCanvasGroup.alpha > 0);
-		vrHelpCanvasGroup.blocksRaycasts = (vrHelpCanvasGroup.alpha > 0);
+			vrHelpCanvasGroup.interactable = (vrHelpCanvasGroup.alpha > 0);
+			vrHelpCanvasGroup.blocksRaycasts = (vrHelpCanvasGroup.alpha > 0);
+		}
 
 
 		if (vrWarningFadingState == OnScreenHelpFadingState.FadingIn)
@@ -81,10 +83,12 @@ public class kVR : kAsset
 			else vrWarningFadingState = OnScreenHelpFadingState.Hidden;
 
 		if (vrWarningCanvasGroup != null)
+		{
 			vrWarningCanvasGroup.alpha = vrWarningCurrentAlpha;
 
-		vrWarningCanvasGroup.interactable = (vrWarningCanvasGroup.alpha > 0);
-		vrWarningCanvasGroup.blocksRaycasts = (vrWarningCanvasGroup.alpha > 0);
+			vrWarningCanvasGroup.interactable = (vrWarningCanvasGroup.alpha > 0);
+			vrWarningCanvasGroup.blocksRaycasts = (vrWarningCanvasGroup.alpha > 0);
+		}
 	}
 
 	public virtual void ActivateVRMode()
