@@ -167,7 +167,9 @@ public class SlideshowManager : MonoBehaviour
 
 	public virtual bool IsMovementDataLinked(SlideshowMovementData movementData)
 	{
-		return (movementData.index == previousMovementIndex || movementData.index == currentMovementIndex || movementData.index == nextMovementIndex);
+		return ((previousMovementIndex > -1 && previousMovementIndex < this.movementData.Length && this.movementData[previousMovementIndex] == movementData) ||
+			(currentMovementIndex > -1 && currentMovementIndex < this.movementData.Length && this.movementData[currentMovementIndex] == movementData) ||
+			(nextMovementIndex > -1 && nextMovementIndex < this.movementData.Length && this.movementData[nextMovementIndex] == movementData));
 	}
 	
 	public virtual SlideshowMovementData GetFirstFreeMovementData()
