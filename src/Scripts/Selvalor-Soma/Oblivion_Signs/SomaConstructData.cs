@@ -69,6 +69,9 @@ public class SomaConstructData : MonoBehaviour
 		}
 		
 		while(order.Length < shapes.Length)
+		{
 			System.Array.Resize(ref order, order.Length + 1);
+			order[order.Length - 1] = order.Length - 1;
+		}
 	}
 }
