@@ -195,6 +195,10 @@ public class kCameraOrbit : kCameraControl
 		CreateTemporaryTarget();
 		currentX = transform.eulerAngles.y;
 		currentY = transform.eulerAngles.x;
+		if (!(currentY <= 180))
+		{
+			currentY -= 360;
+		}
 		desiredX = currentX;
 		desiredY = currentY;
 		UpdateDesiredYPercentage();
@@ -316,7 +320,7 @@ public class kCameraOrbit : kCameraControl
 				rotationTargetPivot = new GameObject(gameObject.name + "_rotationTargetPivot").transform;
 				rotationTargetPivot.SetParent(rotationTarget.parent);
 				rotationTargetPivot.position = rotationTargetAxisReference.position;
-				rotationTargetPivot.transform.rotation = Quaternion.LookRotation(transform.position - rotationTargetAxisY.position,Vector3.up);
+				rotationTargetPivot.transform.rotation = Quaternion.LookRotation(transform.position - rotationTargetPivot.position,Vector3.up);
 				var pivotRotationX = rotationTargetPivot.transform.rotation;
 				var pivotEulerX = pivotRotationX.eulerAngles;
 				pivotEulerX.x = 0;
