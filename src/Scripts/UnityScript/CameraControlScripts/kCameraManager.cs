@@ -199,7 +199,8 @@ public class kCameraManager : kAsset
 
 	protected virtual void StartTransition(TransitionStruct _transition)
 	{
-		kService.events.DoBeforeCameraChange(_transition.fromCamera, _transition.toCamera, _transition.changeMethod, _transition.flyingStruct, _transition.fadingStruct);
+		if (kService.events)
+			kService.events.DoBeforeCameraChange(_transition.fromCamera, _transition.toCamera, _transition.changeMethod, _transition.flyingStruct, _transition.fadingStruct);
 
 		if (!_transition.fadingDone)
 		{
@@ -350,7 +351,8 @@ public class kCameraManager : kAsset
 			SwitchCameras(_transition);
 		_transition.smoothTime = 1;
 
-		kService.events.DoCameraChanged(_transition.fromCamera, _transition.toCamera, _transition.changeMethod, _transition.flyingStruct, _transition.fadingStruct);
+		if (kService.events)
+			kService.events.DoCameraChanged(_transition.fromCamera, _transition.toCamera, _transition.changeMethod, _transition.flyingStruct, _transition.fadingStruct);
 
 		if (currentTransition == _transition)
 			currentTransition = null;
