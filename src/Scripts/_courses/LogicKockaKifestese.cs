@@ -223,6 +223,7 @@ public class LogicKockaKifestese : LogicQuiz
 					rightAnswersInt[i] = UnityBuiltins.parseInt(rightAnswers[i]);
 				}
 				i = 1;
+				var answerIndex = 0;
 				while ( i <= 99 )
 				{
 					var attributeName = Boo.Lang.Runtime.RuntimeServices.op_Addition("valasz", i);
@@ -234,7 +235,8 @@ public class LogicKockaKifestese : LogicQuiz
 							var right = kUtils.IsIntInArray(i, (UnityScript.Lang.Array)rightAnswersInt);
 							this.windowQuiz.AddAnswer(text);
 							if ( right )
-								this.windowQuiz.SetCorrectAnswer(i - 1);
+								this.windowQuiz.SetCorrectAnswer(answerIndex);
+							answerIndex++;
 						}
 					}
 					else
