@@ -317,7 +317,7 @@ public class kLine : kAsset {
 				if( this.peakSymbolObject != null)
 					this.peakSymbolOffset = this.peakSymbolObject.transform.forward * this.peakSymbolObject.transform.parent.localScale.z * this.symbolOffsetScale * 2;
 				this.lineRenderer.SetPosition(0, lPeak + this.peakSymbolOffset);
-				if( this.baseSymbolObject != null)
+				if( this.baseSymbolObject != null && this.baseSymbolObjectPivot != null)
 					this.baseSymbolOffset = this.baseSymbolObject.transform.forward * this.baseSymbolObject.transform.parent.localScale.z * this.symbolOffsetScale * 2;
 				this.lineRenderer.SetPosition(1, lBaseOffset + this.baseSymbolOffset);
 				float widthPeak = distPeak * this.peak.lineWidth * 0.1F * camZoomValue;
@@ -338,7 +338,7 @@ public class kLine : kAsset {
 				this.peakSymbolObject.transform.localRotation = Quaternion.identity;
 			}
 			// update base symbol object
-			if( this.baseSymbolObject) {
+			if( this.baseSymbolObject && this.baseSymbolObjectPivot) {
 				this.baseSymbolObject.transform.parent.position = lBaseOffset;
 				this.baseSymbolObject.transform.localPosition = new Vector3(0, 0, this.symbolOffsetScale);
 				this.baseSymbolObject.transform.parent.localScale = this.@base.symbolScale * distBase * 0.1F * camZoomValue;
