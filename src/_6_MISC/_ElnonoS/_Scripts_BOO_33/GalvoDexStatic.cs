@@ -591,6 +591,12 @@ public static partial class m3DStatic {
 					continue;
 				}
 			}
+			if(_textField.fontSize <= 1)
+			{
+				hasDone = true;
+				r = _textField.text;
+				continue;
+			}
 			_textField.fontSize = _textField.fontSize - 1 ;
 			tmpText = string.Empty;
 			_textField.text = string.Empty;
