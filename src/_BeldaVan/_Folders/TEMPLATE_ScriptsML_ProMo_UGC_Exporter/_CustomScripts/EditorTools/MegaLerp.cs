@@ -11,6 +11,7 @@ public class MegaLerp : UnityEngine.MonoBehaviour {
 	
 	public virtual void Update()
 	{
+		if (this.diffuseMaps.Length == 0) return;
 		lerpPhase = UnityEngine.Mathf.Clamp(lerpPhase, 1, this.diffuseMaps.Length); 
 		
 		this.renderer.sharedMaterial.SetTexture("_Texture1", this.diffuseMaps[UnityEngine.Mathf.FloorToInt(this.lerpPhase-1)]);
