@@ -62,6 +62,8 @@ public class kScreenshotTool : kAsset
         tex.Apply();
 
         SendPNG(tex);
+
+        Destroy(tex);
     }
 
     public virtual void DisableFullscreenMode()
