@@ -87,6 +87,8 @@ public class kTextGameWindow : kAsset
 
     public virtual void Show()
     {
+        if (enabled && fadingState == GUIFadingState.FadingOut)
+            fadingState = GUIFadingState.FadingIn;
         enabled = true;
     }
 
