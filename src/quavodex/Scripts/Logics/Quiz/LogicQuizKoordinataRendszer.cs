@@ -127,7 +127,7 @@ public class LogicQuizKoordinataRendszer : LogicQuiz
 			this.windowQuiz.SetCorrectAnswer(0);
 			
 			this.hibasValaszok = new string[0];
-			while(this.hibasValaszok.Length < 3)
+			while(this.hibasValaszok.Length < 3 && this.HasUnusedWrongAnswer())
 			{
 				string oneOfTheWrongValaszok = null;
 				int randomNodeId = UnityEngine.Random.Range(0, this.allNodes.children.Length);
@@ -179,6 +179,18 @@ public class LogicQuizKoordinataRendszer : LogicQuiz
 			{
 				return true;
 			}
+		}
+		return false;
+	}
+	
+	private bool HasUnusedWrongAnswer ()
+	{
+		for(int i = 0; i < this.allNodes.children.Length; i++)
+		{
+			string s = null;
+			if(this.currentNode.HasAttribute("valasz")) s = this.allNodes.children[i].attributes["valasz"];
+			else if(this.currentNode.HasAttribute("nolang_valasz")) s = this.allNodes.children[i].attributes["nolang_valasz"];
+			if(s != null && this.IsStringInArray(s, this.hibasValaszok) == false && s != this.valasz) return true;
 		}
 		return false;
 	}
