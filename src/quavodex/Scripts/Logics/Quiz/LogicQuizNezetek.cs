@@ -22,7 +22,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		this.allWrongObjects = new LogicQuizClickObjectData[0];
 		for(int i = 0; i < this.clickObjects.Length; i++)
 		{
-			if(this.clickObjects[i].click.gameObject.name.IndexOf(this.rightClickName) < 0)
+			if(string.IsNullOrEmpty(this.rightClickName) || this.clickObjects[i].click.gameObject.name.IndexOf(this.rightClickName) < 0)
 			{
 				this.allWrongObjects = (LogicQuizClickObjectData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.allWrongObjects, (new LogicQuizClickObjectData[]{this.clickObjects[i]}));
 			}
@@ -39,7 +39,7 @@ public class LogicQuizNezetek : LogicQuizClick
 		}
 		
 		//a jó gomb pozícionálása helyre
-		if(this.rightClickObjects.Length > 0)
+		if(this.rightClickObjects.Length > 0 && this.rightClickObjects[0].click)
 		{
 			((Component)this.rightClickObjects[0].click).gameObject.SetActive(true);
 			((Component)this.rightClickObjects[0].click).transform.position = this.positions[3].position;
