@@ -128,6 +128,10 @@ public class EventPopupMenu : kGUIBase
 				int offset = 0;
 				if (k.controlBar.IsScrollable())
 				{
+					if (this.shadowStyle == null)
+					{
+						this.shadowStyle = k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Scroll Space Left");
+					}
 					offset = (int)this.shadowStyle.fixedWidth;
 				}
 				if (k.data.IsRightToLeft())
