@@ -118,6 +118,7 @@ public class Menu3DSearchData : MonoBehaviour
 		
 		string[] words = keyword.Split(" "[0]);
 		Menu3DScene[] scenes = new Menu3DScene[0];
+		bool knownWordFound = false;
 		
 		for (int i = 0; i < words.Length; i++)
 		{
@@ -125,10 +126,11 @@ public class Menu3DSearchData : MonoBehaviour
 			{
 				Menu3DSearchDataStruct item = searchData[((int)searchDataIndexTable[words[i]])];
 				
-				if (scenes.Length > 0)
+				if (knownWordFound)
 					scenes = GetSceneArraySection(scenes, item.scenes);
 				else
 					scenes = item.scenes;
+				knownWordFound = true;
 			}
 		}
 		
