@@ -125,7 +125,7 @@ public class AppTests : SceneTest
 
 	static Color32 Colour(Graphic graphic) { return graphic.color; }
 
-	// Jobs 1-4 and 7: boot, the internet check, the first (guest) list with its tiles, paging with "More", and the view toggle.
+	// Boot, the internet check, the first (guest) list with its tiles, paging with "More", and the view toggle.
 	[Fact]
 	public void BootsChecksTheConnectionAndListsTheScenesPageByPage()
 	{
@@ -154,7 +154,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 5 and 30: a category shows its scenes in the list view, recoloured and mirrored in the app state.
+	// A category shows its scenes in the list view, recoloured and mirrored in the app state.
 	[Fact]
 	public void FiltersByCategory()
 	{
@@ -175,7 +175,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 6: a search lists the matching scenes with a toast and a green search icon; a search without a match says so.
+	// A search lists the matching scenes with a toast and a green search icon; a search without a match says so.
 	[Fact]
 	public void SearchesScenes()
 	{
@@ -200,7 +200,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 8, 9, 11 (a free scene) and 12: a star marks a favourite; a free scene opens without asking and is recently played;
+	// A star marks a favourite; a free scene opens without asking and is recently played;
 	// back from the scene the app asks for a rating; the favourites and recently played lists come from the detail API.
 	[Fact]
 	public void KeepsFavouritesAndRecentlyPlayedScenes()
@@ -240,7 +240,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 10: a tap on a tile opens its details: texts, extras from dbinit.txt, screenshots, related scenes; Back closes it.
+	// A tap on a tile opens its details: texts, extras from dbinit.txt, screenshots, related scenes; Back closes it.
 	[Fact]
 	public void ShowsTheDetailsSheet()
 	{
@@ -269,7 +269,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 11, 13, 32 and 33: a guest is asked to log in; after the login the weekly limit is offered and "open" loads the scene
+	// A guest is asked to log in; after the login the weekly limit is offered and "open" loads the scene
 	// (its ready event comes, the server logs the open); at the limit the app offers the shop.
 	[Fact]
 	public void ChecksSceneAccessBeforePlaying()
@@ -332,7 +332,7 @@ public class AppTests : SceneTest
 		Wait(() => !app.login.isLoginRunning);
 	}
 
-	// Jobs 13 and 14: a wrong password shows login_error; a user who has not accepted the legal notice gets it opened and,
+	// A wrong password shows login_error; a user who has not accepted the legal notice gets it opened and,
 	// back in the app and still not accepted, stays a guest; the right one logs in (profile, ads, saved login, toast, reloaded
 	// list); logging out clears them.
 	[Fact]
@@ -379,7 +379,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 3: a saved login logs in at start; a free user's first list is the suggestions with the free scenes; a premium
+	// A saved login logs in at start; a free user's first list is the suggestions with the free scenes; a premium
 	// user (made so by the test) gets the 3D menu tile among the suggestions.
 	[Fact]
 	public void LogsInAutomaticallyAtStart()
@@ -406,7 +406,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 15: the age question, a too short password (red notice, nothing sent), then a registration that logs the new user in.
+	// The age question, a too short password (red notice, nothing sent), then a registration that logs the new user in.
 	[Fact]
 	public void RegistersANewAccount()
 	{
@@ -435,7 +435,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 16 and 17: the language picker switches the texts and the list; a right-to-left language turns the layout.
+	// The language picker switches the texts and the list; a right-to-left language turns the layout.
 	[Fact]
 	public void SwitchesLanguages()
 	{
@@ -473,7 +473,7 @@ public class AppTests : SceneTest
 		Wait(() => PanelShown("Options"));
 	}
 
-	// Jobs 18, 19, 20, 22 and 24: the option toggles, deleting favourites and recent (toasts one after the other) and the
+	// The option toggles, deleting favourites and recent (toasts one after the other) and the
 	// server picker, which moves the app to another server.
 	[Fact]
 	public void ChangesTheOptions()
@@ -510,7 +510,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 21 and 23: panels open from the menu, the Back key walks back, a guest asking for the profile gets the login,
+	// Panels open from the menu, the Back key walks back, a guest asking for the profile gets the login,
 	// and Back on the list asks whether to quit; "Yes" quits.
 	[Fact]
 	public void NavigatesPanelsWithTheBackKey()
@@ -540,7 +540,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 25: sharing, rating, the shop and feedback go to the OS (the share sheet and the opened URLs are logged).
+	// Sharing, rating, the shop and feedback go to the OS (the share sheet and the opened URLs are logged).
 	[Fact]
 	public void OpensShareRateAndShopLinks()
 	{
@@ -563,7 +563,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 26 and 31: the loading screen of the start fades out once the first list is in and every tile is ready; the loading
+	// The loading screen of the start fades out once the first list is in and every tile is ready; the loading
 	// panel shows an error after ten seconds and tries again; the developer helpers clear the error, the favourites and the
 	// saved preferences.
 	[Fact]
@@ -593,7 +593,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Jobs 27, 28 and 35: swiping opens the nearest tile; the scroll position fades the footer and moves the header
+	// Swiping opens the nearest tile; the scroll position fades the footer and moves the header
 	// scrollbar; a tile far from the screen's centre turns its canvas off; the canvas keeps its sort order.
 	[Fact]
 	public void FollowsTheScrollAndSwipes()
@@ -624,7 +624,7 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// Job 29: the eye shows and hides the password (and keeps the field focused, so Back does not close the panel); opening
+	// The eye shows and hides the password (and keeps the field focused, so Back does not close the panel); opening
 	// the login clears its form; Clear empties the search; the scroll-top button scrolls the list up.
 	[Fact]
 	public void TogglesThePasswordAndClearsForms()

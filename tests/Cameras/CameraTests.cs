@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Cameras (framework jobs 1-16 and 51, player job 31): the orbit and first-person cameras driven by touches and the
+// Cameras: the orbit and first-person cameras driven by touches and the
 // device attitude, the camera manager's switches with their fading and events, and the objects that follow the cameras.
 public class CameraTests : SceneTest
 {
@@ -95,7 +95,7 @@ public class CameraTests : SceneTest
 	}
 
 
-	// Job 1: a one-finger drag turns the orbit camera around its target; it keeps its distance.
+	// A one-finger drag turns the orbit camera around its target; it keeps its distance.
 	[Fact]
 	public void OrbitCameraTurnsAroundItsTargetByDrag()
 	{
@@ -111,7 +111,7 @@ public class CameraTests : SceneTest
 		Near(cam.transform.forward, (target.position - cam.transform.position).normalized, 0.01f);
 	}
 
-	// Job 2: pinching zooms by distance, field of view or orthographic size, as the camera's zoom method says.
+	// Pinching zooms by distance, field of view or orthographic size, as the camera's zoom method says.
 	[Theory]
 	[InlineData(ZoomMethod.Position, 6.04f)]       // 10 - 20 px / 500 px track * 99 range
 	[InlineData(ZoomMethod.FieldOfView, 52.88f)]   // 60 - 20 / 500 * 178
@@ -136,7 +136,7 @@ public class CameraTests : SceneTest
 		Near(expected, zoomed);
 	}
 
-	// Job 3: with panning on, a drag moves the target (and the camera with it) inside the pan radius.
+	// With panning on, a drag moves the target (and the camera with it) inside the pan radius.
 	[Theory]
 	[InlineData(25f, -2f)]   // 100 px * pan speed 1 * 0.02
 	[InlineData(1f, -1f)]    // held at the radius
@@ -156,7 +156,7 @@ public class CameraTests : SceneTest
 		Near(new Vector3(expectedX, 0, -10), cam.transform.position);
 	}
 
-	// Job 4: a fast swipe starts the auto-rotation, which goes on turning the camera and is reported to the control.
+	// A fast swipe starts the auto-rotation, which goes on turning the camera and is reported to the control.
 	[Fact]
 	public void FastSwipeStartsAutoRotation()
 	{
@@ -174,7 +174,7 @@ public class CameraTests : SceneTest
 		Assert.True(cam.GetDesiredX() > yaw + 5, "the camera stopped turning");
 	}
 
-	// Job 5: with soft zoom limits, the field of view follows the zoom distance along the soft-zoom curve.
+	// With soft zoom limits, the field of view follows the zoom distance along the soft-zoom curve.
 	[Fact]
 	public void SoftZoomFieldOfViewFollowsTheDistance()
 	{
@@ -191,7 +191,7 @@ public class CameraTests : SceneTest
 		Near(45, cam.GetComponent<Camera>().fieldOfView);
 	}
 
-	// Job 6: in VR the device's attitude turns the orbit camera: a phone lying flat looks down at the target from above.
+	// In VR the device's attitude turns the orbit camera: a phone lying flat looks down at the target from above.
 	[Fact]
 	public void VRAttitudeTurnsTheOrbitCamera()
 	{
@@ -209,7 +209,7 @@ public class CameraTests : SceneTest
 		Assert.True(Input.gyro.enabled);
 	}
 
-	// Job 7: a saved orbit state brings the camera to that view; a reset takes it back to where it started.
+	// A saved orbit state brings the camera to that view; a reset takes it back to where it started.
 	[Fact]
 	public void OrbitStateIsUsedAndResetRestoresTheStart()
 	{
@@ -232,7 +232,7 @@ public class CameraTests : SceneTest
 		Near(new Vector3(0, 0, -10), cam.transform.position);
 	}
 
-	// Job 8: with a rotation target and the camera's own yaw off, a drag turns the model instead of the camera.
+	// With a rotation target and the camera's own yaw off, a drag turns the model instead of the camera.
 	[Fact]
 	public void DragTurnsTheRotationTargetInsteadOfTheCamera()
 	{
@@ -283,7 +283,7 @@ public class CameraTests : SceneTest
 		Resources.Register("Materials/Auto Walk Icon Disabled", new Material(Shader.Find("Unlit/Transparent")) { name = "Auto Walk Icon Disabled" });
 	}
 
-	// Job 10: a drag turns the first-person view; the virtual joystick's stick walks it forward.
+	// A drag turns the first-person view; the virtual joystick's stick walks it forward.
 	[Fact]
 	public void FirstPersonLooksByDragAndWalksByJoystick()
 	{
@@ -311,7 +311,7 @@ public class CameraTests : SceneTest
 		Near(0, walked.y, 0.05f);
 	}
 
-	// Job 11: a tap on the floor puts the click arrow there and walks the first-person camera to it; the arrow then fades.
+	// A tap on the floor puts the click arrow there and walks the first-person camera to it; the arrow then fades.
 	[Fact]
 	public void TapOnTheFloorWalksThereAndHidesTheArrow()
 	{
@@ -340,7 +340,7 @@ public class CameraTests : SceneTest
 		Assert.False(k.fpsClickArrow.GetComponentInChildren<Renderer>().enabled);
 	}
 
-	// Job 12: in VR, looking down past 70 degrees toggles the auto-walk (its icon turns to the enabled material); looking ahead then walks.
+	// In VR, looking down past 70 degrees toggles the auto-walk (its icon turns to the enabled material); looking ahead then walks.
 	[Fact]
 	public void VRLookDownTogglesAutoWalk()
 	{
@@ -365,7 +365,7 @@ public class CameraTests : SceneTest
 		Near(2.5f, controller.transform.position.z - start.z, 0.1f);   // half speed for one second
 	}
 
-	// Job 13 and the switch by name: the joystick and the character controller go with the first-person camera;
+	// The switch by name: the joystick and the character controller go with the first-person camera;
 	// the handlers hear the old and the new camera, and the new one is current.
 	[Fact]
 	public void SwitchByNameMovesTheJoystickAndTellsTheHandlers()
@@ -401,7 +401,7 @@ public class CameraTests : SceneTest
 		return System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file), "..", "..", "src", "Resources"));
 	}
 
-	// Job 14: a solid-colour switch covers the screen with the solid fader texture, changes the camera under the cover, then uncovers it.
+	// A solid-colour switch covers the screen with the solid fader texture, changes the camera under the cover, then uncovers it.
 	[Fact]
 	public void SolidColorFadingSwitchesUnderTheCover()
 	{
@@ -432,7 +432,7 @@ public class CameraTests : SceneTest
 		Assert.Single(root.GetComponent<CameraEventLog>().events.FindAll(e => e.StartsWith("OnCameraChanged")));
 	}
 
-	// Job 14 and a mended slip: a camera-view fading shows a copy of the old camera; a second switch during it keeps the new copy
+	// A mended slip: a camera-view fading shows a copy of the old camera; a second switch during it keeps the new copy
 	// (the fader destroys the copy it replaces, not the one it has just made).
 	[Fact]
 	public void QuickCameraViewFadingsKeepTheNewCopy()
@@ -463,7 +463,7 @@ public class CameraTests : SceneTest
 		Assert.Same(right, k.cameraManager.GetCurrentCamera());
 	}
 
-	// Job 15: an object follows the view direction of the controllable camera while it is on, and goes back when it is off.
+	// An object follows the view direction of the controllable camera while it is on, and goes back when it is off.
 	[Fact]
 	public void ObjectFollowsTheControllableCamerasView()
 	{
@@ -489,7 +489,7 @@ public class CameraTests : SceneTest
 		NearAngle(0, sky.transform.eulerAngles.y);
 	}
 
-	// Job 16: before each camera renders, its matrices go to the shaders.
+	// Before each camera renders, its matrices go to the shaders.
 	[Fact]
 	public void CameraMatricesReachTheShaders()
 	{
@@ -504,7 +504,7 @@ public class CameraTests : SceneTest
 		Assert.Equal(camera.cameraToWorldMatrix, Shader.GetGlobalMatrix("_Camera2World"));
 	}
 
-	// Job 51: VR mode asks to accept its warning first; accepted, it shows its help and turns VR on; the next time the help comes at once.
+	// VR mode asks to accept its warning first; accepted, it shows its help and turns VR on; the next time the help comes at once.
 	[Fact]
 	public void VRModeShowsWarningThenHelp()
 	{
@@ -543,7 +543,7 @@ public class CameraTests : SceneTest
 		Assert.Equal(0, warning.alpha);
 	}
 
-	// Player job 31: a facing object turns its renderers to the current camera, also after a switch (here through the camera link).
+	// A facing object turns its renderers to the current camera, also after a switch (here through the camera link).
 	[Fact]
 	public void FacingObjectTurnsToTheCurrentCamera()
 	{

@@ -2,8 +2,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The host JSON ↔ service conversion (JsonDataConverter) and the small data-file parsers (player jobs 26, 27;
-// the narration config of framework job 22).
+// The host JSON ↔ service conversion (JsonDataConverter) and the small data-file parsers (among them
+// the narration config).
 public class DataFileTests : SceneTest
 {
 	readonly string languageId = kGlobals.languageId, secondaryLanguageId = kGlobals.secondaryLanguageId, skinId = kGlobals.skinId;

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Project data loading (framework jobs 17-22, app job 33, the service start-up): kDataSource with ServiceData,
+// Project data loading (the service start-up): kDataSource with ServiceData,
 // XMLData, DbInitData, LanguageData and ConfigData, initialized in order by kService. Downloads go through the
 // player's kDownloadManager, so the scene holds the RenderPlayer object as the first scene does.
 public class DataLoadingTests : SceneTest

@@ -2,8 +2,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Downloads (kDownloadManager/DownloadStruct through the stand-in WWW) and external files (kExternal)
-// (player jobs 18, 19). The scene holds the RenderPlayer object with its download manager, as the first scene does.
+// Downloads (kDownloadManager/DownloadStruct through the stand-in WWW) and external files (kExternal).
+// The scene holds the RenderPlayer object with its download manager, as the first scene does.
 public class DownloadTests : SceneTest
 {
 	public DownloadTests()

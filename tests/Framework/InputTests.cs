@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// kInput: tap, double tap and long press announced to the scene, and the "is the touch free" queries
-// (framework jobs 39, 40). The scene holds the services that the queries ask.
+// kInput: tap, double tap and long press announced to the scene, and the "is the touch free" queries.
+// The scene holds the services that the queries ask.
 public class InputTests : SceneTest
 {
 	readonly bool sceneStarted = kGlobals.sceneStarted;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// kPlatform: the platform queries and the per-platform setup (framework job 49), which the service runs before and
+// kPlatform: the platform queries and the per-platform setup, which the service runs before and
 // after it sets up its services.
 public class PlatformTests : SceneTest
 {

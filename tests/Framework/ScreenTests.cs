@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // kScreen: the virtual screen rect with its resize and orientation events, the resolution for the performance level,
-// and the screen capture with its scaling (framework jobs 44-46).
+// and the screen capture with its scaling.
 public class ScreenTests : SceneTest
 {
 	readonly int width = Screen.width, height = Screen.height;

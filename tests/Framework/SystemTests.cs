@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// kPerformance (levels and the automatic downgrade) and kScenes (framework jobs 48 and 50).
+// kPerformance (levels and the automatic downgrade) and kScenes.
 public class SystemTests : SceneTest
 {
 	readonly int width = Screen.width, height = Screen.height;

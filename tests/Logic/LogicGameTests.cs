@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 1 and 9: the pit-stop car game (its timer is a kText2D) and the floor click of the shape-laying game (through
+// The pit-stop car game (its timer is a kText2D) and the floor click of the shape-laying game (through
 // k.input), played through clicks in the scene.
 public class LogicGameTests : SceneTest
 {
@@ -55,7 +55,7 @@ public class LogicGameTests : SceneTest
 	}
 
 
-	// Job 1: the pit stop from start to evaluation. The car comes in; a click on each jack lever puts it under the car, which is
+	// The pit stop from start to evaluation. The car comes in; a click on each jack lever puts it under the car, which is
 	// lifted; each wheel is unscrewed, the old wheel taken off, the new one put on and screwed (the drill sounds); a lever lets
 	// the car down, a click on each lever takes it away and the car drives out. The clock ran past the warning time, so the timer is
 	// red; 25-35 s give 4 of 5 points in the evaluation window, and the click icons have followed the parts to click.
@@ -164,7 +164,7 @@ public class LogicGameTests : SceneTest
 		Assert.True(game.timerTextWarningColor == timer.textColor);
 	}
 
-	// Job 9: a press on a floor tile released on the spot within the delay lays the selected shape there; a press dragged farther
+	// A press on a floor tile released on the spot within the delay lays the selected shape there; a press dragged farther
 	// than the distance, or held too long, does not.
 	[Theory]
 	[InlineData(0, 1, true)]

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 2-8 and app job 34: the scene logics (quizzes and games) played through clicks in the scene (rays from the
+// The scene logics (quizzes and games) played through clicks in the scene (rays from the
 // current camera) and through their windows' buttons; the quizzes read their questions from Logic/Data/quiz.xml.
 public class LogicTests : SceneTest
 {
@@ -75,7 +75,7 @@ public class LogicTests : SceneTest
 	static int[] Scores(WindowQuiz window) { return new[] { window.current, window.wrong, window.right, window.max }; }
 
 
-	// Job 3: a template event starts the painting quiz through the logic manager; the window shows the title, the question and the
+	// A template event starts the painting quiz through the logic manager; the window shows the title, the question and the
 	// answers (the right one flagged). A click paints the object with the brush (its alpha kept), the first colour is the solution
 	// that showSolution brings back with its text; the right answer picked in the window is counted and the quiz is evaluated.
 	[Fact]
@@ -126,7 +126,7 @@ public class LogicTests : SceneTest
 		Assert.Equal(QuizButtonState.Evaluate, window.buttonState);
 	}
 
-	// Job 7: the coordinate quiz shows only the asked point, goes to its camera and offers the right answer with three different
+	// The coordinate quiz shows only the asked point, goes to its camera and offers the right answer with three different
 	// wrong ones taken from the other questions; a wrong and a right answer are counted, Next goes on to the next point.
 	[Fact]
 	public void CoordinateSystemQuiz()
@@ -175,7 +175,7 @@ public class LogicTests : SceneTest
 		Assert.Equal(new[] { 2, 1, 1, 4 }, Scores(window));
 	}
 
-	// Job 4: the views quiz shows the question's picture; the right button stands at one of the four places, three wrong ones at
+	// The views quiz shows the question's picture; the right button stands at one of the four places, three wrong ones at
 	// the others and the fifth is hidden. A click on the right one counts it, shows the answer, flashes it and ends the clicking.
 	[Fact]
 	public void ViewsQuiz()
@@ -210,7 +210,7 @@ public class LogicTests : SceneTest
 		Assert.DoesNotContain(buttons, b => b.collider.enabled);
 	}
 
-	// Job 5: the soap quiz. A wrong click flashes the listed material of the right object in rightColor and of the clicked one in
+	// The soap quiz. A wrong click flashes the listed material of the right object in rightColor and of the clicked one in
 	// wrongColor, shows the answer, turns the colliders off and goes to the right object's camera. A queued question is clicked
 	// level by level: each right level is switched off and adds its answer; the last one rates the question right.
 	[Fact]
@@ -271,7 +271,7 @@ public class LogicTests : SceneTest
 		Assert.Equal(QuizButtonState.Evaluate, window.buttonState);
 	}
 
-	// The German map of scenes job 6, with its parts named by the data (Bayern, Hessen) and the sea's collider left out.
+	// The German map, with its parts named by the data (Bayern, Hessen) and the sea's collider left out.
 	static LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas GermanMap(GameObject root, out GameObject bayern, out GameObject hessen, out GameObject sea)
 	{
 		bayern = Box("Bayern", root.transform, -1, new Color(1, 1, 0, 0.3f));
@@ -283,7 +283,7 @@ public class LogicTests : SceneTest
 		return map;
 	}
 
-	// Job 6 (info): the parts come from the data; the part under the pointer is highlighted; a click shows its info, a click on
+	// The German map (info): the parts come from the data; the part under the pointer is highlighted; a click shows its info, a click on
 	// the other part fades the window out and shows the other's, a click beside the parts closes it. The sea is off meanwhile.
 	[Fact]
 	public void GermanMapInfo()
@@ -322,7 +322,7 @@ public class LogicTests : SceneTest
 		Assert.True(sea.collider.enabled);
 	}
 
-	// Job 6 (game): a wrong click flashes the right part and the wrong one, shows the question with the answer between blank lines,
+	// The German map (game): a wrong click flashes the right part and the wrong one, shows the question with the answer between blank lines,
 	// turns the colliders off and goes to the camera the question names; the next question is answered right.
 	[Fact]
 	public void GermanMapGame()
@@ -397,7 +397,7 @@ public class LogicTests : SceneTest
 		return finder.letterStruct.First(l => l.sound == finder.windowQuizBetuKereso.randomCharacterSounds[finder.questionIndex]).cube;
 	}
 
-	// Job 2: the letter finder goes to its game camera and plays a random letter. A click on another letter's cube turns it to the
+	// The letter finder goes to its game camera and plays a random letter. A click on another letter's cube turns it to the
 	// selection colour and back after a second; a click on the letter's cube highlights it, hides it and its sound and plays the
 	// next letter; after the last one the window evaluates.
 	[Fact]
@@ -470,7 +470,7 @@ public class LogicTests : SceneTest
 		}
 	}
 
-	// Job 8: the shadow puzzle's layouts: the current layout's pieces are shown and the others' hidden, the projection and the grid
+	// The shadow puzzle's layouts: the current layout's pieces are shown and the others' hidden, the projection and the grid
 	// material follow it, the game camera gets the layout's field of view; the field takes the layout's size: the cameras' size,
 	// the grid tiling, the scale, and the game camera is reset around the field and switched to.
 	[Fact]
@@ -527,7 +527,7 @@ public class LogicTests : SceneTest
 		Assert.Equal("layout1", layouts[1].name);
 	}
 
-	// app job 34: the cameras that a button's event reaches (its own, its cases' and its linked events'), the translation ids of
+	// The cameras that a button's event reaches (its own, its cases' and its linked events'), the translation ids of
 	// the quizzes that it starts (each once), and whether a camera renders a layer (an animated layer change counts all its phases).
 	[Fact]
 	public void TemplateEventHelpers()

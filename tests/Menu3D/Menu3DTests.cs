@@ -5,7 +5,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// player jobs 22-25: the RenderPlayer menu's search, the 3D menu's search, the search page and window, the 3D menu's wall.
+// The RenderPlayer menu's search, the 3D menu's search, the search page and window, the 3D menu's wall.
 public class Menu3DTests : SceneTest
 {
 	// Records the messages for the host.
@@ -94,7 +94,7 @@ public class Menu3DTests : SceneTest
 
 	static string Ids(IEnumerable<RenderPlayerMenuProjectData> projects) { return string.Join(" ", projects.Select(p => p.id)); }
 
-	// Job 22: the menu's search finds the projects of the current language by title, then by keyword, then by category,
+	// The menu's search finds the projects of the current language by title, then by keyword, then by category,
 	// each group by priority (5 first), leaving out the excluded ones.
 	[Theory]
 	[InlineData("en", "cat", "p3 p1")]
@@ -117,7 +117,7 @@ public class Menu3DTests : SceneTest
 		Assert.Equal(expected, Ids(search.searchResults));
 	}
 
-	// Job 23: the 3D menu's search finds the scenes that hold every known word of the query; the expanded index knows the words' prefixes.
+	// The 3D menu's search finds the scenes that hold every known word of the query; the expanded index knows the words' prefixes.
 	[Theory]
 	[InlineData("en", "ca", "p3 p1")]
 	[InlineData("en", "ca for", "p1")]
@@ -163,7 +163,7 @@ public class Menu3DTests : SceneTest
 		return root;
 	}
 
-	// Job 24: typing into the search page searches the menu's projects and lists them; the host is asked for its keyboard;
+	// Typing into the search page searches the menu's projects and lists them; the host is asked for its keyboard;
 	// the page's clear button empties the search. The search window searches the 3D menu's scenes as it is typed into.
 	[Fact]
 	public void SearchPageAndWindowSearchAsTyped()
@@ -222,7 +222,7 @@ public class Menu3DTests : SceneTest
 		return curve;
 	}
 
-	// Job 25: a row lays its previews out along the wall's curve, a unit and a gap apart, from the preview nearest the menu camera;
+	// A row lays its previews out along the wall's curve, a unit and a gap apart, from the preview nearest the menu camera;
 	// the previews in the camera's view get their view depth (alternately in and out) and their filter display.
 	[Fact]
 	public void WallRowLaysPreviewsOutAlongCurve()

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // RenderPlayer from player/'s own first scene, with the server stand-in behind the example hosts: loading by URL and id, scene
-// access, narration bundles and the self-update (player jobs 2, 13, 20; app job 32); the 3D menu, the loading screen,
-// quit and back, the host bridge, account and proxy, the monitor selector and the internet test (jobs 4, 7-11, 15-17, 25, 31); the quiz
-// started by its control button (scenes job 7) and a project scene's text services (framework jobs 25, 27, 28).
+// access, narration bundles and the self-update; the 3D menu, the loading screen,
+// quit and back, the host bridge, account and proxy, the monitor selector and the internet test; the quiz
+// started by its control button and a project scene's text services.
 public class PlayerTests : SceneTest
 {
 	const string Base = "http://www.galvodex.example/elnono3D/";
@@ -34,7 +34,7 @@ public class PlayerTests : SceneTest
 		return RenderPlayer.renderPlayer.googleAnalytics.hits.Count(h => h == "event Test BundleLoaded " + sceneId + " 1") >= times;
 	}
 
-	// Load by URL and id (job 2), back and forward (job 5): the app opens the 3D menu for a signed-in user; from its scene the
+	// Load by URL and id, back and forward: the app opens the 3D menu for a signed-in user; from its scene the
 	// quiz is asked for by URL and id. Each bundle comes from the server through the proxy setting, its prefab is instantiated,
 	// its services initialize and the ready event reaches the player (analytics hit). Back and forward walk the history.
 	[Fact]
@@ -67,7 +67,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(history, scene.renderPlayer.bundleUrlHistory);
 	}
 
-	// Related projects and the 3D menu (jobs 3, 4, 6): from the quiz the 3D menu opens as a related project, at the address that
+	// Related projects and the 3D menu: from the quiz the 3D menu opens as a related project, at the address that
 	// the service names, and remembers the quiz as its starter.
 	[Fact]
 	public void OpensTheMenuAsARelatedProject()
@@ -84,7 +84,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal("koordinatarendszer", kJson.JsonToString(kData.dbinit["settings"]["starterId"]));
 	}
 
-	// Scene access (app job 32): the server's answer decides whether the quiz asked for from the 3D menu loads. Without a
+	// Scene access: the server's answer decides whether the quiz asked for from the 3D menu loads. Without a
 	// session the register dialog comes and the quiz does not load; a signed-in user is offered the weekly limit: "Open it"
 	// loads the quiz, and its open is counted. (A premium user's scene loads at once: back and forward above.)
 	[Theory]
@@ -123,7 +123,7 @@ public class PlayerTests : SceneTest
 		Assert.True(k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_ACCESS_FORBIDDEN).enabled);
 	}
 
-	// Narration bundles (job 13): English has no narration bundle on the server, so the service's alternate language (Hungarian)
+	// Narration bundles: English has no narration bundle on the server, so the service's alternate language (Hungarian)
 	// is loaded, and its audio joins the project's data.
 	[Fact]
 	public void AMissingNarrationFallsBackToTheAlternateLanguage()
@@ -140,7 +140,7 @@ public class PlayerTests : SceneTest
 		Assert.Null(k.dataSource.GetInternalLanguageFiles("en"));
 	}
 
-	// Self-update (job 20), as far as this machine allows: the Windows build reads the server's version file; a build between
+	// Self-update, as far as this machine allows: the Windows build reads the server's version file; a build between
 	// the minimum and the latest version downloads the updater into the data folder (starting it is Windows' part), the latest does not.
 	[Theory]
 	[InlineData("110", true)]
@@ -166,7 +166,7 @@ public class PlayerTests : SceneTest
 			Assert.StartsWith("GalvoDex updater placeholder", System.IO.File.ReadAllText(file));
 	}
 
-	// Quit and back (job 11): the Escape key in a running scene asks the player to quit. The GalvoDex app clears the scene and
+	// Quit and back: the Escape key in a running scene asks the player to quit. The GalvoDex app clears the scene and
 	// shows its canvas again; the development player clears the scene; the Chinese app goes to the background (a device call) and
 	// ValdatroBook on Windows stays; none quits.
 	[Theory]
@@ -192,7 +192,7 @@ public class PlayerTests : SceneTest
 		Assert.False(Application.isQuitRequested);
 	}
 
-	// Quit (job 11): the toolbar's exit brings the quit dialog in the Chinese app and in an app that a host opened (on the command
+	// Quit: the toolbar's exit brings the quit dialog in the Chinese app and in an app that a host opened (on the command
 	// line); the dialog's Yes, or Escape in an app that a host opened, quits.
 	[Theory]
 	[InlineData(RenderPlayerMode.GalvoDex_Android_Chinese, false)]
@@ -216,7 +216,7 @@ public class PlayerTests : SceneTest
 		FramesUntil(() => Application.isQuitRequested, 10);
 	}
 
-	// Back to the 3D menu (job 11): with returnToMenu3D, Escape in a project started from the menu opens the menu again; Escape
+	// Back to the 3D menu: with returnToMenu3D, Escape in a project started from the menu opens the menu again; Escape
 	// in the menu clears it, and the development browser goes back to its main list.
 	[Fact]
 	public void EscapeReturnsToTheMenu()
@@ -240,7 +240,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(string.Empty, scene.renderPlayer.directory);
 	}
 
-	// The internet test (job 31): a project that brings its data inside checks the internet once it is loaded; with no answer the
+	// The internet test: a project that brings its data inside checks the internet once it is loaded; with no answer the
 	// player goes offline.
 	[Fact]
 	public void AProjectWithItsDataInsideFindsNoInternet()
@@ -266,7 +266,7 @@ public class PlayerTests : SceneTest
 		return k.windowDialogManager && k.windowDialogManager.GetWindowDialog(id) && k.windowDialogManager.GetWindowDialog(id).enabled;
 	}
 
-	// The 3D menu and a scene from it (jobs 4, 9, 25): in the quiz, the navigate dialog's Yes fades the scene out to the player's
+	// The 3D menu and a scene from it: in the quiz, the navigate dialog's Yes fades the scene out to the player's
 	// loader camera and opens the 3D menu. There the menu camera stands on its rail, and the wall's row shows the quiz's preview in its view.
 	[Fact]
 	public void TheMenuOpensFromTheDialog()
@@ -292,7 +292,7 @@ public class PlayerTests : SceneTest
 		Menu3DImagePreview preview = UnityEngine.Object.FindObjectOfType<Menu3DImagePreview>();
 		Assert.True(preview.filterDisplayAttached);
 		Assert.Equal(0f, (float)menu.projectRailIndexDifferences["koordinatarendszer"]);
-		// Job 25: the preview lies on the wall's curve (moved along its facing by its view depth); a row update (as the menu editor
+		// The preview lies on the wall's curve (moved along its facing by its view depth); a row update (as the menu editor
 		// does) lays it out again, a unit of the menu's preview prototype and a gap along the wall's first side, on the curve.
 		Menu3DRow row = preview.GetComponentInParent<Menu3DRow>();
 		Menu3DImageBasePosition place = preview.imageBasePosition;
@@ -304,7 +304,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(Math.Abs(place.GetViewDepth()), Vector3.Distance(row.wall.curve.GetPoint(place.curveSegmentIndex), preview.transform.position), 3);
 	}
 
-	// The quiz from the 3D menu (scenes job 7): the menu opens the quiz; a click on its control button opens the event popup menu,
+	// The quiz from the 3D menu: the menu opens the quiz; a click on its control button opens the event popup menu,
 	// whose item starts the button's template event, which starts the quiz.
 	// Each question shows its point and switches to its camera; a wrong and a right answer picked in the window are counted.
 	[Fact]
@@ -344,7 +344,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(new[] { 2, 1, 1, 4 }, new[] { window.current, window.wrong, window.right, window.max });
 	}
 
-	// Text services of a project scene (framework jobs 25, 27, 28): the quiz's prefab gets a 2D label and a pointer line to it. Once
+	// Text services of a project scene: the quiz's prefab gets a 2D label and a pointer line to it. Once
 	// the camera's texts and lines are on (the camera manager's part), a tap on the label selects it (the scene camera's GUILayer
 	// finds it), Ctrl+C copies it (no info or export page is shown) and the line ends at the label's background.
 	[Fact]
@@ -378,7 +378,7 @@ public class PlayerTests : SceneTest
 		Assert.True(GameObject.Find("Origin Point").GetComponent<kLine>().@base.offset < 0f);
 	}
 
-	// The loading screen (jobs 7, 8, 17): the project comes up behind the skin's (Flat) loader, set up for its category with the
+	// The loading screen: the project comes up behind the skin's (Flat) loader, set up for its category with the
 	// quiz's own logo; the loader's progress bar fills while the bundle downloads and initializes, and the scene's services wait
 	// until it is full. The ready scene logs the load's two timings.
 	[Fact]
@@ -408,7 +408,7 @@ public class PlayerTests : SceneTest
 			Assert.Single(scene.renderPlayer.googleAnalytics.hits, h => h.StartsWith("timing TestBundleLoadingTime ") && h.EndsWith(" " + phase + " koordinatarendszer"));
 	}
 
-	// The draw tool (framework job 41 in the player): each load shows the player's draw tool; the user has not drawn, so a drag up
+	// The draw tool: each load shows the player's draw tool; the user has not drawn, so a drag up
 	// on the left contrast strip of the quiz that a signed-in user opened raises the contrast.
 	[Fact]
 	public void TheContrastStripWorksWhileTheDrawToolIsShown()
@@ -426,7 +426,7 @@ public class PlayerTests : SceneTest
 		Assert.True(k.contrast.contrast > contrast);
 	}
 
-	// VR mode (framework job 51 in the player): the host's vr setting starts VR mode in the quiz that a signed-in user opens: the
+	// VR mode: the host's vr setting starts VR mode in the quiz that a signed-in user opens: the
 	// scene goes full screen and the VR warning comes first.
 	[Fact]
 	public void TheHostsVRSettingStartsVRMode()
@@ -440,7 +440,7 @@ public class PlayerTests : SceneTest
 		Assert.True(kGlobals.fullScreen);
 	}
 
-	// Cancel, clear and reload (job 10): Escape while the quiz loads cancels the load and the app canvas comes back. Reloading opens
+	// Cancel, clear and reload: Escape while the quiz loads cancels the load and the app canvas comes back. Reloading opens
 	// the quiz; the clear before it removes what was left at the root, but keeps the player's own objects.
 	[Fact]
 	public void EscapeCancelsTheLoadAndReloadOpensTheProject()
@@ -470,7 +470,7 @@ public class PlayerTests : SceneTest
 		public void OnSendJsonMsgToValdatroBook(object[] p) { toHost.Add((string)p[0]); }
 	}
 
-	// The host bridge (job 15): each function of the host's request reaches the running scene as an event with its parameters as
+	// The host bridge: each function of the host's request reaches the running scene as an event with its parameters as
 	// JSON; in mozaBook mode the player tells the host when it loses and regains the focus.
 	[Fact]
 	public void TheHostsRequestReachesTheSceneAndTheFocusReachesTheHost()
@@ -489,9 +489,9 @@ public class PlayerTests : SceneTest
 		Assert.Equal(new[] { "{\"OnActivate\":{\"activate\":\"false\"}}", "{\"OnActivate\":{\"activate\":\"true\"}}" }, messages.toHost);
 	}
 
-	// The host's settings (job 15): the host's JSON opens the quiz in its language, with its volume, skin and skin size, and its
+	// The host's settings: the host's JSON opens the quiz in its language, with its volume, skin and skin size, and its
 	// dictionary ("HU") as the second language. The quiz's label has the Hungarian translation: it shows its flag where the
-	// language differs from it (framework job 25). A language that the project lacks leaves the project's default.
+	// language differs from it. A language that the project lacks leaves the project's default.
 	[Theory]
 	[InlineData("hu", "hu", "Hol van a (2, 3) pont?", false)]
 	[InlineData("de", "en", "Where is the point (2, 3)?", true)]
@@ -508,7 +508,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(new object[] { "hu", flag }, new object[] { kData.secondaryLanguage.id, text.IsTranslatable() });
 	}
 
-	// Account, session and proxy (job 16): the proxy setting sends the downloads to the stand-in, over plain http; the special account
+	// Account, session and proxy: the proxy setting sends the downloads to the stand-in, over plain http; the special account
 	// goes with the next download only; the session postfix goes with the project's bundle and the scene's data files.
 	[Fact]
 	public void ProxySpecialAccountAndSessionGoWithTheDownloads()
@@ -533,7 +533,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal("?PHPSESSID=s1&SID=s1", k.dataSource.GetBundleUrlPostFix());
 	}
 
-	// The monitor selector (job 31): on a big screen that the host reported, a free user's scene brings the big-screen dialog;
+	// The monitor selector: on a big screen that the host reported, a free user's scene brings the big-screen dialog;
 	// losing the focus turns the saved full-screen mode off.
 	[Fact]
 	public void TheMonitorSelector()

@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// RenderPlayer from player/'s first scene, with the server stand-in behind the example hosts (player jobs 1, 2, 6, 12, 14, 17, 21, 28).
+// RenderPlayer from player/'s first scene, with the server stand-in behind the example hosts.
 public class RenderPlayerTests : SceneTest
 {
 	readonly GalvoDexServer server = GalvoDexServer.Open();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 13-14: animations driven by a control clip's time curve, and audio kept in sync with a timeline.
+// Animations driven by a control clip's time curve, and audio kept in sync with a timeline.
 public class AnimationTests : SceneTest
 {
 	static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }
@@ -22,7 +22,7 @@ public class AnimationTests : SceneTest
 		base.Dispose();
 	}
 
-	// Job 13: in the editor the factory builds the control object and its clip (time and clip curves) and hands it to the
+	// In the editor the factory builds the control object and its clip (time and clip curves) and hands it to the
 	// player; in play the player's entry drives the door at the animated time and the entry's speed.
 	[Fact]
 	public void FactoryBuildsControlClipThatThePlayerDrives()
@@ -69,7 +69,7 @@ public class AnimationTests : SceneTest
 		Assert.Equal(0.7f + Time.deltaTime * 0.5f, door["open"].time, 4);
 	}
 
-	// Job 13: a fractional clip value cross-fades the clips by the control curve's keys around the control time.
+	// A fractional clip value cross-fades the clips by the control curve's keys around the control time.
 	[Fact]
 	public void FractionalClipBlendsByCurveKeys()
 	{
@@ -100,7 +100,7 @@ public class AnimationTests : SceneTest
 		Assert.Equal(new[] { 0.5f, 0.5f }, new[] { door["open"].weight, door["close"].weight });
 	}
 
-	// Job 14: a source plays only inside its [start, end] window of the master timeline, pitched to fit and time-locked to it.
+	// A source plays only inside its [start, end] window of the master timeline, pitched to fit and time-locked to it.
 	[Fact]
 	public void AudioFollowsTheMasterTimeline()
 	{

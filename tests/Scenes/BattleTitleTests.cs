@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes job 15: the battle title banner with its three labels from the data XML.
+// The battle title banner with its three labels from the data XML.
 public class BattleTitleTests : SceneTest
 {
 	public override void Dispose()

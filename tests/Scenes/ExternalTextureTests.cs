@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// player job 30: textures replaced from the data XML.
+// Textures replaced from the data XML.
 public class ExternalTextureTests : SceneTest
 {
 	public override void Dispose()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 23-25: the material animators write their animated values into the renderer's materials each frame.
+// The material animators write their animated values into the renderer's materials each frame.
 public class MaterialAnimatorTests : SceneTest
 {
 	[Theory]
@@ -42,7 +42,7 @@ public class MaterialAnimatorTests : SceneTest
 		Assert.Equal(0.7f, material.GetFloat("_Blend"));
 		Assert.False(material.HasProperty("_Off"));
 	}
-	// Job 25: the blend phase picks the two neighbouring maps of the sequence and the blend between them.
+	// The blend phase picks the two neighbouring maps of the sequence and the blend between them.
 	[Fact]
 	public void MegaLerpBlendsNeighbouringMaps()
 	{
@@ -65,7 +65,7 @@ public class MaterialAnimatorTests : SceneTest
 		Assert.Same(normals[2], material.GetTexture("_BumpMap2"));
 	}
 
-	// Job 24: every material of the object and its children takes the colour lerped by the distance between two objects.
+	// Every material of the object and its children takes the colour lerped by the distance between two objects.
 	[Fact]
 	public void ColourFollowsTheDistanceOfTwoObjects()
 	{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 16-21, 26 and player job 31: the scene behaviours that stand on their own.
+// The scene behaviours that stand on their own.
 public class SceneBehaviourTests : SceneTest
 {
 	public override void Dispose()
@@ -13,7 +13,7 @@ public class SceneBehaviourTests : SceneTest
 		base.Dispose();
 	}
 
-	// Job 16: the icon spins 100°/s, fades in through the transparent material, then gets its own material back.
+	// The icon spins 100°/s, fades in through the transparent material, then gets its own material back.
 	[Fact]
 	public void IconSpinsAndFades()
 	{
@@ -40,7 +40,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.False(icon.GetComponent<Collider>().enabled);
 	}
 
-	// Job 17: the named soldiers under HastingsManagerObject (also "N_name") stand on the terrain below them, plus yModifier.
+	// The named soldiers under HastingsManagerObject (also "N_name") stand on the terrain below them, plus yModifier.
 	[Fact]
 	public void SoldiersStandOnTheTerrain()
 	{
@@ -66,7 +66,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Equal(40f, tree.position.y);
 	}
 
-	// Job 18: on a listed platform the behaviours and objects are enabled where the quality level matches the entry's filter.
+	// On a listed platform the behaviours and objects are enabled where the quality level matches the entry's filter.
 	[Theory]
 	[InlineData(RuntimePlatform.Android, 5, true)]
 	[InlineData(RuntimePlatform.Android, 3, false)]
@@ -95,7 +95,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Equal(expected, extra.activeSelf);
 	}
 
-	// Job 19: the vegetation gets its legacy emitter and renderer, and the particles' equal energies are spread once.
+	// The vegetation gets its legacy emitter and renderer, and the particles' equal energies are spread once.
 	[Fact]
 	public void ParticleVegetationSpreadsEnergies()
 	{
@@ -113,7 +113,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Equal(energies, vegetation.particleEmitter.particles.Select(p => p.energy));
 	}
 
-	// Job 21: the quit screen clears the scene, shows its own camera and buttons, and a button opens its URL and quits.
+	// The quit screen clears the scene, shows its own camera and buttons, and a button opens its URL and quits.
 	[Fact]
 	public void QuitScreenClearsTheSceneAndQuits()
 	{
@@ -139,7 +139,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.True(Application.isQuitRequested);
 	}
 
-	// Job 26: the construct finds its pivot and shapes among its children; the order picks the shapes when it is complete.
+	// The construct finds its pivot and shapes among its children; the order picks the shapes when it is complete.
 	[Fact]
 	public void SomaConstructCollectsShapes()
 	{
@@ -158,7 +158,7 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Same(second, data.GetShape(1, new int[0]));
 	}
 
-	// player job 31: in the editor the project's layer names (8-31) are stored once.
+	// In the editor the project's layer names (8-31) are stored once.
 	[Fact]
 	public void LayerNamesAreStoredInTheEditor()
 	{
@@ -180,7 +180,7 @@ public class SceneBehaviourTests : SceneTest
 		}
 	}
 
-	// player job 31: a snapshot keeps an object's transform, state and materials, and restores each part on its own.
+	// A snapshot keeps an object's transform, state and materials, and restores each part on its own.
 	[Fact]
 	public void SelectionSnapshotRestoresEachPart()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// scenes job 20: the start-up help overlay.
+// The start-up help overlay.
 public class StartupHelpTests : SceneTest
 {
 	public override void Dispose()

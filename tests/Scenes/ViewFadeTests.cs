@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// scenes jobs 10-11: the Ken-Burns slideshow and the view fading.
+// The Ken-Burns slideshow and the view fading.
 public class ViewFadeTests : SceneTest
 {
-	// Job 10: four images in a queue; quads in front of the slideshow camera at separate depths, as wide as the image aspect,
+	// Four images in a queue; quads in front of the slideshow camera at separate depths, as wide as the image aspect,
 	// panning between their anchors; the shown image is alone at full alpha and cross-fades into the next one at its end.
 	[Fact]
 	public void SlideshowPansAndCrossFades()
@@ -58,7 +58,7 @@ public class ViewFadeTests : SceneTest
 		return System.Array.ConvertAll(manager.imageData, d => d.material.color.a);
 	}
 
-	// Job 11: switching the view fades the old view's items out, switches the camera's layers, plays the change animation
+	// Switching the view fades the old view's items out, switches the camera's layers, plays the change animation
 	// and fades the new view's items to their colour.
 	[Fact]
 	public void FadeViewSwitchesLayersAndFades()

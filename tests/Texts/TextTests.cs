@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// framework jobs 23-38, 53, 54: 2D/3D texts, pointer lines, the hint popup, the text game and links, in a scene of the k services.
+// 2D/3D texts, pointer lines, the hint popup, the text game and links, in a scene of the k services.
 public class TextTests : SceneTest
 {
 	const string XML_EN = "<data><texts><text text=\"Heart\" hint=\"Pumps blood\" translation_id=\"t_heart\"/><text text=\"Lung\" translation_id=\"t_lung\"/><text text=\"Liver\" translation_id=\"t_liver\"/></texts></data>";
@@ -116,7 +116,7 @@ public class TextTests : SceneTest
 		Touch(at, TouchPhase.Ended);
 	}
 
-	// jobs 23-24: texts take their text and hint from the language data, again when the language changes, and the texts that
+	// Texts take their text and hint from the language data, again when the language changes, and the texts that
 	// a new camera shows when the camera changes
 	[Fact]
 	public void TextsAreFilledFromTheLanguageDataAndFollowTheLanguageAndTheCamera()
@@ -150,7 +150,6 @@ public class TextTests : SceneTest
 		Assert.Equal("Lunge", lung.GetText());
 	}
 
-	// job 25
 	[Fact]
 	public void TapSelectsATextItsFlagTranslatesItAndDoubleTapHidesItInExtraMode()
 	{
@@ -179,7 +178,6 @@ public class TextTests : SceneTest
 		Assert.Equal(TextHiddenState.Hidden, lung.GetHiddenState());
 	}
 
-	// job 26
 	[Fact]
 	public void TextModesHideShowAndPlayTheTextGame()
 	{
@@ -201,7 +199,6 @@ public class TextTests : SceneTest
 		Assert.Equal(TextHiddenState.Visible, heart.GetHiddenState());
 	}
 
-	// job 27
 	[Fact]
 	public void CtrlCCopiesTheSelectedText()
 	{
@@ -216,7 +213,7 @@ public class TextTests : SceneTest
 		Assert.Equal("Heart", GUIUtility.systemCopyBuffer);
 	}
 
-	// jobs 28, 33: the line from a point to a 2D text ends at the text's background; its end symbols grow with the camera distance
+	// The line from a point to a 2D text ends at the text's background; its end symbols grow with the camera distance
 	[Fact]
 	public void PointerLineRunsFromItsPointToTheTextBackground()
 	{
@@ -239,7 +236,7 @@ public class TextTests : SceneTest
 		Assert.Equal(Vector3.Distance(label.transform.position, point.transform.position) + line.@base.offset, Vector3.Distance(baseEnd.position, point.transform.position), 3);
 	}
 
-	// job 29: the camera manager shows the texts on the layers that its camera renders: the first camera's once the scene is
+	// The camera manager shows the texts on the layers that its camera renders: the first camera's once the scene is
 	// ready, the second camera's (and no others) after a switch; a shown 3D text takes a tap
 	[Fact]
 	public void TextsShowOnlyOnTheLayersTheCurrentCameraRenders()
@@ -264,7 +261,6 @@ public class TextTests : SceneTest
 		FramesUntil(() => k.textManager.GetSelectedText3D() == second);
 	}
 
-	// job 30
 	[Fact]
 	public void ScreenshotModeHidesTextsAndRestoresThem()
 	{
@@ -283,7 +279,6 @@ public class TextTests : SceneTest
 		Assert.False(lung.visible);
 	}
 
-	// job 31
 	[Fact]
 	public void RelativeFontSizeScalesAllTexts()
 	{
@@ -298,7 +293,7 @@ public class TextTests : SceneTest
 		Assert.Equal(150f, kGlobals.fontSize);
 	}
 
-	// job 32: a 2D label stands at the screen point of its 3D point, and fades out beyond its fade distance
+	// A 2D label stands at the screen point of its 3D point, and fades out beyond its fade distance
 	[Fact]
 	public void Text2DLabelFollowsItsPointAndFadesWithDistance()
 	{
@@ -318,7 +313,6 @@ public class TextTests : SceneTest
 		Assert.Equal(0f, lung.GetGUITextComponent().material.color.a);
 	}
 
-	// job 34
 	[Fact]
 	public void GlobalSettingsOverrideTheirChildren()
 	{
@@ -351,7 +345,6 @@ public class TextTests : SceneTest
 		Assert.Equal(Color.green, line.peak.color);
 	}
 
-	// job 36
 	[Fact]
 	public void HintIconOpensTheHintPopupWhichClosesAfterItsUptime()
 	{
@@ -374,7 +367,7 @@ public class TextTests : SceneTest
 		Assert.Same(label, k.textHint.GetHint().parent);
 	}
 
-	// job 37: tap a hidden text, press the answer that names it; a wrong answer marks the text
+	// Tap a hidden text, press the answer that names it; a wrong answer marks the text
 	[Fact]
 	public void TextGameMatchesAnswersToTexts()
 	{
@@ -398,7 +391,6 @@ public class TextTests : SceneTest
 		Assert.Equal(1, k.textGameWindow.GetButtonsCount());
 	}
 
-	// job 38
 	[Fact]
 	public void LinkIconOfALinkedTextOpensItsWebPage()
 	{
@@ -410,7 +402,6 @@ public class TextTests : SceneTest
 		FramesUntil(() => Debug.messages.Any(m => m.Value == "Application.OpenURL: http://www.galvodex.example/liver"));
 	}
 
-	// job 53
 	[Fact]
 	public void TextTexturesComeFromTheCurrentSkin()
 	{
@@ -424,7 +415,6 @@ public class TextTests : SceneTest
 		Assert.Same(text3D.hintTexture, heart.GetHintObject().GetComponent<Renderer>().material.mainTexture);
 	}
 
-	// job 54
 	[Fact]
 	public void HacksFixTextSpacingAndAddTheHiddenSpaceText()
 	{

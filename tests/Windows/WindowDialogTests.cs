@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// framework job 52: every dialog of kWindowDialogManager shows the texts of the language service, and each button does what
+// Every dialog of kWindowDialogManager shows the texts of the language service, and each button does what
 // the manager decides; the buttons are clicked through the GUI by their captions.
 public class WindowDialogTests : SceneTest
 {

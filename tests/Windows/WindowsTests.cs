@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// framework jobs 41-43 and 47 and player job 29: the contrast and zoom strips, the corner menu buttons, the screenshot mode,
+// The contrast and zoom strips, the corner menu buttons, the screenshot mode,
 // the thumbnail and the event popup menu.
 public class WindowsTests : SceneTest
 {
@@ -59,7 +59,7 @@ public class WindowsTests : SceneTest
 		return new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(0, deltaY), deltaTime = Time.deltaTime, phase = phase };
 	}
 
-	// Job 41: a finger dragged up on the left strip (the top quarter of the screen above the control bar's 48 pixels) raises the
+	// A finger dragged up on the left strip (the top quarter of the screen above the control bar's 48 pixels) raises the
 	// contrast and shows the bar.
 	[Fact]
 	public void ContrastStripDragRaisesContrast()
@@ -78,7 +78,7 @@ public class WindowsTests : SceneTest
 		Assert.False(k.input.IsTouchFree());
 	}
 
-	// Job 42: a drag on the right zoom strip (above the menu button) zooms the current camera; a drag in the middle does not.
+	// A drag on the right zoom strip (above the menu button) zooms the current camera; a drag in the middle does not.
 	[Theory]
 	[InlineData(1260, true)]
 	[InlineData(640, false)]
@@ -106,7 +106,7 @@ public class WindowsTests : SceneTest
 		Assert.Equal(zooms, orbit.GetDesiredDistance() != distance);
 	}
 
-	// Job 43: with the control bar hidden, a touch on the bottom-right menu button opens the popup menu there and hides the buttons;
+	// With the control bar hidden, a touch on the bottom-right menu button opens the popup menu there and hides the buttons;
 	// choosing a button selects it.
 	[Fact]
 	public void CornerMenuButtonOpensPopupMenu()
@@ -129,7 +129,7 @@ public class WindowsTests : SceneTest
 		Assert.True(k.menuButtonBar.IsVisible());
 	}
 
-	// Job 47: the screenshot mode goes full screen and stops the time; the screenshot button hands the PNG, labelled with the
+	// The screenshot mode goes full screen and stops the time; the screenshot button hands the PNG, labelled with the
 	// current control button, to the host (ValdatroBook), and the mode ends.
 	[Fact]
 	public void ScreenshotModeHandsPngToHost()
@@ -168,7 +168,7 @@ public class WindowsTests : SceneTest
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);
 	}
 
-	// Player job 29: the thumbnail fades in over its button, and showing the same button's thumbnail again fades it out.
+	// The thumbnail fades in over its button, and showing the same button's thumbnail again fades it out.
 	[Fact]
 	public void ThumbnailShowsAndHidesWithEvents()
 	{
@@ -187,7 +187,7 @@ public class WindowsTests : SceneTest
 		Assert.Equal(new[] { "show", "hide" }, root.GetComponent<Receiver>().got);
 	}
 
-	// Player job 29: the event popup menu lists the control buttons by their dbinit texts; a chosen item becomes the current
+	// The event popup menu lists the control buttons by their dbinit texts; a chosen item becomes the current
 	// button, the others are hidden, and the items' enable and disable events start.
 	[Fact]
 	public void EventPopupMenuSelectsControlButton()
