@@ -154,6 +154,17 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
+	// A saved language the app does not carry starts the app in the default language, English.
+	[Fact]
+	public void StartsInEnglishForASavedLanguageTheAppLacks()
+	{
+		Boot(("languageId", "DE"));
+
+		Assert.Equal("EN", app.manager.languageId);
+		Assert.Equal("All scenes", Shown("ALLText"));
+		NoExceptions();
+	}
+
 	// A category shows its scenes in the list view, recoloured and mirrored in the app state.
 	[Fact]
 	public void FiltersByCategory()
@@ -189,6 +200,8 @@ public class AppTests : SceneTest
 		Listed();
 		Assert.Equal(new[] { "The human heart" }, Titles());
 		Assert.Equal(new Color32(30, 214, 96, 255), Colour(Find("HSearchImage").GetComponent<Image>()));
+		Frames(2);
+		Assert.True(Find("CancelSearchButton").activeSelf);
 
 		Open("HSearchImage", "Finder");
 		Type("SearchField", "zzz");
@@ -237,6 +250,21 @@ public class AppTests : SceneTest
 		Assert.Equal(new[] { "The animal cell" }, Titles());
 		Assert.False(Child(Tile("The animal cell"), "Play").activeSelf);
 		Assert.True(Child(Tile("The animal cell"), "Played").activeSelf);
+		NoExceptions();
+	}
+
+	// Recently played keeps a scene played twice and lists the scenes after one the server no longer has.
+	[Fact]
+	public void RecentlyPlayedKeepsRepeatsAndSkipsUnknownScenes()
+	{
+		Boot(("Played", "sejt#100001 vulkan#100003 sejt#100001 gone#999999 naprendszer#100004"));
+
+		Open("CategoryIcon", "Categories");
+		Click("RECButton");
+		Wait(() => app.category.currentCategory == CatType.REC);
+		Listed();
+		Assert.Equal(new[] { "The animal cell", "The Solar System", "Volcano" }, Titles().OrderBy(t => t).ToArray());
+		Assert.Contains("sejt#100001", PlayerPrefs.GetString("Played"));
 		NoExceptions();
 	}
 
@@ -406,6 +434,23 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
+	// A premium user's suggestions load even when the server lacks the 3D menu scene.
+	[Fact]
+	public void SuggestionsLoadWithoutThe3DMenuScene()
+	{
+		server.accounts.SetPremium("student@galvodex.example", true);
+		server.content.projects.Remove("3dmenu");
+		Boot(("isStayLoggedIn", "true"), ("username", "student@galvodex.example"), ("password", "student1"));
+
+		Open("CategoryIcon", "Categories");
+		Click("SUGButton");
+		Wait(() => app.category.currentCategory == CatType.SUG);
+		Listed();
+		Frames(50);
+		Assert.Contains("The Solar System", Titles());
+		NoExceptions();
+	}
+
 	// The age question, a too short password (red notice, nothing sent), then a registration that logs the new user in.
 	[Fact]
 	public void RegistersANewAccount()
@@ -510,6 +555,19 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
+	// A toast with a search word that waits behind another toast shows the word when its turn comes.
+	[Fact]
+	public void AQueuedToastKeepsItsText()
+	{
+		Boot();
+		Wait(() => !GalvoDexAppToast.isToasting);
+
+		app.utilities.PopToast("login_toast", 3);
+		app.utilities.PopToast("search_results", 1, "%REPLACE heart");
+		Toasted("You are logged in");
+		Toasted("Results for heart");
+	}
+
 	// Panels open from the menu, the Back key walks back, a guest asking for the profile gets the login,
 	// and Back on the list asks whether to quit; "Yes" quits.
 	[Fact]
@@ -591,6 +649,20 @@ public class AppTests : SceneTest
 		Assert.False(Find("Slideshow").activeSelf);
 		Assert.False(PlayerPrefs.HasKey("AlreadyStarted"));
 		NoExceptions();
+	}
+
+	// A list loaded after the app has run for more than half a minute is no loading error.
+	[Fact]
+	public void ALoadAfterHalfAMinuteIsNoError()
+	{
+		Boot();
+		Frames(1600);
+
+		Open("CategoryIcon", "Categories");
+		Click("BIOButton");
+		Wait(() => app.category.currentCategory == CatType.BIO);
+		Listed();
+		Assert.False(app.manager.error);
 	}
 
 	// Swiping opens the nearest tile; the scroll position fades the footer and moves the header

@@ -111,6 +111,20 @@ public class CameraTests : SceneTest
 		Near(cam.transform.forward, (target.position - cam.transform.position).normalized, 0.01f);
 	}
 
+	// A camera that looks up at its target from below, inside its vertical limits, keeps its place at the start.
+	[Fact]
+	public void OrbitCameraBelowItsTargetKeepsItsStartingView()
+	{
+		GameObject root = Scene();
+		kCameraOrbit cam = Orbit(root, new Vector3(0, -5, -10), out Transform target);
+		cam.orbitMinimumY = -30;
+		cam.orbitMaximumY = 30;
+		root.SetActive(true);
+		Frames(30);
+
+		Near(new Vector3(0, -5, -10), cam.transform.position);
+	}
+
 	// Pinching zooms by distance, field of view or orthographic size, as the camera's zoom method says.
 	[Theory]
 	[InlineData(ZoomMethod.Position, 6.04f)]       // 10 - 20 px / 500 px track * 99 range
@@ -311,13 +325,15 @@ public class CameraTests : SceneTest
 		Near(0, walked.y, 0.05f);
 	}
 
-	// A tap on the floor puts the click arrow there and walks the first-person camera to it; the arrow then fades.
+	// A tap on the floor puts the click arrow there and walks the first-person camera to it, also with the walker
+	// turned sideways; the arrow then fades.
 	[Fact]
 	public void TapOnTheFloorWalksThereAndHidesTheArrow()
 	{
 		AutoWalkResources();
 		GameObject root = Scene();
 		kCameraFirstPerson cam = Walker(root, Vector3.zero, out CharacterController controller);
+		controller.transform.rotation = Quaternion.Euler(0, 90, 0);
 		cam.transform.localRotation = Quaternion.Euler(30, 0, 0);
 		root.SetActive(true);
 		Frames(30);
@@ -586,6 +602,26 @@ public class CameraTests : SceneTest
 		Near(new Vector3(1, 3, 0), follower.transform.position);
 		NearAngle(45, follower.transform.eulerAngles.y);
 		Near(new Vector3(1, 2, 2), follower.transform.localScale);
+	}
+
+	// With no clip of its own chosen, FollowObject plays its animation along with the followed animation's clip, at the same time.
+	[Fact]
+	public void FollowObjectPlaysAlongWithTheFollowedAnimation()
+	{
+		Animation lead = Make("Leader").AddComponent<Animation>();
+		lead.clip = new AnimationClip { name = "swing", length = 2 };
+		lead.Play();
+		GameObject followerObject = Make("Follower");
+		Animation own = followerObject.AddComponent<Animation>();
+		own.playAutomatically = false;
+		own.clip = new AnimationClip { name = "copy", length = 2 };
+		followerObject.AddComponent<FollowObject>().setAnimation.@object = lead;
+		Frames(1);
+		lead["swing"].time = 0.5f;
+		Frames(1);
+
+		Assert.True(own.isPlaying);
+		Assert.Equal(lead["swing"].time, own["copy"].time);
 	}
 }
 

@@ -99,13 +99,23 @@ public class DataFileTests : SceneTest
 		Assert.Equal("b3", (string)result["locals"]["initButton"]);
 	}
 
-	// The narration config: narration → language (id, length) → phases (from, skip, type).
+	// The narration config: narration → language (id, length) → phases (from, skip, type). Its dot decimals read
+	// the same under a culture that writes a decimal comma.
 	[Fact]
 	public void NarrationConfigIsParsed()
 	{
 		ConfigStruct config = new ConfigStruct();
 
-		config.AddConfig(ConfigType.NarrationPhaseManager, "<config><narration><language id=\"hu\" length=\"12.5\"><phase from=\"0\" skip=\"0\" type=\"begin\"/><phase from=\"4.5\" skip=\"1\" type=\"stretch\"/><phase from=\"10\" type=\"end\"/></language><language id=\"en\"/></narration></config>");
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			config.AddConfig(ConfigType.NarrationPhaseManager, "<config><narration><language id=\"hu\" length=\"12.5\"><phase from=\"0\" skip=\"0\" type=\"begin\"/><phase from=\"4.5\" skip=\"1\" type=\"stretch\"/><phase from=\"10\" type=\"end\"/></language><language id=\"en\"/></narration></config>");
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 
 		NarrationPhaseManagerConfigLanguageStruct hu = config.narrationPhaseManager.narrations[0].languages[0];
 		Assert.Equal("hu", hu.id);

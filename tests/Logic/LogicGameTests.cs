@@ -58,7 +58,8 @@ public class LogicGameTests : SceneTest
 	// The pit stop from start to evaluation. The car comes in; a click on each jack lever puts it under the car, which is
 	// lifted; each wheel is unscrewed, the old wheel taken off, the new one put on and screwed (the drill sounds); a lever lets
 	// the car down, a click on each lever takes it away and the car drives out. The clock ran past the warning time, so the timer is
-	// red; 25-35 s give 4 of 5 points in the evaluation window, and the click icons have followed the parts to click.
+	// red; 25-35 s give 4 of 5 points in the evaluation window, and the click icons have followed the parts to click. A click on
+	// the ground (an object without a parent) as the car comes in and before the wheels are changed is ignored.
 	[Fact]
 	public void PitStopPlayedToEvaluation()
 	{
@@ -102,6 +103,7 @@ public class LogicGameTests : SceneTest
 
 		kText2D timer = Make("Timer", root.transform).AddComponent<kText2D>();
 		WindowQuiz evaluation = Make("Evaluation", root.transform).AddComponent<WindowQuiz>();
+		GameObject ground = Part("ground", null, new Vector3(0, -10, 0), true);
 		LogicCarGame game = Make("Pit Stop", root.transform).AddComponent<LogicCarGame>();
 		game.car = car;
 		game.levers = levers;
@@ -113,6 +115,7 @@ public class LogicGameTests : SceneTest
 		Frames(1);
 
 		game.DoEnterLogic(true);
+		Click(ground);
 		FramesUntil(() => game.carState == CarState.Down && game.carAnimationFinished);
 		Assert.False(pitSound.isPlaying);
 		Assert.Equal(GameObject.Find("click_icon_lever1_pivot").transform.position, GameObject.Find("click_icon_lever1").transform.position);
@@ -121,6 +124,8 @@ public class LogicGameTests : SceneTest
 			Click(lever.lever.transform.GetChild(0).gameObject);
 		FramesUntil(() => levers.All(l => l.leverState == LeverState.Up) && game.carAnimationFinished && wheels.All(w => w.animationFinished && w.screwIsClickable));
 		Assert.Equal(wheels[0].screw.transform.GetChild(0).position, GameObject.Find("click_icon_wheel1").transform.position);
+		Click(ground);
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception && m.Value.Contains(nameof(LogicCarGame)));
 
 		for (int i = 0; i < 4; i++)
 		{

@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -78,6 +80,7 @@ public class LogicTests : SceneTest
 	// A template event starts the painting quiz through the logic manager; the window shows the title, the question and the
 	// answers (the right one flagged). A click paints the object with the brush (its alpha kept), the first colour is the solution
 	// that showSolution brings back with its text; the right answer picked in the window is counted and the quiz is evaluated.
+	// Started again on a question whose first answer is blank, the blank is left out and the right answer is still the one flagged.
 	[Fact]
 	public void PaintTheCubeQuiz()
 	{
@@ -124,10 +127,17 @@ public class LogicTests : SceneTest
 		Assert.Equal(QuizRating.Right, quiz.answerRating);
 		Assert.Equal(new[] { 1, 0, 1, 1 }, Scores(window));
 		Assert.Equal(QuizButtonState.Evaluate, window.buttonState);
+
+		quiz.xmlChildIndex = 5;
+		start.StartEvent();
+		Frames(1);
+		Assert.Equal(new[] { "Kék", "Piros" }, window.answers);
+		Assert.Equal(new[] { false, true }, window.correctAnswers);
 	}
 
 	// The coordinate quiz shows only the asked point, goes to its camera and offers the right answer with three different
 	// wrong ones taken from the other questions; a wrong and a right answer are counted, Next goes on to the next point.
+	// Started again on a group of only three questions, it shows the question with the two wrong answers there are.
 	[Fact]
 	public void CoordinateSystemQuiz()
 	{
@@ -173,6 +183,13 @@ public class LogicTests : SceneTest
 		GUI.Click("(3;1)");
 		Frames(1);
 		Assert.Equal(new[] { 2, 1, 1, 4 }, Scores(window));
+
+		quiz.xmlChildIndex = 6;
+		Task restart = Task.Run(() => { control.StartLogic(0); Frames(2); });
+		Assert.True(restart.Wait(TimeSpan.FromSeconds(5)), "the question of three points was not shown");
+		Assert.Equal("Az A pont?", window.question);
+		Assert.Equal(new[] { true, false, false }, window.correctAnswers);
+		Assert.Equal(new[] { "(0;4)", "(1;2)", "(3;1)" }, window.answers.OrderBy(a => a));
 	}
 
 	// The views quiz shows the question's picture; the right button stands at one of the four places, three wrong ones at
@@ -180,19 +197,8 @@ public class LogicTests : SceneTest
 	[Fact]
 	public void ViewsQuiz()
 	{
-		GameObject root = Scene();
-		WindowQuizNezetek window = Make("Window", root.transform).AddComponent<WindowQuizNezetek>();
 		Texture2D top = new Texture2D(2, 2) { name = "top" };
-		Transform[] places = new[] { -3f, -1f, 1f, 3f }.Select(x => { Transform t = Make("hely", root.transform).transform; t.position = new Vector3(x, 1, 0); return t; }).ToArray();
-		GameObject[] buttons = new[] { "gomb_felul", "gomb_oldal", "gomb_elol", "gomb_hatul", "gomb_alul" }.Select(n => Box(n, root.transform, 0, Color.white)).ToArray();
-		LogicQuizNezetek quiz = Make("Logic", root.transform).AddComponent<LogicQuizNezetek>();
-		quiz.xmlChildIndex = 1;
-		quiz.windowQuiz = window;
-		quiz.images = new[] { new Texture2D(2, 2) { name = "side" }, top };
-		quiz.positions = places;
-		quiz.clickObjects = buttons.Select(b => new LogicQuizClickObjectData { click = b.collider, @object = b }).ToArray();
-		root.SetActive(true);
-		Frames(1);
+		LogicQuizNezetek quiz = ViewsQuizScene(1, new[] { new Texture2D(2, 2) { name = "side" }, top }, out WindowQuizNezetek window, out Transform[] places, out GameObject[] buttons);
 
 		quiz.DoEnterLogic(true);
 		Frames(1);
@@ -210,9 +216,45 @@ public class LogicTests : SceneTest
 		Assert.DoesNotContain(buttons, b => b.collider.enabled);
 	}
 
+	// A views question whose button name matches none of the buttons still shows: three buttons stand at the places, the
+	// others are hidden, and nothing throws.
+	[Fact]
+	public void ViewsQuizWithAnUnknownButton()
+	{
+		LogicQuizNezetek quiz = ViewsQuizScene(7, new[] { new Texture2D(2, 2) { name = "top" } }, out WindowQuizNezetek window, out Transform[] places, out GameObject[] buttons);
+
+		quiz.DoEnterLogic(true);
+		Frames(1);
+		Assert.Equal("Melyik nézet? Alulnézet", window.question);
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception);
+		GameObject[] shown = buttons.Where(b => b.activeSelf).ToArray();
+		Assert.Equal(3, shown.Length);
+		Assert.Equal(3, shown.Select(b => b.transform.position.x).Distinct().Count());
+		Assert.Subset(places.Select(p => p.position.x).ToHashSet(), shown.Select(b => b.transform.position.x).ToHashSet());
+	}
+
+	// The views quiz's scene: the window, four places, five buttons and the quiz with its pictures, which asks the given group of the data.
+	LogicQuizNezetek ViewsQuizScene(int group, Texture2D[] images, out WindowQuizNezetek window, out Transform[] places, out GameObject[] buttons)
+	{
+		GameObject root = Scene();
+		window = Make("Window", root.transform).AddComponent<WindowQuizNezetek>();
+		places = new[] { -3f, -1f, 1f, 3f }.Select(x => { Transform t = Make("hely", root.transform).transform; t.position = new Vector3(x, 1, 0); return t; }).ToArray();
+		buttons = new[] { "gomb_felul", "gomb_oldal", "gomb_elol", "gomb_hatul", "gomb_alul" }.Select(n => Box(n, root.transform, 0, Color.white)).ToArray();
+		LogicQuizNezetek quiz = Make("Logic", root.transform).AddComponent<LogicQuizNezetek>();
+		quiz.xmlChildIndex = group;
+		quiz.windowQuiz = window;
+		quiz.images = images;
+		quiz.positions = places;
+		quiz.clickObjects = buttons.Select(b => new LogicQuizClickObjectData { click = b.collider, @object = b }).ToArray();
+		root.SetActive(true);
+		Frames(1);
+		return quiz;
+	}
+
 	// The soap quiz. A wrong click flashes the listed material of the right object in rightColor and of the clicked one in
 	// wrongColor, shows the answer, turns the colliders off and goes to the right object's camera. A queued question is clicked
 	// level by level: each right level is switched off and adds its answer; the last one rates the question right.
+	// An empty slot in an object's material list is skipped while it flashes.
 	[Fact]
 	public void SoapClickQuiz()
 	{
@@ -234,7 +276,7 @@ public class LogicTests : SceneTest
 		quiz.cameraSwitchDelay = 0.2f;
 		quiz.clickObjects = new[] { Part("szappan", -1), Part("csap", 1) };
 		quiz.clickObjects[0].camera = soapCamera.camera;
-		quiz.clickObjectsMaterials = new[] { new LogicQuizClickMaterials { materials = new[] { soap } }, new LogicQuizClickMaterials { materials = new[] { soap } } };
+		quiz.clickObjectsMaterials = new[] { new LogicQuizClickMaterials { materials = new[] { null, soap } }, new LogicQuizClickMaterials { materials = new[] { soap } } };
 		GameObject soapObject = quiz.clickObjects[0].click.gameObject, tapObject = quiz.clickObjects[1].click.gameObject;
 		Renderer soapHighlight = quiz.clickObjects[0].@object.renderer, tapHighlight = quiz.clickObjects[1].@object.renderer;
 		root.SetActive(true);
@@ -246,6 +288,7 @@ public class LogicTests : SceneTest
 		Assert.False(soapHighlight.enabled || tapHighlight.enabled);
 
 		Click(tapObject);
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception);
 		Assert.Equal(new[] { 1, 1, 0, 2 }, Scores(window));
 		Assert.Equal("Hol a szappan?\nA tálcán.", window.question);
 		Assert.True(soapHighlight.enabled && tapHighlight.enabled);
@@ -470,9 +513,9 @@ public class LogicTests : SceneTest
 		}
 	}
 
-	// The shadow puzzle's layouts: the current layout's pieces are shown and the others' hidden, the projection and the grid
-	// material follow it, the game camera gets the layout's field of view; the field takes the layout's size: the cameras' size,
-	// the grid tiling, the scale, and the game camera is reset around the field and switched to.
+	// The shadow puzzle's layouts: the current layout's pieces (with the grid element all layouts share) are shown and the others'
+	// hidden, the projection and the grid material follow it, the game camera gets the layout's field of view; the field takes the
+	// layout's size: the cameras' size, the grid tiling, the scale, and the game camera is reset around the field and switched to.
 	[Fact]
 	public void ShadowPuzzleFieldAndLayouts()
 	{
@@ -496,6 +539,7 @@ public class LogicTests : SceneTest
 		field.cameras = new[] { shadowCamera };
 		field.gridObjects = new[] { grid };
 		field.gridPuzzleElement = Make("grid element", field.transform).AddComponent<PuzzleElement>();
+		Renderer gridElement = field.gridPuzzleElement.gameObject.AddComponent<MeshRenderer>();
 		CameraControl gameCamera = Cam<CameraControl>(root, "Puzzle Camera", new Vector3(0, 5, -10));
 		gameCamera.target = Make("Puzzle Target", root.transform).transform;
 		ShadowPuzzleLogic logic = Make("Shadow Puzzle", root.transform).AddComponent<ShadowPuzzleLogic>();
@@ -506,6 +550,7 @@ public class LogicTests : SceneTest
 
 		FramesUntil(() => k.cameraManager.GetCurrentCamera() == gameCamera);
 		Assert.True(small.All(r => r.enabled) && !big.Any(r => r.enabled));
+		Assert.True(gridElement.enabled);
 		Assert.Same(projections[0], pieces.projectionPlaneX.renderer.material.mainTexture);
 		Assert.Same(pieces.gridMaterialsBySize[3], pieces.gridPlaneX.renderer.sharedMaterial);
 		Assert.Equal(40, logic.desiredGameCameraFOV);

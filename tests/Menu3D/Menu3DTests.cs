@@ -101,6 +101,7 @@ public class Menu3DTests : SceneTest
 	[InlineData("en", "animals", "p1 p3")]
 	[InlineData("hu", "macska", "p1")]
 	[InlineData("en", "volcano", "")]
+	[InlineData("en", "cat volcano tiger", "")]
 	public void MenuSearchFindsProjectsByTitleKeywordAndCategory(string languageId, string keyword, string expected)
 	{
 		Menu();
@@ -123,6 +124,7 @@ public class Menu3DTests : SceneTest
 	[InlineData("en", "ca for", "p1")]
 	[InlineData("en", "ca zebra", "p3 p1")]
 	[InlineData("hu", "tigr", "p1")]
+	[InlineData("en", "ca volcano tiger", "")]
 	public void Menu3DSearchFindsScenesByEveryWordsPrefix(string languageId, string keyword, string expected)
 	{
 		Manager(Menu());
@@ -137,6 +139,25 @@ public class Menu3DTests : SceneTest
 		Frames(1);
 
 		Assert.Equal(expected, string.Join(" ", search.searchResults.Select(s => s.id)));
+	}
+
+	// Expanding the 3D menu's index step by step, a batch each frame, also expands the last, short batch:
+	// the Hungarian index has fewer words than one batch, and a prefix still finds its scene.
+	[Fact]
+	public void Menu3DSearchStepwiseExpansionExpandsTheLastBatch()
+	{
+		Manager(Menu());
+		Menu3DSearch search = Make("Search3D").AddComponent<Menu3DSearch>();
+		Frames(1);
+		foreach (Menu3DSearchData data in search.languageData)
+			data.createSearchData = data.expandSearchData = data.autoExpandSearchData = true;
+		FramesUntil(() => search.languageData.All(d => !d.autoExpandSearchData));
+
+		search.languageId = "hu";
+		search.keyword = "tigr";
+		Frames(1);
+
+		Assert.Equal("p1", string.Join(" ", search.searchResults.Select(s => s.id)));
 	}
 
 	// The services of a project scene with the search page and window, set up by the skin's initialization.

@@ -74,18 +74,7 @@ public class AnimationTests : SceneTest
 	public void FractionalClipBlendsByCurveKeys()
 	{
 		Animation door = Door();
-		GameObject controlObject = Make("animateAnimation_door");
-		controlObject.SetActive(false);
-		Animation control = controlObject.AddComponent<Animation>();
-		control.clip = Clip("control", 4f);
-		var animator = controlObject.AddComponent<AnimateAnimation>();
-		animator.animations = new[] { door };
-		animator.clips = new[] { door["open"].clip, door["close"].clip };
-		animator.clipCurveNames = new[] { "control" };
-		animator.clipCurveDatas = new[] { new AnimationCurveKeyStruct { times = new[] { 0f, 1f, 2f }, values = new[] { 0f, 0f, 1f } } };
-		controlObject.SetActive(true);
-		control["control"].speed = 0f;
-		control["control"].time = 1.5f;
+		AnimateAnimation animator = ControlledDoor(door, new[] { new AnimationCurveKeyStruct { times = new[] { 0f, 1f, 2f }, values = new[] { 0f, 0f, 1f } } });
 		animator.clip = 1f;
 		animator.time = 0.5f;
 		Frames(1);
@@ -100,7 +89,37 @@ public class AnimationTests : SceneTest
 		Assert.Equal(new[] { 0.5f, 0.5f }, new[] { door["open"].weight, door["close"].weight });
 	}
 
-	// A source plays only inside its [start, end] window of the master timeline, pitched to fit and time-locked to it.
+	// A fractional clip value with no curve keys for the control clip gives the clip the full weight.
+	[Fact]
+	public void FractionalClipWithoutCurveKeysGivesFullWeight()
+	{
+		Animation door = Door();
+		ControlledDoor(door, new AnimationCurveKeyStruct[0]).clip = 0.5f;
+		Frames(1);
+
+		Assert.Equal(1f, door["open"].weight);
+	}
+
+	// The door's clips animated by a control clip of 4 s held at 1.5 s, with the given curve keys for the control clip.
+	AnimateAnimation ControlledDoor(Animation door, AnimationCurveKeyStruct[] curves)
+	{
+		GameObject controlObject = Make("animateAnimation_door");
+		controlObject.SetActive(false);
+		Animation control = controlObject.AddComponent<Animation>();
+		control.clip = Clip("control", 4f);
+		var animator = controlObject.AddComponent<AnimateAnimation>();
+		animator.animations = new[] { door };
+		animator.clips = new[] { door["open"].clip, door["close"].clip };
+		animator.clipCurveNames = curves.Length > 0 ? new[] { "control" } : new string[0];
+		animator.clipCurveDatas = curves;
+		controlObject.SetActive(true);
+		control["control"].speed = 0f;
+		control["control"].time = 1.5f;
+		return animator;
+	}
+
+	// A source plays only inside its [start, end] window of the master timeline, pitched to fit and time-locked to it;
+	// an entry without a source before it is passed over.
 	[Fact]
 	public void AudioFollowsTheMasterTimeline()
 	{
@@ -112,7 +131,8 @@ public class AnimationTests : SceneTest
 		managerObject.SetActive(false);
 		var manager = managerObject.AddComponent<AudioTimeManager>();
 		manager.length = 10f;
-		manager.data = new[] { new AudioTimeManagerData { audio = voice, startTime = 1f, endTime = 5f } };
+		manager.data = new[] { new AudioTimeManagerData { startTime = 1f, endTime = 5f },
+			new AudioTimeManagerData { audio = voice, startTime = 1f, endTime = 5f } };
 		managerObject.SetActive(true);
 		managerObject.GetComponent<AudioSource>().Play();
 

@@ -65,6 +65,23 @@ public class MaterialAnimatorTests : SceneTest
 		Assert.Same(normals[2], material.GetTexture("_BumpMap2"));
 	}
 
+	// With no maps yet, the component does nothing and keeps its blend phase.
+	[Fact]
+	public void MegaLerpWithoutMapsKeepsItsPhase()
+	{
+		GameObject quad = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		quad.SetActive(false);
+		MegaLerp lerp = quad.AddComponent<MegaLerp>();
+		lerp.diffuseMaps = new Texture2D[0];
+		lerp.normalMaps = new Texture2D[0];
+		lerp.lerpPhase = 1.5f;
+		quad.SetActive(true);
+		Frames(1);
+
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception);
+		Assert.Equal(1.5f, lerp.lerpPhase);
+	}
+
 	// Every material of the object and its children takes the colour lerped by the distance between two objects.
 	[Fact]
 	public void ColourFollowsTheDistanceOfTwoObjects()

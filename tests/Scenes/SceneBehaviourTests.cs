@@ -139,7 +139,8 @@ public class SceneBehaviourTests : SceneTest
 		Assert.True(Application.isQuitRequested);
 	}
 
-	// The construct finds its pivot and shapes among its children; the order picks the shapes when it is complete.
+	// The construct finds its pivot and shapes among its children; without an order each index takes its own shape, and
+	// the order picks the shapes when it is complete.
 	[Fact]
 	public void SomaConstructCollectsShapes()
 	{
@@ -153,6 +154,8 @@ public class SceneBehaviourTests : SceneTest
 		Assert.Same(pivot, data.pivot);
 		Assert.Equal(new[] { first, second }, data.shapes);
 		Assert.Equal(2, data.order.Length);
+		Assert.Same(first, data.GetShape(0));
+		Assert.Same(second, data.GetShape(1));
 		data.order = new[] { 1, 0 };
 		Assert.Same(second, data.GetShape(0));
 		Assert.Same(second, data.GetShape(1, new int[0]));

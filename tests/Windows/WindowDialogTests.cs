@@ -101,6 +101,7 @@ public class WindowDialogTests : SceneTest
 	}
 
 	// The dialog's texts follow the language: a language change sets them anew from the new language's service data.
+	// Shown again while it is still fading out after Hide, it stays shown.
 	[Fact]
 	public void DialogTextsFollowTheLanguage()
 	{
@@ -122,6 +123,14 @@ public class WindowDialogTests : SceneTest
 		kData.language = new LanguageStruct { id = "en", service = JsonMapper.ToObject("{\"windows\":{\"quit\":{\"title\":\"Quit\",\"message\":\"Quit now?\",\"yes\":\"Yes\"}}}") };
 		k.events.DoLanguageChanged("hu", "en");
 		Assert.Equal("Quit now?", manager.GetWindowDialog("quit").GetDialogMsg());
+
+		kWindowDialog dialog = manager.GetWindowDialog("quit");
+		Frames(2);
+		dialog.Hide();
+		Frames(2);
+		dialog.Show();
+		Frames(30);
+		Assert.True(dialog.enabled);
 
 		GUI.Click("Yes");
 		Frames(1);

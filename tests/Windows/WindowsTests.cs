@@ -207,6 +207,13 @@ public class WindowsTests : SceneTest
 		Frames(1);
 		Assert.Equal("Kviz", popup.menu[0].menuItems[0].name);
 
+		// On a screen narrower than the two icons the control bar scrolls; the menu still follows the current button.
+		Screen.width = 80;
+		Frames(2);
+		Assert.DoesNotContain(Debug.messages, m => m.Key == LogType.Exception);
+		Screen.width = 1280;
+		Frames(1);
+
 		popup.ToggleVisible();
 		GUI.Click(string.Empty);
 		Frames(1);
