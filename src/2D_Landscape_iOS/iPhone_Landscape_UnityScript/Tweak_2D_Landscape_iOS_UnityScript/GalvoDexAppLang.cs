@@ -498,20 +498,21 @@ public class GalvoDexAppLang : MonoBehaviour
     {
         InternalFileStruct iFiles = RenderPlayer.renderPlayer.internalDataService.internalFiles;
 
+        string defaultLanguageId = LanguageData.GetUppercaseLanguageId(appController.manager.defaultLanguageId);
         service = null;
         for (int i = 0; i < iFiles.languages.Length; i++)
         {
             languageId = LanguageData.GetUppercaseLanguageId(languageId);
             if (iFiles.languages[i].id == languageId)
                 service = iFiles.languages[i].service.text;
-            if (iFiles.languages[i].id == LanguageData.GetUppercaseLanguageId(appController.manager.defaultLanguageId))
+            if (iFiles.languages[i].id == defaultLanguageId)
                 serviceDefault = iFiles.languages[i].service.text;
         }
 
         if (string.IsNullOrEmpty(service))
         {
             service = serviceDefault;
-            appController.manager.languageId = LanguageData.GetUppercaseLanguageId(appController.manager.defaultLanguageId);
+            appController.manager.languageId = defaultLanguageId;
         }
 
         json = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(service));
