@@ -147,13 +147,8 @@ public class PuzzlePiecesData : MonoBehaviour {
 				}
 			}
 			//enable the current layout after all others are disabled
-			{
-				int e=currentLayoutIndex;
-				{
-					for (int i=0;i<layoutParents[e].puzzleElements.Length;i++) {
-						if (layoutParents[e].puzzleElements[i].renderer) layoutParents[e].puzzleElements[i].renderer.enabled = true;
-					}
-				}
+			for (int i=0;i<layoutParents[currentLayoutIndex].puzzleElements.Length;i++) {
+				if (layoutParents[currentLayoutIndex].puzzleElements[i].renderer) layoutParents[currentLayoutIndex].puzzleElements[i].renderer.enabled = true;
 			}
 			
 			//spice up the names
