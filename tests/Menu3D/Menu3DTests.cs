@@ -94,8 +94,16 @@ public class Menu3DTests : SceneTest
 
 	static string Ids(IEnumerable<RenderPlayerMenuProjectData> projects) { return string.Join(" ", projects.Select(p => p.id)); }
 
+	// A synthetic category's object, told of the search's visibility update: records the results it then sees.
+	public class VisibilityRecorder : MonoBehaviour
+	{
+		public RenderPlayerMenuSearch search;
+		public string seen;
+		public void UpdateProjectVisibility() { seen = Ids(search.searchResults); }
+	}
+
 	// The menu's search finds the projects of the current language by title, then by keyword, then by category,
-	// each group by priority (5 first), leaving out the excluded ones.
+	// each group by priority (5 first), leaving out the excluded ones; the queued synthetic category sees the merged results.
 	[Theory]
 	[InlineData("en", "cat", "p3 p1")]
 	[InlineData("en", "animals", "p1 p3")]
@@ -104,10 +112,12 @@ public class Menu3DTests : SceneTest
 	[InlineData("en", "cat volcano tiger", "")]
 	public void MenuSearchFindsProjectsByTitleKeywordAndCategory(string languageId, string keyword, string expected)
 	{
-		Menu();
-		RenderPlayerMenuSearch search = Make("Search").AddComponent<RenderPlayerMenuSearch>();
+		RenderPlayerMenuSearch search = Make("Search", Menu().transform).AddComponent<RenderPlayerMenuSearch>();
 		search.keyword = string.Empty;
 		search.excludedProjectIds = new[] { "p2" };
+		VisibilityRecorder category = Make("Animals").AddComponent<VisibilityRecorder>();
+		category.search = search;
+		search.UpdateSyntheticCategoryVisibility(category.gameObject);
 		Frames(1);
 
 		search.OnLanguageChanged(new object[] { "hu", languageId });
@@ -116,6 +126,7 @@ public class Menu3DTests : SceneTest
 
 		Assert.Equal(new[] { "searchData_hu", "searchData_en" }, search.languageData.Select(d => d.name));
 		Assert.Equal(expected, Ids(search.searchResults));
+		Assert.Equal(expected, category.seen);
 	}
 
 	// The 3D menu's search finds the scenes that hold every known word of the query; the expanded index knows the words' prefixes.

@@ -131,10 +131,6 @@ public class RenderPlayerMenuSearch : MonoBehaviour
 				}
 			}
 		}
-		if (Application.isPlaying && renderPlayerMenuDataManager != null)
-		{
-			((Component)renderPlayerMenuDataManager).gameObject.BroadcastMessage("OnVisibilityUpdate", null, SendMessageOptions.DontRequireReceiver);
-		}
 		for (j = 5; j >= 0; j--)
 		{
 			for (i = 0; i < tempSearchResults.Length; i = i + 1)
@@ -144,6 +140,10 @@ public class RenderPlayerMenuSearch : MonoBehaviour
 					searchResults = (RenderPlayerMenuProjectData[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuProjectData), searchResults, new RenderPlayerMenuProjectData[1] { tempSearchResults[i] });
 				}
 			}
+		}
+		if (Application.isPlaying && renderPlayerMenuDataManager != null)
+		{
+			((Component)renderPlayerMenuDataManager).gameObject.BroadcastMessage("OnVisibilityUpdate", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
