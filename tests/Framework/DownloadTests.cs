@@ -27,8 +27,8 @@ public class DownloadTests : SceneTest
 		File.WriteAllBytes(path, texture.EncodeToPNG());
 	}
 
-	// A file and a web text, a web image read as a texture, a missing file's error; a finished download is given
-	// again for its URL; the server's session cookie becomes the player's URL postfix.
+	// A file and a web text, a web image read as a texture, a missing file's error (also through the proxy); a finished
+	// download is given again for its URL; the server's session cookie becomes the player's URL postfix.
 	[Fact]
 	public void DownloadsByUrlAndExtension()
 	{
@@ -56,6 +56,11 @@ public class DownloadTests : SceneTest
 			Assert.Null(web.error);
 			Assert.Equal(1f, web.progress);
 			Assert.StartsWith("?PHPSESSID=s123&SID=s123&", RenderPlayer.renderPlayer.GetUrlSessionPostFix());
+
+			downloadManager.useProxy = true;
+			DownloadStruct missingImage = downloadManager.CreateDownload(server.url + "images/none.png");
+			TestHttpServer.FramesUntil(() => missingImage.isDone);
+			Assert.False(string.IsNullOrEmpty(missingImage.error));
 		}
 	}
 

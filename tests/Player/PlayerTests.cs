@@ -154,9 +154,6 @@ public class PlayerTests : SceneTest
 		RenderPlayerSelfUpdater updater = scene.renderPlayer.GetComponent<RenderPlayerSelfUpdater>();
 		updater.InitSelfUpdateWithBaseUrl("http://www.galvodex.example/");
 		RenderPlayerSelfUpdater.updateChecked = false;
-		// The updater is binary, and the download manager's proxy way gives such a file as text only: it goes the direct way (HTTP_PROXY).
-		RenderPlayer.downloadManager.useProxy = false;
-		RenderPlayer.downloadManager.SetSecureProtocolForcing(false);
 
 		updater.StartCoroutine(updater.CheckForUpdates());
 		TestHttpServer.FramesUntil(() => RenderPlayerSelfUpdater.updateChecked && (!downloads || System.IO.File.Exists(file)));

@@ -136,7 +136,8 @@ public class DownloadStruct {
 			if (wwwType == WWWType.Text) {
 				
 				try {
-					text = client.DownloadString(_url);				
+					bytes = client.DownloadData(_url);
+					text = new StreamReader(new MemoryStream(bytes), client.Encoding).ReadToEnd();
 				} catch (Exception e) {
 					Debug.LogError("************************** Download Exception **************************\n" + e + "\n************************************************************************");
 					error = "404 - Not found: " + _url;
@@ -228,6 +229,12 @@ public class DownloadStruct {
 	} // DownloadProgressChanged
 
 	public virtual void DownloadFileCallback(System.Object sender, System.ComponentModel.AsyncCompletedEventArgs e) {
+		if (e.Error != null) {
+			error = "404 - Not found: " + url;
+			progress = 1;
+			isDone = true;
+			return;
+		}
 		fileDownloaded = true;
 	} // DownloadFileCallback
 
