@@ -186,7 +186,8 @@ public class AppTests : SceneTest
 		NoExceptions();
 	}
 
-	// A search lists the matching scenes with a toast and a green search icon; a search without a match says so.
+	// A search lists the matching scenes with a toast and a green search icon; a search without a match says so;
+	// "More" after the view toggle reloaded the results adds the search's next page.
 	[Fact]
 	public void SearchesScenes()
 	{
@@ -210,6 +211,20 @@ public class AppTests : SceneTest
 		Listed();
 		Assert.Empty(Titles());
 		Assert.Equal("No scene matches the search", m3DStatic.FindObject(app.manager.pageHolder, "text_Text").GetComponent<Text>().text.Trim());
+
+		Open("HSearchImage", "Finder");
+		Type("SearchField", "the");
+		Click("SearchButton");
+		Wait(() => app.manager.searchText == "the");
+		Listed();
+		Click("ViewToggle");
+		Wait(() => app.views.activeView.type == ViewType.big);
+		Listed();
+		Click("BigMoreButton");
+		Wait(() => Titles().Length > 10 && !Titles().Contains(""));
+		Frames(30);
+		Assert.Equal(11, Titles().Length);
+		Assert.Contains("Dinosaurs", Titles());
 		NoExceptions();
 	}
 
@@ -269,6 +284,7 @@ public class AppTests : SceneTest
 	}
 
 	// A tap on a tile opens its details: texts, extras from dbinit.txt, screenshots, related scenes; Back closes it.
+	// A scene without dbinit.txt shows no screenshots, not the last scene's.
 	[Fact]
 	public void ShowsTheDetailsSheet()
 	{
@@ -294,6 +310,10 @@ public class AppTests : SceneTest
 		Click("DetailsBackButton");
 		Wait(() => !Find("DetailsSheet").activeSelf);
 		Assert.Equal(new Color32(252, 154, 38, 255), Colour(Tile("The animal cell").favImage));
+
+		Click(Tile("Volcano").gameObject);
+		Wait(() => PanelShown("DetailsSheet") && app.details.title.text == "Volcano" && !app.loadingPanel.gameObject.activeInHierarchy);
+		Assert.False(app.details.coruselHolder.activeSelf);
 		NoExceptions();
 	}
 

@@ -305,7 +305,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 		appController.search.EnableSearch();
 		Reset();
 		StartCoroutine(LoadMainPage(htmlURL, _isSearchResultsPage));
-		appController.searchActive = false;
+		appController.searchActive = _isSearchResultsPage && searchText != SUGGESTED_TAG;
 	}
 
 	public virtual void LoadMainPage(string _htmlURL)
@@ -897,6 +897,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 
 	public virtual void DetailsLoadFailed()
 	{
+		appController.details.coruselHolder.SetActive(false);
 		appController.loadingPanel.LoadingPanelOutFade();
 	}
 
